@@ -1,0 +1,33 @@
+using Assets.Scripts.AI.Behaviors;
+using Assets.Scripts.Actions.Building.Human;
+using Assets.Scripts.Utils;
+using UnityEngine.UI;
+using Enums = Assets.Scripts.Enums.Enums;
+
+namespace Assets.Scripts.Buildings.Human
+{
+    public class Barrack : Building
+    {
+        protected override void Init()
+        {
+            // Occupies a footprint of 3 by 3.
+            this.Width = 3;
+            this.Height = 3;
+
+            this.Icon.GetComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "barracks_icon");
+        }
+
+        protected override void AddUIActions()
+        {
+            this.AddUiAction<CreateArcherAction>();
+            this.AddUiAction<CreateFootmanAction>();
+        }
+
+        protected override void DefineBehaviors()
+        {
+            // Registers BuildUnit so the barrack can train the units offered by its actions.
+            this.AddBehavior(Enums.Behavior.BuildUnit, new BuildUnitBehavior(gameObject));
+
+        }
+    }
+}

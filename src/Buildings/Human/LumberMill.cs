@@ -1,0 +1,27 @@
+using Assets.Scripts.Actions.Building.Human;
+using Assets.Scripts.Utils;
+using UnityEngine.UI;
+using Enums = Assets.Scripts.Enums.Enums;
+
+namespace Assets.Scripts.Buildings.Human
+{
+    public class LumberMill : Building
+    {
+        protected override void Init()
+        {
+            // Occupies a 3 by 3 footprint, like the barrack.
+            this.Width = 3;
+            this.Height = 3;
+            this.Name = "lumbermill";
+
+            this.Icon.GetComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "lumbermill_icon");
+        }
+
+        protected override void AddUIActions()
+        {
+            // Offers peasant training, the same action the town hall offers.
+            this.AddUiAction<CreatePeasantAction>();
+        }
+
+    }
+}

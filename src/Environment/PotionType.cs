@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Environment {
+	/// <summary>
+	/// Potion kinds.
+	/// </summary>
+	public enum PotionType {
+		Rage,
+		Healing
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Level {
+	/// <summary>
+	/// Kinds of exclamation markers.
+	/// </summary>
+	public enum ExclamationType {
+		Sleep,
+		Quest,
+		Mark
+	}
+}

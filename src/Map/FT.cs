@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Map {
+	public enum FT {
+		Fog,
+		Hybrid,
+		Clear,
+		Shadow
+	}
+}

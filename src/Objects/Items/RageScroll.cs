@@ -1,0 +1,31 @@
+using Assets.Scripts.Backpack;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Scripts.Objects.Items
+{
+    /// <summary>
+    /// World pickup titled "Scroll of Rage"; it becomes a RageScrollItem in the backpack.
+    /// </summary>
+    public class RageScroll : Pickable
+    {
+        protected override void _init()
+        {
+            base._init();
+            _title = "Scroll of Rage";
+        }
+
+        public override BackpackItem GetObject()
+        {
+            var item = new GameObject();
+            item.name = "RageScroll";
+
+            var itemIcons = Resources.LoadAll<Sprite>("Sprites/icons");
+            var image = item.AddComponent<Image>();
+            // Uses the fourth sprite of the icon sheet, so the sheet must hold at least four
+            // sprites.
+            image.sprite = itemIcons[3];
+            return item.AddComponent<RageScrollItem>();
+        }
+    }
+}
