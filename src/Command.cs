@@ -10,6 +10,7 @@ using Assets.Scripts.UI;
 using Assets.Scripts.Units;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Building = Assets.Scripts.Buildings.Building;
 
 namespace Assets.Scripts
 {

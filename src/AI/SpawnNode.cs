@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Environment;
 using Assets.Scripts.Map;
 using Assets.Scripts.Units;
-using Enums;
 using UnityEngine;
 
 namespace Assets.Scripts.AI

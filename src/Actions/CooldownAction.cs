@@ -22,16 +22,14 @@ namespace Assets.Scripts.Actions
             Init();
 
             Repeat = ActionRepeatable.Cooldown;
-            // Example: with CooldownTime 20, CooldownTimeUnit is 5 per second.
-            CooldownTimeUnit = 100f / CooldownTime;
         }
 
         public void Update()
         {
             if (CooldownRemaining > 0)
             {
-                // Counts down at CooldownTimeUnit per second, starting from CooldownTime.
-                CooldownRemaining -= CooldownTimeUnit * Time.deltaTime;
+                // Counts down one per second, starting from CooldownTime.
+                CooldownRemaining -= Time.deltaTime;
             }
         }
 

@@ -98,9 +98,9 @@ namespace Assets.Scripts.Actions
 
         public bool IsCoolDownActive()
         {
-            // Actions marked Valid never report an active cooldown, whatever value
+            // Actions marked Immediate never report an active cooldown, whatever value
             // CooldownRemaining holds.
-            if (Repeat == ActionRepeatable.Valid)
+            if (Repeat == ActionRepeatable.Immediate)
             {
                 return false;
             }

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Backpack
         {
             this.Label = "Emerald Ring";
             this.Description = "Adds 50 to maximum HP";
-            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Enums.Race.Human, "item_ring_icon");
+            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_ring_icon");
         }
 
         public override bool Use()

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Backpack
         {
             this.Label = "Heavy Shoulders";
             this.Description = "Increases defense by 1";
-            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Enums.Race.Human, "item_shoulders_icon");
+            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_shoulders_icon");
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Backpack
         {
             this.Label = "Captains Sword";
             this.Description = "Increases damage by 5";
-            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Enums.Race.Human, "item_sword_icon");
+            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_sword_icon");
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Animations;
-using Assets.Scripts.Characters;
 
 namespace Assets.Scripts.Environment {
   public class PotionButton : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Characters;
 
 namespace Assets.Scripts.Environment {
   public class PotionGenerator : MonoBehaviour {

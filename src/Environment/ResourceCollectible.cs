@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.Graphics;
 using Assets.Scripts.Supplies;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Assets.Scripts.Graphics;
 using Assets.Scripts.Supplies;
 
 using Assets.Scripts.UI;

@@ -5,7 +5,6 @@ using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Backpack;
 using Assets.Scripts.Map;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Player_Logic;
 using Assets.Scripts.UI;
 using Assets.Scripts.Units;
 using Assets.Scripts.Units.Human;

@@ -134,7 +134,7 @@ namespace Assets.Scripts.Level
 		{
 			// Defeat is checked first, so with no units left on either side Victory overwrites it.
 			if (_activePlayer.GetUnits().Count == 0)
-				Command.Instance.GameState = Enums.GameState.Defeat;
+				Command.Instance.GameState = GameState.Defeat;
 
 			bool won = true;
 			// Victory needs every enemy player at zero units; with no enemy players it is set at
@@ -146,7 +146,7 @@ namespace Assets.Scripts.Level
 			}
 
 			if (won)
-				Command.Instance.GameState = Enums.GameState.Victory;
+				Command.Instance.GameState = GameState.Victory;
 
 		}
 

@@ -69,7 +69,7 @@ namespace Assets.Scripts.Objects
                 {
                     // The free node is searched again for every object, after the previous one has
                     // been placed.
-                    Node newNode = Map.Map.Instance.FindClosestFreeNode(this.GetNode(), 3);
+                    Map.Node newNode = Map.Map.Instance.FindClosestFreeNode(this.GetNode(), 3);
                     Map.Map.Instance.PlaceObject(Instantiate(g), newNode);
                 }
             }

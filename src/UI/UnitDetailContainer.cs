@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Commands;
 using UnityEngine.UI;
 using Assets.Scripts.Utils;
 

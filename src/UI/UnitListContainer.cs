@@ -159,7 +159,7 @@ namespace Assets.Scripts.UI
                 {
                     selectable.SelectGroup = false;
                 }
-                if (currentlySelectedGroup.GetGroupType() == Enums.GroupType.Type || selectGroups.Count == 1)
+                if (currentlySelectedGroup.GetGroupType() == Enums.SelectGroupType.Type || selectGroups.Count == 1)
                 {
                     continue;
                 }

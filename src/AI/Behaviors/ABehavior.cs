@@ -1,4 +1,4 @@
-using Enums;
+using Assets.Scripts.Enums;
 using Assets.Scripts.Supplies;
 using UnityEngine;
 using System;
@@ -33,7 +33,7 @@ namespace Assets.Scripts.AI.Behaviors
             SelectableGameObject = parentGameObject.GetComponent<Selectable>();
         }
 
-        public abstract EResourceType GetResourceForBehavior();
+        public virtual EResourceType GetResourceForBehavior() { throw new NotSupportedException(); }
 
         public bool IsType(Behavior type)
         {

@@ -28,7 +28,7 @@ namespace Assets.Scripts.AI.Behaviors {
 		
 		private Mine _mine;
 
-		private Building _townHall;
+		private Buildings.Building _townHall;
 
 		private MineState _state;
 		

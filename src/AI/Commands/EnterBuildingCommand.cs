@@ -1,6 +1,5 @@
 using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Buildings;
-using Assets.Scripts.Extensions;
 using Assets.Scripts.Units;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.AI.Behaviors;
-using Assets.Scripts.Extensions;
 using Assets.Scripts.Supplies;
 using Assets.Scripts.Units;
 using Assets.Scripts.Units.Human;

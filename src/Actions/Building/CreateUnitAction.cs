@@ -1,4 +1,3 @@
-using Enums;
 using UnityEngine;
 
 namespace Assets.Scripts.Actions.Building

@@ -2,7 +2,7 @@ using Assets.Scripts.Actions.Building.Human;
 using Assets.Scripts.Map;
 using Assets.Scripts.Utils;
 using UnityEngine.UI;
-using Enums = Assets.Scripts.Enums.Enums;
+using Enums = Assets.Scripts.Enums;
 
 namespace Assets.Scripts.Buildings.Human
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Level;
 using Assets.Scripts.Spells.Buffs;
-using Assets.Scripts.Graphics;
-using Assets.Scripts.Turrets;
 using Assets.Scripts.Supplies;
 using Assets.Scripts.Spells.Buffs.Rooms;
 

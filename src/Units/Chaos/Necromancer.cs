@@ -1,6 +1,4 @@
 using Assets.Scripts.Configuration.Units.Chaos;
-using Assets.Scripts.Orders;
-using Assets.Scripts.Positions;
 using Assets.Scripts.Utils;
 using Assets.Scripts.Units.Missile;
 using System;
@@ -8,7 +6,6 @@ using System.Collections.Generic;
 using Enums = Assets.Scripts.Enums;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Commands;
 using Assets.Scripts.Spells;
 
 namespace Assets.Scripts.Units.Chaos {

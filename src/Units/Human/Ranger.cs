@@ -42,7 +42,7 @@ namespace Assets.Scripts.Units.Human
         protected override void Init()
         {
             // Piercing attack with range 5, firing on animation frame 4.
-            AttackType = Enums.Attack.Piercing;
+            AttackType = Enums.AttackType.Piercing;
             Width = 1;
             Height = 1;
             Power = 1;

@@ -1,0 +1,30 @@
+using Assets.Scripts.Utils;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Scripts.Backpack
+{
+    /// <summary>
+    /// Small potion that heals its owner once.
+    /// </summary>
+    public class HealthPotionItem : BackpackItem
+    {
+        public override void Init()
+        {
+            this.Label = "Health Potion";
+            this.Description = "Restores 100 HP";
+            gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_health_small_icon");
+        }
+
+        /// <summary>
+        /// Heals the owner by 100 and is used up: it leaves the backpack, and the backpack panel
+        /// destroys it.
+        /// </summary>
+        public override bool Use()
+        {
+            Owner.ChangeHp(100);
+            Owner.Backpack.Items.Remove(this);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Assets.Scripts.Tiles
+{
+    /// <summary>
+    /// Tile type: decides where units may walk and the colour of the cell on the minimap.
+    /// </summary>
+    public enum TT
+    {
+        Land,
+        Wall,
+        WallFace,
+        Water,
+        Forest,
+        Dirt,
+        Grass,
+        GrassDark,
+        Stones
+    }
+}

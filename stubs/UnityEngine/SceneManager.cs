@@ -1,0 +1,42 @@
+// Stand-in for the Unity engine: no rendering, no sound output, input from the host.
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool allowSceneActivation { get; set; } = true;
+        internal bool isDone;
+        internal int sceneIndex;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public int buildIndex { get; internal set; }
+        public string name { get; internal set; }
+    }
+
+    /// <summary>Loads scenes from the host's scene list at the end of the frame.</summary>
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.ActiveScene, name = Engine.SceneName(Engine.ActiveScene) }; }
+
+        public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(new AsyncOperation { sceneIndex = sceneBuildIndex }); }
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
+        {
+            var op = new AsyncOperation { sceneIndex = sceneBuildIndex };
+            Engine.RequestScene(op);
+            return op;
+        }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    // The game imports this namespace; the UI stand-in's Button uses the delegate.
+    public delegate void UnityAction();
+}
