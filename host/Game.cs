@@ -40,6 +40,7 @@ namespace Host
             if (!File.Exists(file)) throw new FileNotFoundException("no scene " + file);
             _sceneLoads = 0;
             Engine.Output = Out;
+            Application.dataPath = Root;
             Engine.Start(new[] { Path.Combine(scenes, "Briefing.txt"), file }, Path.Combine(Root, "Resources"));
             SceneCheck();
             RunFrames(1);
