@@ -1,0 +1,49 @@
+using Assets.Scripts;
+using Assets.Scripts.Map;
+using Assets.Scripts.Tiles;
+using Assets.Scripts.Units.Human;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MapEditTest
+    {
+        [Fact]
+        public void BuildMapThenPlaceAndEraseAUnit()
+        {
+            var game = TestGame.Start("LevelOne");
+            game.Run("press Space", "wait 1");
+            Engine.Errors.Clear();
+            Map map = Map.Instance;
+            var grass = new GameObject("grass");
+            grass.AddComponent<Tile>().TileType = TT.Grass;
+
+            map.BuildMap(6, 5, grass);
+
+            for (int x = 0; x < 6; x++)
+                for (int y = 0; y < 5; y++)
+                {
+                    Node cell = map.GetNode(x, y);
+                    Assert.Equal(TT.Grass, cell.Tile.TileType);
+                    Assert.Equal(cell.Position, cell.Tile.transform.position);
+                }
+            Assert.Null(map.GetNode(6, 0));
+
+            var footman = new GameObject("footman").AddComponent<Footman>();
+            Player human = Command.Instance.ActivePlayer;
+            Node node = map.GetNode(2, 3);
+            map.PlaceEditorGameObject(new Vector3(2.3f, 3.7f), footman.gameObject, human);
+            game.Run("wait 2");
+
+            Assert.False(node.IsWalkable());
+            Assert.Same(human, footman.GetPlayer());
+            Assert.Equal(node.Position, footman.transform.position);
+
+            map.EraseEditorGameObject(new Vector3(2.3f, 3.7f));
+
+            Assert.True(node.IsWalkable());
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
