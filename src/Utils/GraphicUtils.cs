@@ -90,11 +90,9 @@ namespace Assets.Scripts.Utils {
 			RenderBox(transform, Width, Height, new Color(0f, 1f, 0f, 1f));
 		}
 
-		/// <summary>
-		/// Unlike the other helpers, this does not call SetPass on the line material.
-		/// </summary>
 		public static void RenderDot(Transform transform) {
 			CreateLineMaterial();
+			lineMaterial.SetPass(0);
 			GL.PushMatrix();
 
 			GL.MultMatrix(transform.localToWorldMatrix);
@@ -102,11 +100,11 @@ namespace Assets.Scripts.Utils {
 			GL.Color(new Color(1f, 0f, 0f, 1f));
 			GL.Vertex3(-1.1f, 1.1f, 0f);
 			GL.Vertex3(1.1f, 1.1f, 0f);
-			GL.Vertex3(1.1f, 1.1f, 0f);
-			GL.Vertex3(1.1f, 1.1f, 0f);
-			GL.Vertex3(1.1f, 1.1f, 0f);
-			GL.Vertex3(-1.1f, 1.1f, 0f);
-			GL.Vertex3(-1.1f, 1.1f, 0f);
+			GL.Vertex3(1.1f, -1.1f, 0f);
+			GL.Vertex3(1.1f, -1.1f, 0f);
+			GL.Vertex3(1.1f, -1.1f, 0f);
+			GL.Vertex3(-1.1f, -1.1f, 0f);
+			GL.Vertex3(-1.1f, -1.1f, 0f);
 			GL.Vertex3(-1.1f, 1.1f, 0f);
 			GL.End();
 			GL.PopMatrix();
