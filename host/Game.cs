@@ -91,7 +91,7 @@ namespace Host
                     break;
                 case "click":
                     if (w[1] == "ui") Click(0, UiCentre(string.Join(" ", w.Skip(2))));
-                    else Click(w[1] == "right" ? 1 : 0, World(w[2], w[3]));
+                    else Click(w[1] == "right" ? 1 : 0, ToScreen(World(w[2], w[3])));
                     break;
                 case "drag":
                     Drag(w[1] == "right" ? 1 : 0, World(w[2], w[3]), World(w[4], w[5]));
@@ -133,7 +133,8 @@ namespace Host
         {
             Engine.MouseMove(screen);
             Engine.MouseDown(button);
-            RunFrames(1);
+            // Held for a frame as a hand holds it: Command sets the selection box while the button is held.
+            RunFrames(2);
             Engine.MouseUp(button);
             RunFrames(1);
         }
