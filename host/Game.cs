@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Assets.Scripts;
+using Assets.Scripts.AI.Behaviors;
+using Assets.Scripts.Economy;
+using Assets.Scripts.Supplies;
 using UnityEngine;
 
 namespace Host
@@ -170,18 +174,38 @@ namespace Host
         {
             Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "== frame {0}, scene {1}, time scale {2}",
                 Time.frameCount, SceneName, Time.timeScale));
-            // GAME STATE: the selection, each unit and building (name, owner, position, HP, state, active
-            // behaviour), each player's gold/wood/population and the game state go here once the game's
-            // core classes are in the build.
-            Out.WriteLine("objects:");
-            foreach (GameObject go in Engine.RootObjects().Where(g => g.activeSelf))
+            Command command = Command.Instance;
+            if (command != null)
             {
-                Out.WriteLine("  " + go.name + " " + go.transform.position + " [" +
-                    string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)) + "]" +
-                    (go.transform.childCount > 0 ? " children: " + go.transform.childCount : ""));
+                Out.WriteLine("game state " + command.GameState + ", camera at " + Xy(command.transform.position));
+                foreach (Player player in command.Players)
+                {
+                    ResourcesAndPopulationManager rp = player.RpManager;
+                    Out.WriteLine("player " + player.PlayerName + (player.Active ? " (active)" : "") + (rp == null ? "" : string.Format(
+                        ": gold {0}, wood {1}, population {2}/{3}", rp.GetResourceStat(EResourceType.GOLD),
+                        rp.GetResourceStat(EResourceType.WOOD), rp.GetUsedPopulationLimit(), rp.GetPopulationLimit())));
+                }
+                if (command.ActivePlayer != null)
+                    Out.WriteLine("selected: " + string.Join(", ", command.ActivePlayer.GetSelected().Select(s => s.name)));
             }
+            Out.WriteLine("units and buildings:");
+            foreach (Selectable s in UnityEngine.Object.FindObjectsOfType<Selectable>())
+            {
+                ABehavior behavior = s.GetActiveBehavior();
+                Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} ({1}) {2} HP {3:0.#}/{4:0.#} {5} {6}",
+                    s.name, s.Player != null ? s.Player.PlayerName : "no owner", Xy(s.transform.position),
+                    s.HitPoints, s.GetMaxHitpoints(), s.State, behavior != null ? behavior.GetBehaviorType().ToString() : "-"));
+            }
+            Out.WriteLine("objects:");
+            foreach (Placeable p in UnityEngine.Object.FindObjectsOfType<Placeable>().Where(p => !(p is Selectable)))
+                Out.WriteLine("  " + p.name + " " + Xy(p.transform.position) + " " + p.GetType().Name);
             Out.WriteLine("texts:");
-            foreach (string text in Texts()) Out.WriteLine("  " + text);
+            foreach (string text in Texts().Where(t => !t.EndsWith(": "))) Out.WriteLine("  " + text);
+        }
+
+        static string Xy(Vector3 v)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
         }
 
         static IEnumerable<Component> ActiveComponents(GameObject go)
