@@ -19,16 +19,16 @@ namespace Tests
             var grass = new GameObject("grass");
             grass.AddComponent<Tile>().TileType = TT.Grass;
 
-            map.BuildMap(6, 5, grass);
+            map.BuildMap(40, 30, grass);
 
-            for (int x = 0; x < 6; x++)
-                for (int y = 0; y < 5; y++)
+            for (int x = 0; x < 40; x++)
+                for (int y = 0; y < 30; y++)
                 {
                     Node cell = map.GetNode(x, y);
                     Assert.Equal(TT.Grass, cell.Tile.TileType);
                     Assert.Equal(cell.Position, cell.Tile.transform.position);
                 }
-            Assert.Null(map.GetNode(6, 0));
+            Assert.Null(map.GetNode(40, 0));
 
             var footman = new GameObject("footman").AddComponent<Footman>();
             Player human = Command.Instance.ActivePlayer;
