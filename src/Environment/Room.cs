@@ -262,6 +262,7 @@ namespace Assets.Scripts.Environment {
                     _capturingPlayer = unit.Key;
                 } else if(_capturingPlayer != null && unit.Value > 0) {
                     _capturingPlayer = null;
+                    break;
                 }
             }
             return _capturingPlayer;
