@@ -53,7 +53,7 @@ namespace Assets.Scripts
             // A player not controlled by a person gets a Bot component.
             if (!Active)
             {
-                gameObject.AddComponent<Bot>();
+                Bot = gameObject.AddComponent<Bot>();
             }
             // RpManager stays null until Start has run.
             RpManager = new ResourcesAndPopulationManager(this, InitialGoldAmount, InitialWoodAmount);

@@ -62,10 +62,6 @@ namespace Assets.Scripts.AI
         {
             AttackGroup attackGroup = new AttackGroup(_player, new List<Unit>());
 
-            // Each unit takes nodes[i], so the group strength must not exceed the number of nodes
-            // this returns.
-            List<Node> nodes = Map.Map.Instance.BoundNodes(_node, 1);
-
             _timeSinceLastSpawn = 0;
 
             for (int i = 0; i < _attackGroupStrength; ++i)
@@ -76,9 +72,7 @@ namespace Assets.Scripts.AI
                 unit.GetComponent<Unit>().SetPlayer(_player);
                 // set checktime
                 unit.GetComponent<Unit>().CheckTime = 2.0f;
-                // kind of refresh, we want our units to do other stuff, not return to spawn (maybe later?)
-                unit.GetComponent<Unit>().Start();
-                Map.Map.Instance.PlaceObject(unit, nodes[i]);
+                Map.Map.Instance.PlaceObject(unit, Map.Map.Instance.FindClosestFreeNode(_node, _attackGroupStrength));
 
                 
                 attackGroup.AddUnit(unit.GetComponent<Unit>());

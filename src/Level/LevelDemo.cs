@@ -229,9 +229,6 @@ namespace Assets.Scripts.Level
 
 				//Activate block behavior
 				Unit u = g.GetComponent<Unit>();
-				// Called by hand so the freshly spawned unit has its behaviors before GetBehavior
-				// is asked for Guard.
-				u.Start();
 				GuardBehavior behavior = u.GetBehavior(Enums.Behavior.Guard) as GuardBehavior;
 				u.ActivateBehavior(behavior);
 
@@ -406,7 +403,6 @@ namespace Assets.Scripts.Level
 		{
 			foreach (Unit unit in units)
 			{
-				unit.GetComponent<Unit>().Start();
 				AttackMoveBehavior behavior = unit.GetComponent<Unit>().GetBehavior(Enums.Behavior.AttackMove) as AttackMoveBehavior;
 				behavior.SetDestinationNode(GameObject.Find("event_ambush_camera").GetComponent<Event>().Node);
 				unit.GetComponent<Unit>().ActivateBehavior(behavior);
