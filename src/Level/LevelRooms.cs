@@ -455,7 +455,7 @@ namespace Assets.Scripts.Level
 
             // This warning fires on any room loss, including one by another player, whenever the
             // active player holds fewer than 2 rooms.
-            if (RoomManager.Instance.GetRoomsForPlayer(Command.Instance.ActivePlayer).Count < 2)
+            if (RoomManager.Instance.GetRoomsForPlayer(Command.Instance.ActivePlayer).FindAll(r => r != room).Count < 2)
             {
                 MessageContainer.Instance.addMessage(mr_Sprite, "Swordsman", "We must defend the castle exit at all costs!",
                                                     5);
