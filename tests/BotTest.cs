@@ -36,8 +36,7 @@ namespace Tests
                 GameObject.Find("event_spawn_2").transform.position, GameObject.Find("event_spawn_3").transform.position };
             foreach (var unit in spawned)
             {
-                Assert.True(unit.Key is Assets.Scripts.Units.Chaos.Hunter || unit.Key is Assets.Scripts.Units.Chaos.Lancer
-                    || unit.Key is Assets.Scripts.Units.Chaos.Necromancer);
+                Assert.Contains(unit.Key.GetType().Name, new[] { "Hunter", "Lancer", "Necromancer" });
                 Assert.Contains(markers, m => Vector3.Distance(m, unit.Value) < 1.5f);
             }
             Pass(game, 150);

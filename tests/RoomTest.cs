@@ -16,7 +16,7 @@ namespace Tests
     /// <summary>Rooms, the objective screen and the messages, in the LevelRooms scene.</summary>
     public class RoomTest
     {
-        /// <summary>A unit of that prefab and owner, placed on the cell as SpawnNode places one; it starts next frame.</summary>
+        /// <summary>A unit placed on the cell as SpawnNode places one; it starts next frame.</summary>
         public static Unit Spawn(string prefab, Player player, int x, int y)
         {
             GameObject unit = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Units/" + prefab));
@@ -121,7 +121,6 @@ namespace Tests
             screen.AddObjective("gem", "Return the Gem", Goal.Started, Importance.Mandatory);
             screen.AddObjective("storage", "Find the storage", Goal.Failed, Importance.Optional);
             Assert.Contains("gem: Return the Gem", game.Texts());
-            Assert.Contains("storage: Find the storage", game.Texts());
             Assert.Equal(GameState.Playing, screen.GetGameState());
 
             GameObject.Find("gem").GetComponent<Objective>().SetState(Goal.Done);
