@@ -117,12 +117,16 @@ namespace Tests
             Assert.True(Shows(game, "We have lost the armory!", 15));
             Assert.True(Shows(game, "We must defend the castle exit", 4));
 
-            Object.Destroy(GameObject.Find("Seargant"));
+            // No one is left to hold the castle entrance.
+            Find<Assets.Scripts.Buildings.Building>("Barrack").enabled = false;
+            foreach (Unit unit in human.GetUnits().Where(u => u.name == "Seargant" || u.name.EndsWith("(Clone)")))
+                Object.Destroy(unit.gameObject);
             RoomTest.Spawn("Chaos/Lancer", chaos, 16, 12);
             game.Run("wait 10s");
             Assert.DoesNotContain("StateText: DEFEAT!", game.Texts());
             game.Run("wait 1.5s");
             Assert.Contains("StateText: DEFEAT!", game.Texts());
+            Assert.Null(RoomTest.Room("EntranceRoom").GetOwner());
         }
 
         [Fact]

@@ -64,6 +64,7 @@ namespace Assets.Scripts.Environment {
             // A preassigned owner skips SetOwner, so no capture sound plays and no "enemy" banner
             // is shown.
             if (_owner != null) {
+                _captureProgress[_owner] = 100;
                 RoomCaptured();
                 _setBannerStatus(State.Friendly);
             }
