@@ -47,21 +47,27 @@ namespace Tests
         public void AGroupTakesARoomOfThePlayerThenTheNext()
         {
             var game = TestGame.Start("LevelRooms");
-            game.Run("press Space");
-            // The player's rooms are the two his footmen take.
-            RoomTest.Room("EntranceRoom")._owner = null;
-            game.Run("wait 1");
-            RoomTest.Spawn("Human/Footman", Command.Instance.ActivePlayer, 21, 19);
-            RoomTest.Spawn("Human/Footman", Command.Instance.ActivePlayer, 29, 19);
+            game.Run("press Space", "wait 1");
+            Player human = Command.Instance.ActivePlayer;
+            Pass(game, 60);
+            // The player's rooms: the castle entrance, left to one footman, and the main hall his other footman takes.
+            Object.FindObjectOfType<Assets.Scripts.Buildings.Human.Barrack>().enabled = false;
+            foreach (Unit unit in human.GetUnits().Where(u => u.name == "Seargant" || u.name.EndsWith("(Clone)")))
+                Object.Destroy(unit.gameObject);
+            RoomTest.Spawn("Human/Footman", human, 16, 12);
+            RoomTest.Spawn("Human/Footman", human, 29, 19);
             game.Run("wait 11.5s");
-            Assert.Equal(2, Assets.Scripts.Environment.RoomManager.Instance.GetRoomsForPlayer(Command.Instance.ActivePlayer).Count);
+            Assert.Equal(2, Assets.Scripts.Environment.RoomManager.Instance.GetRoomsForPlayer(human).Count);
 
+            // One group, no waves.
+            Bot bot = Chaos().GetComponent<Bot>();
+            bot.enabled = false;
             SpawnNode node = GameObject.Find("event_spawn_2").GetComponent<SpawnNode>();
             node.SetGroupStrength(3);
-            Chaos().GetComponent<Bot>().TaskFinished(node.SpawnGroup());
-            Pass(game, 110);
-            Assert.Same(Chaos(), RoomTest.Room("WeaponryRoom").GetOwner());
+            bot.TaskFinished(node.SpawnGroup());
+            game.Run("wait 90s");
             Assert.Same(Chaos(), RoomTest.Room("DinningRoom").GetOwner());
+            Assert.Same(Chaos(), RoomTest.Room("EntranceRoom").GetOwner());
         }
 
         [Fact]
