@@ -179,6 +179,7 @@ namespace Host
             if (command != null)
             {
                 Out.WriteLine("game state " + command.GameState + ", camera at " + Xy(command.transform.position));
+                Out.WriteLine("cursor " + command.CursorState);
                 foreach (Player player in command.Players)
                 {
                     ResourcesAndPopulationManager rp = player.RpManager;
