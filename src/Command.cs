@@ -439,6 +439,7 @@ namespace Assets.Scripts
                     {
                         // The stored list itself is handed over, not a copy, so SetSelected may
                         // change the group's contents.
+                        _groups[keyCode].RemoveAll(selectable => selectable == null);
                         ActivePlayer.SetSelected(_groups[keyCode]);
                         var firstSelected = GetFirstSelectedInCurrentGroup();
                         if (firstSelected != null)
