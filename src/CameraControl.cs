@@ -147,21 +147,23 @@ namespace Assets.Scripts
                 if (Input.mousePosition.x > Screen.width - MouseEdgeBorder)
                 {
                     this.NewPos.x += MoveSpeed * Time.deltaTime;
+                    this.ResetGameObject();
                 }
                 else if (Input.mousePosition.x < MouseEdgeBorder)
                 {
                     this.NewPos.x -= MoveSpeed * Time.deltaTime;
+                    this.ResetGameObject();
                 }
                 if (Input.mousePosition.y > Screen.height - MouseEdgeBorder)
                 {
                     this.NewPos.y += MoveSpeed * Time.deltaTime;
+                    this.ResetGameObject();
                 }
                 else if (Input.mousePosition.y < MouseEdgeBorder)
                 {
                     this.NewPos.y -= MoveSpeed * Time.deltaTime;
+                    this.ResetGameObject();
                 }
-
-                this.ResetGameObject();
             }
             
             float IgnorePosition = 195 / (Screen.height / this._size);
@@ -170,9 +172,8 @@ namespace Assets.Scripts
 
             if (!this.InputLocked)
             {
-                // Only positive axis input stops following. Negative input leaves the follow in
-                // place.
-                if (Input.GetAxis("Horizontal") > 0 || Input.GetAxis("Vertical") > 0)
+                // Any axis input stops following.
+                if (Input.GetAxis("Horizontal") != 0 || Input.GetAxis("Vertical") != 0)
                 {
                     this.ResetGameObject();
                 }

@@ -206,7 +206,7 @@ namespace Assets.Scripts
                 ClickedNode = HoveredNode;
                 // PreviouslyClickedNode keeps the last clicked node after ClickedNode is reset to
                 // null on frames with no press.
-                if (!ClickedNode.Equals(PreviouslyClickedNode))
+                if (ClickedNode != null && !ClickedNode.Equals(PreviouslyClickedNode))
                 {
                     PreviouslyClickedNode = ClickedNode;
                 }

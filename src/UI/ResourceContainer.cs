@@ -43,8 +43,8 @@ namespace Assets.Scripts.UI
             {
                 resource.Update();
             }
-            // At zero the text stops updating and keeps the last value shown.
-            if (this._level != null && _level.GetRemainingTime() > 0) {
+            // Past zero the text stops updating and keeps 00:00.
+            if (this._level != null && _level.GetRemainingTime() >= 0) {
 				// Under one minute the text turns red and never turns back.
 				if (_level.GetRemainingTime() < 60) {
                     this._timeText.GetComponent<Text>().color = Color.red;
