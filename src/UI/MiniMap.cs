@@ -116,9 +116,9 @@ namespace Assets.Scripts.UI
             // (GetWorldCorners index 0).
             Vector2 relative = position - new Vector2(points[0].x, points[0].y);
 
-            // Reverses the scale only approximately: offsets are halved with integer division, not
-            // subtracted whole as in projectNode, and ignoring canvas scaling.
-            return new Vector2((relative.x / _ratio) - ((_offsetLeft / 2)), (relative.y / _ratio) - ((_offsetTop / 2)));
+            // Reverses projectNode's mapping (pixel = cell * ratio + offset), ignoring canvas
+            // scaling.
+            return new Vector2((relative.x - _offsetLeft) / _ratio, (relative.y - _offsetTop) / _ratio);
         }
 
         public void Update()

@@ -9,7 +9,9 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public int width { get; }
         public int height { get; }
-        public void SetPixel(int x, int y, Color color) { }
+        Color[] pixels;
+        public void SetPixel(int x, int y, Color color) { (pixels ??= new Color[width * height])[y * width + x] = color; }
+        public Color GetPixel(int x, int y) { return pixels == null ? default : pixels[y * width + x]; }
         public void Apply() { }
     }
 
