@@ -122,11 +122,15 @@ namespace Assets.Scripts.Level
 		{
 			checkTime += Time.deltaTime;
 			// With the default 5 s interval the state is checked about once every 5 seconds, not
-			// each frame.
-			if (checkInterval < checkTime)
+			// each frame, until the game is won or lost; then the end screen shows.
+			if (checkInterval < checkTime && Command.Instance.GameState == GameState.None)
 			{
 				UpdateGameState();
 				checkTime = 0.0f;
+				if (Command.Instance.GameState == GameState.Victory)
+					Command.Instance.Victory();
+				if (Command.Instance.GameState == GameState.Defeat)
+					Command.Instance.Defeat();
 			}
 		}
 

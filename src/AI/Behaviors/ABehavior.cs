@@ -90,7 +90,7 @@ namespace Assets.Scripts.AI.Behaviors
         {
             // Listeners run before the unit's active behaviour is cleared.
             BehaviorFinish();
-            ParentGameObject.GetComponent<Selectable>().ResetActiveBehavior();
+            SelectableGameObject.ResetActiveBehavior();
         }
 
         // The behavior has been interrupted.
