@@ -1,0 +1,37 @@
+using System.Linq;
+using Assets.Scripts;
+using Assets.Scripts.AI.Behaviors;
+using Assets.Scripts.Buildings.Human;
+using Assets.Scripts.Level;
+using Assets.Scripts.Supplies;
+using Assets.Scripts.Units;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class LevelSampleOutsideTest
+    {
+        [Fact]
+        public void CameraGlidesPeasantsChopAndMineAndTheEnemiesAttackMoveToTheTownHall()
+        {
+            var game = TestGame.Start("LevelSampleOutside");
+            game.Run("press Space", "wait 5");
+            var level = Camera.main.GetComponent<LevelSampleOutside>();
+            Unit[] units = Object.FindObjectsOfType<Unit>();
+            Assert.True(Vector3.Distance(level.CameraStart, Camera.main.transform.position) < 0.5f);
+            Assert.All(units.Where(u => u.name == "Peasant"), u => Assert.IsType<ChopBehavior>(u.GetActiveBehavior()));
+            Assert.All(units.Where(u => u.name == "Peasant-Mine"), u => Assert.IsType<MineBehavior>(u.GetActiveBehavior()));
+            Assert.All(units.Where(u => !u.GetPlayer().Active), u => Assert.IsType<AttackMoveBehavior>(u.GetActiveBehavior()));
+
+            game.Run("wait 15s");
+            Assert.True(Command.Instance.ActivePlayer.RpManager.GetResourceStat(EResourceType.WOOD) > 0);
+            Assert.True(Command.Instance.ActivePlayer.RpManager.GetResourceStat(EResourceType.GOLD) > 0);
+
+            game.Run("wait 25s");
+            Assert.Equal(level.CameraEnd, Camera.main.transform.position);
+            Vector3 townHall = Object.FindObjectOfType<TownHall>().transform.position;
+            Assert.All(units.Where(u => !u.GetPlayer().Active), u => Assert.True(Vector3.Distance(townHall, u.transform.position) < 4));
+        }
+    }
+}
