@@ -1,4 +1,5 @@
 using Assets.Scripts.Level;
+using Assets.Scripts.Supplies;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -7,7 +8,7 @@ using System.Collections.Generic;
 namespace Assets.Scripts.UI
 {
     /// <summary>
-    /// Bottom panel that shows the level countdown as mm:ss.
+    /// Panel that shows the active player's gold, wood and population, and the level countdown as mm:ss.
     /// </summary>
     public class ResourceContainer : MonoBehaviour
     {
@@ -18,6 +19,9 @@ namespace Assets.Scripts.UI
 
         void Start()
         {
+            _resources.Add(new UIResource(Command.Instance.ActivePlayer, gameObject, 0, EResourceType.GOLD));
+            _resources.Add(new UIResource(Command.Instance.ActivePlayer, gameObject, 1, EResourceType.WOOD));
+            _resources.Add(new UIPopulation(Command.Instance.ActivePlayer, gameObject, 2));
             // The clock is only built when the camera carries LevelRooms; without it Update skips
             // the clock.
             if (Command.Instance.Camera.GetComponent<LevelRooms>() != null)

@@ -15,8 +15,7 @@ namespace Assets.Scripts.UI
         }
 
         /// <summary>
-        /// Overrides the base Update because this constructor path never sets _resourceType. The
-        /// base Update would therefore read the enum's default value.
+        /// Overrides the base Update: population has no single stat, it shows used over limit.
         /// </summary>
         public override void Update()
         {

@@ -16,10 +16,6 @@ namespace Assets.Scripts.UI
         protected GameObject _resourceText;
         protected Player _player;
 
-        /// <summary>
-        /// Only this overload stores the type for Update. The other overload uses the type just to
-        /// pick an icon.
-        /// </summary>
         public UIResource(Player player, EResourceType type, GameObject UIParent, int position) : this(player, UIParent, position, type)
         {
             _resourceType = type;
@@ -28,6 +24,7 @@ namespace Assets.Scripts.UI
         public UIResource(Player player, GameObject UIParent, int position, EResourceType type)
         {
             _player = player;
+            _resourceType = type;
             _UIresourceParent = UIParent;
             GameObject loadedPrefab;
             loadedPrefab = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/UI/UIRect") as GameObject);

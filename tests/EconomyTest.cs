@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using Assets.Scripts;
+using Assets.Scripts.AI.Behaviors;
+using Assets.Scripts.Units.Human;
+using Host;
+using UnityEngine;
+using Xunit;
+using EResourceType = Assets.Scripts.Supplies.EResourceType;
+using Mine = Assets.Scripts.Supplies.Mine;
+using Tree = Assets.Scripts.Supplies.Tree;
+
+namespace Tests
+{
+    /// <summary>Issue 6 on the economy level: chop, mine, the HUD counters, resource piles.</summary>
+    public class EconomyTest
+    {
+        static Game StartWithoutEnemies()
+        {
+            var game = TestGame.Start("LevelSampleOutside");
+            game.Run("press Space", "wait 1");
+            UnityEngine.Object.Destroy(GameObject.Find("hunter"));
+            UnityEngine.Object.Destroy(GameObject.Find("lancer"));
+            return game;
+        }
+
+        static int Stat(EResourceType type) { return Command.Instance.ActivePlayer.RpManager.GetResourceStat(type); }
+
+        static Peasant[] Peasants(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Peasant>().Where(p => p.name == name).ToArray();
+        }
+
+        /// <summary>Runs frames until the stat rises, checking the rise is the full loads (10 each) the named peasants put down.</summary>
+        static void RunUntilDelivered(Game game, EResourceType type, string name)
+        {
+            int stat = Stat(type);
+            for (int frame = 0; frame < 3000; frame++)
+            {
+                int carried = Peasants(name).Sum(p => p.GetResourceCarrying(type));
+                game.RunFrames(1);
+                if (Stat(type) != stat)
+                {
+                    Assert.Equal(carried - Peasants(name).Sum(p => p.GetResourceCarrying(type)), Stat(type) - stat);
+                    Assert.Equal(0, (Stat(type) - stat) % 10);
+                    return;
+                }
+            }
+            throw new Exception("no " + type + " delivered");
+        }
+
+        [Fact]
+        public void HudShowsTheActivePlayersGoldWoodAndPopulation()
+        {
+            var game = StartWithoutEnemies();
+            game.Run("wait 2");
+            Func<string> hud = () => string.Join(" ", GameObject.Find("ResourceContainer").transform.Cast<Transform>().Select(slot => slot.GetComponentInChildren<UnityEngine.UI.Text>().text));
+            Assert.Equal("0 0 4/10", hud());
+
+            RunUntilDelivered(game, EResourceType.GOLD, "Peasant-Mine");
+            UnityEngine.Object.Destroy(Peasants("Peasant")[0].gameObject);
+            game.Run("wait 2");
+            Assert.Equal(Stat(EResourceType.GOLD) + " 0 3/10", hud());
+        }
+    }
+}
