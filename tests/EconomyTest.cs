@@ -50,6 +50,42 @@ namespace Tests
         }
 
         [Fact]
+        public void ChoppingPeasantsCarryTheirLoadToTheTownHallAndGoBackTillTheTreeIsGone()
+        {
+            var game = StartWithoutEnemies();
+            Tree tree = UnityEngine.Object.FindObjectsOfType<Tree>().Single(t => t.transform.position.y == 12.5f);
+            tree.Capacity = 10;
+
+            RunUntilDelivered(game, EResourceType.WOOD, "Peasant");
+            Assert.True(tree == null);
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Tree>().Length);
+            game.Run("wait 8s");
+            Assert.All(Peasants("Peasant"), p => Assert.True(p.GetResourceCarrying(EResourceType.WOOD) > 0));
+            Assert.IsType<ChopBehavior>(Peasants("Peasant")[0].GetActiveBehavior());
+            RunUntilDelivered(game, EResourceType.WOOD, "Peasant");
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void MiningPeasantsBringGoldEachTripUntilTheMineIsEmpty()
+        {
+            var game = StartWithoutEnemies();
+            Mine mine = UnityEngine.Object.FindObjectOfType<Mine>();
+
+            for (int trip = 0; trip < 3; trip++)
+            {
+                RunUntilDelivered(game, EResourceType.GOLD, "Peasant-Mine");
+                Assert.Equal(10000, mine.Capacity + Stat(EResourceType.GOLD) + Peasants("Peasant-Mine").Sum(p => p.GetResourceCarrying(EResourceType.GOLD)));
+            }
+
+            mine.Capacity = 10;
+            game.Run("wait 8s");
+            Assert.True(mine == null);
+            Assert.All(Peasants("Peasant-Mine"), p => Assert.Null(p.GetActiveBehavior()));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void HudShowsTheActivePlayersGoldWoodAndPopulation()
         {
             var game = StartWithoutEnemies();

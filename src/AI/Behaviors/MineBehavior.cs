@@ -46,7 +46,7 @@ namespace Assets.Scripts.AI.Behaviors {
 		}
 
 		public override void Update() {
-			if (_mine.gameObject == null) {
+			if (_mine == null) {
 				Deactivate();
 				
 				return;
@@ -73,7 +73,7 @@ namespace Assets.Scripts.AI.Behaviors {
 						
 						// The target is a free node near the hall rather than the hall's own node.
 						SetCommand(new MoveCommand(ParentGameObject, this, Map.Map.Instance.FindClosestFreeNodeFrom(_townHall.GetNode(), 3, Map.Map.Instance.GetNodeFromVector(ParentGameObject.transform.position))));
-					} else if (_mine.gameObject != null) {
+					} else if (_mine != null) {
 						_setState(MineState.Moving);
 						
 						SetCommand(new MoveCommand(ParentGameObject, this, Map.Map.Instance.FindClosestFreeNodeFrom(_mine.GetNode(), 3, Map.Map.Instance.GetNodeFromVector(ParentGameObject.transform.position))));
@@ -107,7 +107,7 @@ namespace Assets.Scripts.AI.Behaviors {
 					break;
 				
 				case MineState.Moving:
-					if (_mine.gameObject != null) {
+					if (_mine != null) {
 						// Within 3 units counts as arrived. Otherwise the move is reissued, so the
 						// peasant keeps retrying until it gets close.
 						if (Vector3.Distance(ParentGameObject.transform.position, _mine.gameObject.transform.position) < 3) {
@@ -115,7 +115,7 @@ namespace Assets.Scripts.AI.Behaviors {
 							
 							_setState(MineState.EnterMine);
 						} else {
-							if (_mine.gameObject != null) {
+							if (_mine != null) {
 								_setState(MineState.Moving);
 						
 								SetCommand(new MoveCommand(ParentGameObject, this, Map.Map.Instance.FindClosestFreeNodeFrom(_mine.GetNode(), 3, Map.Map.Instance.GetNodeFromVector(ParentGameObject.transform.position))));
