@@ -98,5 +98,25 @@ namespace Tests
             game.Run("wait 2");
             Assert.Equal(Stat(EResourceType.GOLD) + " 0 3/10", hud());
         }
+
+        [Fact]
+        public void AUnitNextToAPilePicksItUp()
+        {
+            var game = StartWithoutEnemies();
+            Vector3 miner = Peasants("Peasant-Mine")[0].transform.position;
+            game.Run(FormattableString.Invariant($"click left {miner.x} {miner.y}"), "click right 7.5 15.5");
+            int gold = Stat(EResourceType.GOLD), wood = Stat(EResourceType.WOOD);
+            for (int frame = 0; frame < 200 && !game.Texts().Contains("popupText: +50 GOLD"); frame++)
+            {
+                gold = Stat(EResourceType.GOLD);
+                wood = Stat(EResourceType.WOOD);
+                game.RunFrames(1);
+            }
+
+            Assert.Contains("popupText: +30 WOOD", game.Texts());
+            Assert.Equal(gold + 50, Stat(EResourceType.GOLD));
+            Assert.Equal(wood + 30, Stat(EResourceType.WOOD));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

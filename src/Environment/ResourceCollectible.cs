@@ -59,10 +59,10 @@ namespace Assets.Scripts.Environment {
             // Only the active player's units are checked, so units of other players never collect
             // this pickup.
             List<Selectable> entitiesCollidedWith = Command.Instance.ActivePlayer.GetUnitsInBounds(GetComponent<BoxCollider2D>().bounds);
+            GetComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
             if (entitiesCollidedWith.Count > 0) {
                 this._addResource();
             }
-            GetComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
         }
         private void _addResource() {
 
