@@ -280,8 +280,8 @@ namespace Assets.Scripts.Level
 			for (int i = 0; i < trapNames.Length; i++)
 			{
 				// Marks follow the torch state after the interaction: burning shows the fake
-				// traps' marks, unlit hides them.
-				if (interactive.GetComponent<Torch>().Burning)
+				// traps' marks, unlit hides them. The torch toggles after its delegates run.
+				if (!interactive.GetComponent<Torch>().Burning)
 				{
 					GameObject.Find(trapNames[i]).GetComponent<SpikeTrapDud>().ShowMark();
 				}

@@ -64,7 +64,12 @@ namespace Assets.Scripts.Objects
             if (Opened)
             {
                 _setClosedSprite();
-                _updateCollider();
+                // The door takes its cell back (a unit walking through cleared it) and blocks it.
+                GetComponent<BoxCollider2D>().enabled = true;
+                AstarPath.active.UpdateGraphs(new Pathfinding.GraphUpdateObject(GetComponent<BoxCollider2D>().bounds));
+                PlaceObject();
+                Blocking = true;
+                Opened = false;
             }
         }
 
@@ -90,8 +95,7 @@ namespace Assets.Scripts.Objects
                 AstarPath.active.UpdateGraphs(colliderUpdate);
             }
 
-            // Blocking is cleared even without a collider or an active pathfinder. This also runs
-            // from Close.
+            // Blocking is cleared even without a collider or an active pathfinder.
             Blocking = false;
         }
     }

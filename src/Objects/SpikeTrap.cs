@@ -71,8 +71,6 @@ namespace Assets.Scripts.Objects
             _activated = true;
             GetComponent<AudioSource>().Play();
             AnimPlayer.SetActiveClip("spikeActivate");
-            // Attacked with no source, so the unit sees no attacker.
-            target.GetComponent<Unit>().AttackedBy(null);
             target.GetComponent<Unit>().ChangeHp(-GetDamage());
             }
         }

@@ -11,6 +11,7 @@ namespace Assets.Scripts.Objects
         /// GameObjects to spawn once the trapdoors are open
         /// </summary>
         public List<GameObject> gameObjects;
+        private bool _objectsPlaced = false;
 
         public void Awake()
         {
@@ -57,12 +58,11 @@ namespace Assets.Scripts.Objects
             //      This could be used to spawn pickups, instead of enemies too :)
             if (
                 AnimPlayer.index == 2 &&   // We're done
-                !this._interacted           // Not done before
+                !this._objectsPlaced        // Not done before
             )
             {
-                // Setting the flag here means the objects spawn only once, and Open will not
-                // restart the animation after this.
-                _interacted = true; // No need to recheck anymore
+                // Setting the flag here means the objects spawn only once.
+                _objectsPlaced = true; // No need to recheck anymore
                 
                 // Spawn GameObjects over the map
                 foreach (var g in gameObjects)
