@@ -18,7 +18,7 @@ namespace Assets.Scripts.Objects.Items
         {
             // A new object is created on each call, so repeated calls give separate items.
             var item = new GameObject();
-            item.name = "MedicPotion";
+            item.name = "MedicPotionItem";
             return item.AddComponent<MedicPotionItem>();
         }
     }

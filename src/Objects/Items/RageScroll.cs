@@ -22,9 +22,9 @@ namespace Assets.Scripts.Objects.Items
 
             var itemIcons = Resources.LoadAll<Sprite>("Sprites/icons");
             var image = item.AddComponent<Image>();
-            // Uses the fourth sprite of the icon sheet, so the sheet must hold at least four
+            // Uses the tenth sprite of the icon sheet, so the sheet must hold at least ten
             // sprites.
-            image.sprite = itemIcons[3];
+            image.sprite = itemIcons[9];
             return item.AddComponent<RageScrollItem>();
         }
     }
