@@ -107,6 +107,9 @@ namespace Assets.Scripts.UI
             for (int i = 0; i < items.Count && i < this._itemHolders.Count; i++)
             {
                 this._itemHolders[i].SetGameObject(items[i].gameObject);
+                // A new UI object is 100 by 100: at the slot's size the icon does not cover the
+                // slots beside it and take their clicks.
+                items[i].GetComponent<RectTransform>().sizeDelta = new Vector2(36, 32);
             }
 
             // An empty slot under the pointer shows nothing.

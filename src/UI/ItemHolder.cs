@@ -54,11 +54,11 @@ namespace Assets.Scripts.UI
 
         public void UnsetGameObject()
         {
-            // Hides the object but keeps the reference, unlike RemoveGameObject, which destroys
-            // it.
+            // Hides the object and lets it go, unlike RemoveGameObject, which destroys it.
             if (_holdingGameObject != null)
             {
                 _holdingGameObject.SetActive(false);
+                _holdingGameObject = null;
             }
         }
 
