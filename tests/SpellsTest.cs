@@ -1,0 +1,169 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Assets.Scripts;
+using Assets.Scripts.Actions;
+using Assets.Scripts.Actions.Cast;
+using Assets.Scripts.Enums;
+using Assets.Scripts.Spells.Buffs;
+using Assets.Scripts.Spells.Buffs.Rooms;
+using Assets.Scripts.Units;
+using Assets.Scripts.Units.Missile;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Map = Assets.Scripts.Map.Map;
+
+namespace Tests
+{
+    public class SpellsTest
+    {
+        static Unit Find(string name) { return GameObject.Find(name).GetComponent<Unit>(); }
+
+        static void Until(Game game, Func<bool> done)
+        {
+            for (int i = 0; i < 1500 && !done(); i++) game.RunFrames(1);
+        }
+
+        /// <summary>The value text of a detail panel attribute (its second child, after the label).</summary>
+        internal static string Stat(string container)
+        {
+            return GameObject.Find(container).transform.GetChild(1).GetComponent<Text>().text;
+        }
+
+        /// <summary>LevelOne with the Captain selected and a Chaos unit placed on a cell in view.</summary>
+        static Unit StartWithEnemy(out Game game, string prefab, int x, int y)
+        {
+            game = TestGame.Start("LevelOne");
+            game.Run("press Space", "wait 10", "click left 5.5 15.5");
+            GameObject enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Units/Chaos/" + prefab));
+            enemy.GetComponent<Unit>().SetPlayer(Command.Instance.Players.First(p => !p.Active));
+            Map.Instance.PlaceObject(enemy, Map.Instance.GetNode(x, y));
+            return enemy.GetComponent<Unit>();
+        }
+
+        static void Order(Game game, string key, Unit target)
+        {
+            game.Run("press " + key, string.Format(CultureInfo.InvariantCulture,
+                "click right {0} {1}", target.transform.position.x, target.transform.position.y));
+        }
+
+        /// <summary>The cooldown, started with the cast, has that many seconds left.</summary>
+        static void AssertCooldown(Game game, CooldownAction action, float secondsLeft)
+        {
+            game.Run(string.Format(CultureInfo.InvariantCulture, "wait {0}s", secondsLeft - 0.1f));
+            Assert.True(action.IsCoolDownActive());
+            game.Run("wait 0.2s");
+            Assert.False(action.IsCoolDownActive());
+        }
+
+        [Fact]
+        public void ThrowSwordStunsTheEnemyFor3SecondsAndHurtsIt_ThenCoolsDownFor40()
+        {
+            Unit hunter = StartWithEnemy(out Game game, "Hunter", 12, 16);
+            Order(game, "T", hunter);
+
+            Until(game, () => hunter.HitPoints < 110);
+            Assert.Equal(60, hunter.HitPoints);
+            Vector3 stunnedAt = hunter.transform.position;
+            game.Run("wait 2.9s");
+            Assert.True(hunter.IsState(State.Stunned));
+            Assert.Equal(stunnedAt, hunter.transform.position);
+            game.Run("wait 0.2s");
+            Assert.False(hunter.IsState(State.Stunned));
+
+            // The icon counts the cooldown down; meanwhile T gives no throw (which would start it again).
+            var throwSword = Find("captain").GetComponent<ThrowSwordAction>();
+            Assert.Contains(game.Texts(), t => t.StartsWith("Cooldown: 9"));
+            Order(game, "T", hunter);
+            game.Run("wait 1s");
+            AssertCooldown(game, throwSword, 40 - 4.2f);
+            Assert.DoesNotContain(game.Texts(), t => t.StartsWith("Cooldown"));
+        }
+
+        [Fact]
+        public void BreakArmorTakesTheEnemysArmorAway_ThenCoolsDownFor20()
+        {
+            Unit hunter = StartWithEnemy(out Game game, "Hunter", 12, 16);
+            Order(game, "R", hunter);
+            Unit captain = Find("captain");
+
+            Until(game, () => hunter.GetDefense() == 0);
+            Assert.Equal(0, hunter.GetDefense());
+            // Full damage: with its 2 points of defense no blow of 14-22 did more than 18.
+            Assert.True(Enumerable.Range(0, 50).Max(i => captain.CalculateDamage(hunter)) > 18);
+            AssertCooldown(game, captain.GetComponent<BreakArmorAction>(), 20);
+        }
+
+        [Fact]
+        public void AFightingNecromancerRainsFireDropsThatHurtTheUnitsTheyHit()
+        {
+            StartWithEnemy(out Game game, "Necromancer", 8, 15);
+            Unit captain = Find("captain");
+
+            Until(game, () => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length > 0);
+            float hitPoints = captain.HitPoints;
+            Until(game, () => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length == 0);
+            // Each drop that lands on him takes 1 hit point; the rest fall beside him.
+            Assert.InRange(hitPoints - captain.HitPoints, 1, 3);
+            Assert.Empty(Engine.Errors);
+        }
+
+        static T Add<T>(Unit unit) where T : Buff
+        {
+            T buff = new GameObject().AddComponent<T>();
+            buff.Init(unit.gameObject);
+            unit.AddBuff(buff);
+            return buff;
+        }
+
+        [Fact]
+        public void EachBuffChangesTheUnitWhileItIsOn_AndStopsWhenRemoved()
+        {
+            var game = TestGame.Start("LevelOne");
+            game.Run("press Space", "wait 10", "click left 5.5 15.5");
+            Unit captain = Find("captain");
+
+            Add<RageBuff>(captain);
+            Add<RoomDamageBuff>(captain);
+            Add<RoomArmorBuff>(captain);
+            game.Run("wait 1");
+            Assert.Equal("14-22<color=green> +15</color>", Stat("DamageContainer"));
+            Assert.Equal("4<color=green> +2</color>", Stat("DefenseContainer"));
+            captain.RemoveBuff("Rage");
+            game.Run("wait 1");
+            Assert.Equal("14-22<color=green> +5</color>", Stat("DamageContainer"));
+            captain.RemoveBuff("RoomDamage");
+            captain.RemoveBuff("RoomArmor");
+            game.Run("wait 1");
+            Assert.Equal("14-22", Stat("DamageContainer"));
+            Assert.Equal("4", Stat("DefenseContainer"));
+
+            // Healing: 10 a second; regeneration: 1 a second.
+            captain.HitPoints = 100;
+            Add<HealBuff>(captain);
+            game.Run("wait 2.5s");
+            Assert.Equal(120, captain.HitPoints);
+            captain.RemoveBuff("Heal");
+            Add<RoomDinnerBuff>(captain);
+            game.Run("wait 3.5s");
+            Assert.Equal(123, captain.HitPoints);
+            captain.RemoveBuff("RoomDinner");
+            game.Run("wait 2s");
+            Assert.Equal(123, captain.HitPoints);
+
+            // Wounded as LevelDemo marks a unit: a bleeding mark above it until the buffs go.
+            GameObject wounded = new GameObject();
+            wounded.AddComponent<WoundedBuff>();
+            wounded.AddComponent<SpriteRenderer>();
+            wounded.transform.SetParent(captain.transform, false);
+            captain.AddBuff(wounded.GetComponent<Buff>());
+            game.Run("wait 1");
+            Assert.NotNull(wounded.GetComponent<SpriteRenderer>().sprite);
+            captain.RemoveAllBuffs();
+            game.Run("wait 1");
+            Assert.True(wounded == null);
+        }
+    }
+}
