@@ -19,7 +19,7 @@ namespace Assets.Scripts.Units
 
         public bool Waiting { get; internal set; }
 
-        public float MoveTime { get; set; }
+        public float MoveTime { get; set; } = 0.3f;
 
         protected Rigidbody2D Rb2D;
 
@@ -51,8 +51,8 @@ namespace Assets.Scripts.Units
             base.Start();
 
             Rb2D = GetComponent<Rigidbody2D>();
-            // 1 / 0.3 is about 3.33 units per second, so a one-tile step takes about 0.3 s.
-            MoveTime = 0.3f;
+            // 1 / 0.3 is about 3.33 units per second, so a one-tile step takes about 0.3 s, unless
+            // Init set another MoveTime.
             InverseMoveTime = 1 / MoveTime;
 
             AddWalkableTiles();

@@ -27,6 +27,8 @@ namespace Assets.Scripts.Units
             Command.Instance.FogMap.revealAround(GetNode(), 1);
 
             fired = false;
+            // The missile deals the damage, so Unit.Update must not deal the melee hit too.
+            AttackPerformed = true;
 
 			AttackTarget = null;
 			AttackTarget = attackGameObject.GetComponent<Selectable> ();

@@ -38,7 +38,6 @@ namespace Assets.Scripts.Units {
 		public void Start() {
 			base.Start();
 			this.CanInteract = true;
-			this.Sight = 4;
 			Command.Instance.AddUnit(this);
 
 			ImpactAudioSource = gameObject.AddComponent<AudioSource>();
@@ -178,11 +177,12 @@ namespace Assets.Scripts.Units {
 		}
 
 		public void LeaveBuilding() {
-			InBuilding = null;
 			this.SetInteractive(true);
 			if (InBuilding != null) {
 				var freeNode = Map.Map.Instance.FindClosestFreeNode(InBuilding.GetNode(), 4);
+				this.SetInteractive(true, freeNode);
 			}
+			InBuilding = null;
 		}
 
 		public override void ActionInteractive(Interactive interactive) {}
@@ -352,11 +352,11 @@ namespace Assets.Scripts.Units {
 			ImpactAudioSource.Play();
 			// Retaliation is triggered before HP changes, so the target reacts even to a killing
 			// blow.
-			target.GetComponent<Unit>().AttackedBy(this);
+			(target as Unit)?.AttackedBy(this);
 			target.ChangeHp(-GetDamage());
 
 			if (target.HitPoints <= 0.0f) {
-				target.GetComponent<Unit>().Die();
+				target.Die();
 			}
 		}
 
@@ -369,11 +369,11 @@ namespace Assets.Scripts.Units {
 				return;
 			}
 
-			AttackTarget.GetComponent<Unit>().AttackedBy(this);
+			(AttackTarget as Unit)?.AttackedBy(this);
 			AttackTarget.ChangeHp(-CalculateDamage(AttackTarget));
 
 			if (AttackTarget.HitPoints <= 0.0f) {
-				AttackTarget.GetComponent<Unit>().Die();
+				AttackTarget.Die();
 			}
 		}
 

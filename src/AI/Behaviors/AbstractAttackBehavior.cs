@@ -60,8 +60,8 @@ namespace Assets.Scripts.AI.Behaviors
         }
 
         /// <summary>
-        /// Issues a move only when idle with no command and the target is beyond range; automatic
-        /// mode picks a fresh target first.
+        /// Issues a move only when idle with no command and the target is at or beyond range;
+        /// automatic mode picks a fresh target first.
         /// </summary>
         protected bool MoveTowardsTarget()
         {
@@ -74,7 +74,7 @@ namespace Assets.Scripts.AI.Behaviors
                 return false;
             }
             // Out of range
-            if (Vector3.Distance(Target.GetNode().Position, Owner.GetNode().Position) > Owner.GetRange())
+            if (Vector3.Distance(Target.GetNode().Position, Owner.GetNode().Position) >= Owner.GetRange())
             {
                 if (!Manual)
                 {

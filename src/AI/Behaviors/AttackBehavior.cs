@@ -35,9 +35,9 @@ namespace Assets.Scripts.AI.Behaviors
             }
             // An automatic behaviour with no target looks for one; SetNewTarget deactivates it
             // when none exists.
-            if (!Manual && Target == null)
+            if (!Manual && Target == null && !SetNewTarget())
             {
-                SetNewTarget();
+                return;
             }
             // A manual target with no hit points ends the behaviour rather than switching to
             // another.

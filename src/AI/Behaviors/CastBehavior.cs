@@ -52,7 +52,7 @@ namespace Assets.Scripts.AI.Behaviors
             }
 
             //Move if not close enough to the target.
-            if (!HasCommand() && _attacking.IsState(Enums.State.Idle) && _spell.GetRange() < Vector3.Distance(_attacked.GetNode().Position, _attacking.GetNode().Position))
+            if (!HasCommand() && _attacking.IsState(Enums.State.Idle) && _spell.GetRange() <= Vector3.Distance(_attacked.GetNode().Position, _attacking.GetNode().Position))
             {
                 Node node = Map.Map.Instance.FindClosestFreeNodeFrom(_attacking.GetNode(), 3,
                                                  _attacked.GetNode());

@@ -23,6 +23,8 @@ namespace Assets.Scripts.Units.Human
             DamageMin = 32;
             DamageMax = 56;
             AttackTime = 4;
+            // No clip plays the Ballista's attack, so its bolt leaves as the attack starts.
+            fireOnIndex = 0;
             Icon.GetComponent<UnityEngine.UI.Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "ballista_icon");
 
             AnimPlayer = new AnimationPlayer(gameObject);
