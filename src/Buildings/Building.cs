@@ -115,6 +115,8 @@ namespace Assets.Scripts.Buildings
             float time = 0.0f;
             this._buildCompleted = false;
             this._buildInProgress = true;
+            // Awake gave the new building full hit points; construction raises them from none.
+            this.HitPoints = 0;
 
             var renderer = this.GetComponent<SpriteRenderer>();
             while (time < BuildingTime)

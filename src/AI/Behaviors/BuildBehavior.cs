@@ -71,6 +71,7 @@ namespace Assets.Scripts.AI.Behaviors
         public override void CommandDismissed(ACommand command)
         {
             base.CommandDismissed(command);
+            Deactivate();
         }
 
         public override void CommandStarted(ACommand command)
@@ -114,6 +115,7 @@ namespace Assets.Scripts.AI.Behaviors
                         // Reads the building back from the destination node, so PlaceObject must
                         // have set that node's GameEntity.
                         _building = _destination.GameEntity.GetComponent<Building>();
+                        _building.SetPlayer(SelectableGameObject.GetPlayer());
                         
                         if (_building.gameObject != null)
                         {
@@ -136,6 +138,9 @@ namespace Assets.Scripts.AI.Behaviors
                 // The building command finishing leads to leaving the building; leaving finishing
                 // ends the behaviour.
                 case BuildState.Building:
+                    // The builder stood on the site, so stepping out cleared a cell of the building:
+                    // the building takes its cells back before the builder leaves it.
+                    _building.PlaceObject();
                     SetCommand(new LeaveBuildingCommand(ParentGameObject, this, _building.gameObject));
                     _setState(BuildState.LeaveBuilding);
                     break;

@@ -43,8 +43,6 @@ namespace Assets.Scripts.AI.Commands {
 		}
 		
 		protected override void CommandDismiss() {
-			_builder.Player.RpManager.AddResources(_building.Price);
-			
 			Object.DestroyImmediate(_building.gameObject);
 			_builder.SetInteractive(true);
 		}

@@ -1,6 +1,7 @@
 using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Actions.Building.Human;
 using Assets.Scripts.Utils;
+using UnityEngine;
 using UnityEngine.UI;
 using Enums = Assets.Scripts.Enums;
 
@@ -15,6 +16,12 @@ namespace Assets.Scripts.Buildings.Human
             this.Height = 3;
 
             this.Icon.GetComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "barracks_icon");
+
+            // Construction shows the sheet's first two sprites, then the finished building.
+            var sprites = Resources.LoadAll<Sprite>("Sprites/buildings/human/barrack");
+            this.AddSprite(sprites[0]);
+            this.AddSprite(sprites[1]);
+            this.SetFinalSprite(sprites[2]);
         }
 
         protected override void AddUIActions()

@@ -1,5 +1,6 @@
 using Assets.Scripts.Actions.Building.Human;
 using Assets.Scripts.Utils;
+using UnityEngine;
 using UnityEngine.UI;
 using Enums = Assets.Scripts.Enums;
 
@@ -15,6 +16,12 @@ namespace Assets.Scripts.Buildings.Human
             this.Name = "lumbermill";
 
             this.Icon.GetComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "lumbermill_icon");
+
+            // Construction shows the sheet's first two sprites, then the finished building.
+            var sprites = Resources.LoadAll<Sprite>("Sprites/buildings/human/lumbermill");
+            this.AddSprite(sprites[0]);
+            this.AddSprite(sprites[1]);
+            this.SetFinalSprite(sprites[2]);
         }
 
         protected override void AddUIActions()

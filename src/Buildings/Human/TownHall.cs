@@ -1,6 +1,7 @@
 using Assets.Scripts.Actions.Building.Human;
 using Assets.Scripts.Map;
 using Assets.Scripts.Utils;
+using UnityEngine;
 using UnityEngine.UI;
 using Enums = Assets.Scripts.Enums;
 
@@ -17,6 +18,12 @@ namespace Assets.Scripts.Buildings.Human
             this.Height = 4;
             this.Name = "townhall";
             this.Icon.GetComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "townhall_icon");
+
+            // Construction shows the sheet's first two sprites, then the finished building.
+            var sprites = Resources.LoadAll<Sprite>("Sprites/buildings/human/townhall");
+            this.AddSprite(sprites[0]);
+            this.AddSprite(sprites[1]);
+            this.SetFinalSprite(sprites[2]);
         }
 
         protected override void AddUIActions()

@@ -54,6 +54,7 @@ namespace Assets.Scripts.Units.Human
             base.DefineBehaviors();
             AddBehavior(Enums.Behavior.Chop, new ChopBehavior(gameObject));
             AddBehavior(Enums.Behavior.Mine, new MineBehavior(gameObject));
+            AddBehavior(Enums.Behavior.Build, new BuildBehavior(gameObject));
         }
 
         /// <summary>
