@@ -44,7 +44,7 @@ namespace Assets.Scripts.AI.Behaviors
             Finish();
         }
 
-        public virtual void CommandDismissed(ACommand command)
+        public override void CommandDismissed(ACommand command)
         {
             base.CommandDismissed(command);
             Deactivate();

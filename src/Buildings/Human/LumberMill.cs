@@ -1,3 +1,4 @@
+using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Actions.Building.Human;
 using Assets.Scripts.Utils;
 using UnityEngine;
@@ -28,6 +29,11 @@ namespace Assets.Scripts.Buildings.Human
         {
             // Offers peasant training, the same action the town hall offers.
             this.AddUiAction<CreatePeasantAction>();
+        }
+
+        protected override void DefineBehaviors()
+        {
+            this.AddBehavior(Enums.Behavior.BuildUnit, new BuildUnitBehavior(gameObject));
         }
 
     }

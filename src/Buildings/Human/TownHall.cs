@@ -1,3 +1,4 @@
+using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Actions.Building.Human;
 using Assets.Scripts.Map;
 using Assets.Scripts.Utils;
@@ -29,6 +30,11 @@ namespace Assets.Scripts.Buildings.Human
         protected override void AddUIActions()
         {
             this.AddUiAction<CreatePeasantAction>();
+        }
+
+        protected override void DefineBehaviors()
+        {
+            this.AddBehavior(Enums.Behavior.BuildUnit, new BuildUnitBehavior(gameObject));
         }
 
         public int GetProvidedPopulation()

@@ -22,8 +22,7 @@ namespace Assets.Scripts.Actions.Building.Human
         public override void Init()
         {
             Weight = 3;
-            // This loads the Peasant prefab.
-            UnitTemplate = Resources.Load<GameObject>("Prefabs/Units/Human/Peasant");
+            UnitTemplate = Resources.Load<GameObject>("Prefabs/Units/Human/Ballista");
         }
 
     }
