@@ -91,7 +91,8 @@ namespace Host
                     RunFrames(1);
                     break;
                 case "mouse":
-                    MoveTo(World(w[1], w[2]));
+                    if (w[1] == "ui") Engine.MouseMove(UiCentre(string.Join(" ", w.Skip(2))));
+                    else MoveTo(World(w[1], w[2]));
                     RunFrames(1);
                     break;
                 case "click":
