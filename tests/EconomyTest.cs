@@ -104,7 +104,7 @@ namespace Tests
         {
             var game = StartWithoutEnemies();
             Vector3 miner = Peasants("Peasant-Mine")[0].transform.position;
-            game.Run(FormattableString.Invariant($"click left {miner.x} {miner.y}"), "click right 7.5 15.5");
+            game.Run(FormattableString.Invariant($"click left {miner.x} {miner.y}"), "click right 4.5 15.5");
             int gold = Stat(EResourceType.GOLD), wood = Stat(EResourceType.WOOD);
             for (int frame = 0; frame < 200 && !game.Texts().Contains("popupText: +50 GOLD"); frame++)
             {

@@ -30,8 +30,12 @@ namespace Tests
 
             game.Run("wait 25s");
             Assert.Equal(level.CameraEnd, Camera.main.transform.position);
+            // On the way they fight the peasants they meet, so they arrive within a minute or so.
             Vector3 townHall = Object.FindObjectOfType<TownHall>().transform.position;
-            Assert.All(units.Where(u => !u.GetPlayer().Active), u => Assert.True(Vector3.Distance(townHall, u.transform.position) < 4));
+            Unit[] enemies = units.Where(u => !u.GetPlayer().Active).ToArray();
+            for (int frame = 0; frame < 3000 && !enemies.All(u => Vector3.Distance(townHall, u.transform.position) < 4); frame++)
+                game.RunFrames(1);
+            Assert.All(enemies, u => Assert.True(Vector3.Distance(townHall, u.transform.position) < 4));
         }
     }
 }
