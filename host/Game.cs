@@ -219,14 +219,14 @@ namespace Host
                 foreach (Component c in ActiveComponents(child.gameObject)) yield return c;
         }
 
-        /// <summary>The text of every active UI Text and TextMesh, "object: text".</summary>
+        /// <summary>The text of every active UI Text and shown TextMesh, "object: text".</summary>
         public IEnumerable<string> Texts()
         {
             foreach (GameObject go in Engine.RootObjects())
                 foreach (Component c in ActiveComponents(go))
                 {
                     string text = null;
-                    if (c is TextMesh mesh) text = mesh.text;
+                    if (c is TextMesh mesh && mesh.GetComponent<Renderer>().enabled) text = mesh.text;
                     else if (c is UnityEngine.UI.Text ui && ui.enabled) text = ui.text;
                     if (text != null) yield return c.gameObject.name + ": " + text.Replace("\n", " / ");
                 }
