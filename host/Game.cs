@@ -91,7 +91,8 @@ namespace Host
                     RunFrames(1);
                     break;
                 case "mouse":
-                    MoveTo(World(w[1], w[2]));
+                    if (w[1] == "ui") Engine.MouseMove(UiCentre(string.Join(" ", w.Skip(2))));
+                    else MoveTo(World(w[1], w[2]));
                     RunFrames(1);
                     break;
                 case "click":
@@ -179,6 +180,7 @@ namespace Host
             if (command != null)
             {
                 Out.WriteLine("game state " + command.GameState + ", camera at " + Xy(command.transform.position));
+                Out.WriteLine("cursor " + command.CursorState);
                 foreach (Player player in command.Players)
                 {
                     ResourcesAndPopulationManager rp = player.RpManager;
@@ -217,14 +219,14 @@ namespace Host
                 foreach (Component c in ActiveComponents(child.gameObject)) yield return c;
         }
 
-        /// <summary>The text of every active UI Text and TextMesh, "object: text".</summary>
+        /// <summary>The text of every active UI Text and shown TextMesh, "object: text".</summary>
         public IEnumerable<string> Texts()
         {
             foreach (GameObject go in Engine.RootObjects())
                 foreach (Component c in ActiveComponents(go))
                 {
                     string text = null;
-                    if (c is TextMesh mesh) text = mesh.text;
+                    if (c is TextMesh mesh && mesh.GetComponent<Renderer>().enabled) text = mesh.text;
                     else if (c is UnityEngine.UI.Text ui && ui.enabled) text = ui.text;
                     if (text != null) yield return c.gameObject.name + ": " + text.Replace("\n", " / ");
                 }
