@@ -102,6 +102,12 @@ namespace Tests
             StartWithEnemy(out Game game, "Necromancer", 8, 15);
             Unit captain = Find("captain");
 
+            Until(game, () => captain.IsState(State.Attack));
+            // The drops beside him land on event markers, which are no units.
+            for (int x = -1; x <= 1; x++)
+                for (int y = -1; y <= 1; y++)
+                    if (x != 0 || y != 0)
+                        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Decorations/Event"), captain.transform.position + new Vector3(x, y), Quaternion.identity);
             Until(game, () => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length > 0);
             float hitPoints = captain.HitPoints;
             Until(game, () => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length == 0);

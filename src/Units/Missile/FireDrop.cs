@@ -55,8 +55,8 @@ namespace Assets.Scripts.Units.Missile
             {
                 // Destroy is deferred to the end of the frame, so the damage below still runs.
                 Destroy(gameObject);
-                RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.position, 0.5f);
-                if (hit)
+                RaycastHit2D hit = Physics2D.Raycast(transform.position, Vector2.zero, 0.5f);
+                if (hit && hit.transform.gameObject.GetComponent<Selectable>() != null)
                 {
                     hit.transform.gameObject.GetComponent<Selectable>().ChangeHp(-1);
                 }
