@@ -29,15 +29,6 @@ namespace Assets.Scripts.Economy
         }
 
         /// <summary>
-        /// Adds the gold and the wood of resources at once.
-        /// </summary>
-        public void AddResources(InGameResources resources)
-        {
-            AddResource(EResourceType.GOLD, resources[EResourceType.GOLD]);
-            AddResource(EResourceType.WOOD, resources[EResourceType.WOOD]);
-        }
-
-        /// <summary>
         /// Takes the price only when the player has all of it; otherwise nothing is taken and it
         /// returns false.
         /// </summary>
