@@ -40,12 +40,9 @@ namespace Assets.Scripts.UI
                 // and 40.
                 Vector3 holderPosition = new Vector3(35 + position % Columns * 60, 160 - position / Columns * 60, 0);
 
-                GameObject holder = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRect"));
+                GameObject holder = UICommand.CreateUIRect();
                 holder.name = "IconHolder";
                 holder.transform.SetParent(transform, false);
-                holder.GetComponent<RectTransform>().anchorMin = new Vector2(0, 0);
-                holder.GetComponent<RectTransform>().anchorMax = new Vector2(0, 0);
-                holder.GetComponent<RectTransform>().pivot = new Vector2(0, 0);
                 _iconHolders[position] = holder.AddComponent<IconHolder>();
                 _iconHolders[position].Init(holderPosition, gameObject);
             }
@@ -244,13 +241,8 @@ namespace Assets.Scripts.UI
 
         private GameObject _createIcon(string name)
         {
-            GameObject icon = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRect"));
+            GameObject icon = UICommand.CreateUIRect(new Vector2(50, 50));
             icon.name = name;
-            icon.GetComponent<RectTransform>().anchorMin = new Vector2(0, 0);
-            icon.GetComponent<RectTransform>().anchorMax = new Vector2(0, 0);
-            icon.GetComponent<RectTransform>().pivot = new Vector2(0, 0);
-            icon.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-            icon.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
             icon.AddComponent<Image>();
             return icon;
         }

@@ -45,12 +45,9 @@ namespace Assets.Scripts.UI
                 {
                     Vector3 holderPosition = new Vector3(10 + column * 47, -42 - row * 42, 0);
 
-                    GameObject newItemHolder = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRect"));
+                    GameObject newItemHolder = UICommand.CreateUIRect(Vector2.zero, Vector2.zero, new Vector2(0, 1), new Vector2(0, 1));
                     newItemHolder.name = "ItemHolder" + (this._itemHolders.Count + 1);
                     newItemHolder.transform.SetParent(this.transform, false);
-                    newItemHolder.GetComponent<RectTransform>().anchorMin = new Vector2(0, 1);
-                    newItemHolder.GetComponent<RectTransform>().anchorMax = new Vector2(0, 1);
-                    newItemHolder.GetComponent<RectTransform>().pivot = new Vector2(0, 0);
                     newItemHolder.AddComponent<ItemHolder>().Init(holderPosition, this.gameObject);
 
                     this._itemHolders.Add(newItemHolder.GetComponent<ItemHolder>());
