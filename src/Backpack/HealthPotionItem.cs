@@ -9,6 +9,8 @@ namespace Assets.Scripts.Backpack
     /// </summary>
     public class HealthPotionItem : BackpackItem
     {
+        protected int HitPoints = 100;
+
         public override void Init()
         {
             this.Label = "Health Potion";
@@ -17,12 +19,11 @@ namespace Assets.Scripts.Backpack
         }
 
         /// <summary>
-        /// Heals the owner by 100 and is used up: it leaves the backpack, and the backpack panel
-        /// destroys it.
+        /// Heals the owner and is used up: it leaves the backpack, and the backpack panel destroys it.
         /// </summary>
         public override bool Use()
         {
-            Owner.ChangeHp(100);
+            Owner.ChangeHp(HitPoints);
             Owner.Backpack.Items.Remove(this);
             return true;
         }

@@ -7,24 +7,14 @@ namespace Assets.Scripts.Backpack
     /// <summary>
     /// Large potion that heals its owner once, twice as much as the small one.
     /// </summary>
-    public class HealthPotionLargeItem : BackpackItem
+    public class HealthPotionLargeItem : HealthPotionItem
     {
         public override void Init()
         {
             this.Label = "Large Health Potion";
             this.Description = "Restores 200 HP";
             gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_health_large_icon");
-        }
-
-        /// <summary>
-        /// Heals the owner by 200 and is used up: it leaves the backpack, and the backpack panel
-        /// destroys it.
-        /// </summary>
-        public override bool Use()
-        {
-            Owner.ChangeHp(200);
-            Owner.Backpack.Items.Remove(this);
-            return true;
+            HitPoints = 200;
         }
     }
 }
