@@ -16,9 +16,6 @@ namespace Assets.Scripts.Backpack
             gameObject.AddComponent<Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_key_icon");
         }
 
-        /// <summary>
-        /// Quest item: it cannot be used from the backpack, so Use always reports false.
-        /// </summary>
         public override bool Use()
         {
             return false;
