@@ -9,8 +9,6 @@ namespace Assets.Scripts.Animations
     /// </summary>
     public class Clip
     {
-        public const float DefaultDuration = 0.1f;
-
         private readonly string _name;
         private readonly List<Frame> _frames = new List<Frame>();
 
@@ -19,7 +17,7 @@ namespace Assets.Scripts.Animations
             _name = name;
         }
 
-        public void CreateFrame(Sprite sprite, float duration = DefaultDuration)
+        public void CreateFrame(Sprite sprite, float duration = 0.1f)
         {
             _frames.Add(new Frame(sprite, duration));
         }

@@ -1,5 +1,4 @@
 using Assets.Scripts.Utils;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Backpack

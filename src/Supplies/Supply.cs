@@ -1,5 +1,4 @@
 using Assets.Scripts.Map;
-using UnityEngine;
 
 namespace Assets.Scripts.Supplies
 {
