@@ -57,7 +57,8 @@ namespace Tests
             Assert.Equal(9 + 4 + 5, Command.Instance.Players[0].GetUnits().Distinct().Count());
             var wounded = Command.Instance.ActivePlayer.GetUnits().Where(u => !u.CanBeSelected).ToList();
             Assert.Equal(3, wounded.Count);
-            Assert.All(wounded, u => Assert.NotNull(u.GetComponentInChildren<WoundedBuff>()));
+            // Each with a bleeding mark above it.
+            Assert.All(wounded, u => Assert.NotNull(u.GetComponentInChildren<WoundedBuff>().GetComponent<SpriteRenderer>().sprite));
 
             game.Use("medic", "6s");
             game.Use("medic", "3s");

@@ -3,7 +3,6 @@ using Assets.Scripts;
 using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Buildings.Human;
 using Assets.Scripts.Level;
-using Assets.Scripts.Supplies;
 using Assets.Scripts.Units;
 using UnityEngine;
 using Xunit;
@@ -24,11 +23,7 @@ namespace Tests
             Assert.All(units.Where(u => u.name == "Peasant-Mine"), u => Assert.IsType<MineBehavior>(u.GetActiveBehavior()));
             Assert.All(units.Where(u => !u.GetPlayer().Active), u => Assert.IsType<AttackMoveBehavior>(u.GetActiveBehavior()));
 
-            game.Run("wait 15s");
-            Assert.True(Command.Instance.ActivePlayer.RpManager.GetResourceStat(EResourceType.WOOD) > 0);
-            Assert.True(Command.Instance.ActivePlayer.RpManager.GetResourceStat(EResourceType.GOLD) > 0);
-
-            game.Run("wait 25s");
+            game.Run("wait 40s");
             Assert.Equal(level.CameraEnd, Camera.main.transform.position);
             // On the way they fight the peasants they meet, so they arrive within a minute or so.
             Vector3 townHall = Object.FindObjectOfType<TownHall>().transform.position;

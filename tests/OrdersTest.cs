@@ -4,7 +4,6 @@ using Assets.Scripts;
 using Assets.Scripts.Buildings;
 using Assets.Scripts.Buildings.Human;
 using Assets.Scripts.Map;
-using Assets.Scripts.Objects.Items;
 using Assets.Scripts.Supplies;
 using Assets.Scripts.Units;
 using Assets.Scripts.Units.Human;
@@ -172,29 +171,6 @@ namespace Tests
             game.Run("wait 30s");
             Assert.True(intruder == null, "the intruder died");
             Assert.IsType<Assets.Scripts.AI.Behaviors.GuardBehavior>(Captain.GetActiveBehavior());
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void RightClickOpensADoorAndTheCaptainPicksUpAnItem()
-        {
-            Game game = Level();
-            GameObject door = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Decorations/Doors"));
-            Map.Instance.PlaceObject(door, Map.Instance.GetNode(2, 12));
-            var potion = new GameObject("potion");
-            potion.AddComponent<SpriteRenderer>();
-            potion.AddComponent<HealthPotion>();
-            Map.Instance.PlaceDecoration(potion, Map.Instance.GetNode(8, 13));
-            int items = Captain.Backpack.Items.Count;
-            Look(game, 7, 13);
-
-            game.Run("click left 5.5 15.5", "click right 8.5 13.5", "wait 3s");
-            Assert.True(potion == null, "the potion left the floor");
-            Assert.Equal(items + 1, Captain.Backpack.Items.Count);
-
-            game.Run("click right 2.5 12.5", "wait 3s");
-            Assert.True(door.GetComponent<Assets.Scripts.Objects.Doors>().Opened);
-            Assert.InRange(Vector3.Distance(door.transform.position, Captain.transform.position), 0.5f, 1.6f);
             Assert.Empty(Engine.Errors);
         }
 

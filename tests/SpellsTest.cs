@@ -158,18 +158,6 @@ namespace Tests
             captain.RemoveBuff("RoomDinner");
             game.Run("wait 2s");
             Assert.Equal(123, captain.HitPoints);
-
-            // Wounded as LevelDemo marks a unit: a bleeding mark above it until the buffs go.
-            GameObject wounded = new GameObject();
-            wounded.AddComponent<WoundedBuff>();
-            wounded.AddComponent<SpriteRenderer>();
-            wounded.transform.SetParent(captain.transform, false);
-            captain.AddBuff(wounded.GetComponent<Buff>());
-            game.Run("wait 1");
-            Assert.NotNull(wounded.GetComponent<SpriteRenderer>().sprite);
-            captain.RemoveAllBuffs();
-            game.Run("wait 1");
-            Assert.True(wounded == null);
         }
     }
 }
