@@ -18,15 +18,14 @@ namespace Tests
         /// <summary>LevelOne with the Captain selected; he carries its two potions.</summary>
         static Unit StartWithCaptain(out Game game)
         {
-            game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 10", "click left 5.5 15.5");
-            return GameObject.Find("captain").GetComponent<Unit>();
+            game = TestGame.Start("LevelOne", "press Space", "wait 10", "click left 5.5 15.5");
+            return TestGame.Find<Unit>("captain");
         }
 
         /// <summary>The labels of the items the backpack panel shows, slot by slot.</summary>
         static string[] Slots()
         {
-            return Enumerable.Range(1, 10).Select(i => GameObject.Find("ItemHolder" + i).GetComponent<ItemHolder>().GetGameObject())
+            return Enumerable.Range(1, 10).Select(i => TestGame.Find<ItemHolder>("ItemHolder" + i).GetGameObject())
                 .Where(item => item != null).Select(item => item.GetComponent<BackpackItem>().Label).ToArray();
         }
 
@@ -52,11 +51,11 @@ namespace Tests
 
             Assert.Equal(new[] { "Health Potion", "Large Health Potion", "Captains Sword", "Emerald Ring", "Heavy Shoulders",
                 "Health Potion", "Key", "Gem of Order", "Scroll of Rage" }, Slots());
-            GameObject scroll = GameObject.Find("ItemHolder9").GetComponent<ItemHolder>().GetGameObject();
+            GameObject scroll = TestGame.Find<ItemHolder>("ItemHolder9").GetGameObject();
             Assert.Equal(SpriteManager.Instance.GetSprite(Assets.Scripts.Enums.Race.Human, "item_scroll_icon").name, scroll.GetComponent<Image>().sprite.name);
 
             var corners = new Vector3[4];
-            GameObject.Find("ItemHolder9").GetComponent<RectTransform>().GetWorldCorners(corners);
+            TestGame.Find<RectTransform>("ItemHolder9").GetWorldCorners(corners);
             Engine.MouseMove((corners[0] + corners[2]) * 0.5f);
             game.Run("wait 1");
             Assert.Contains("ItemLabel: Scroll of Rage", game.Texts());
@@ -73,8 +72,8 @@ namespace Tests
             game.Run("wait 1");
 
             Assert.Contains("HealthBarText: 380/430", game.Texts());
-            Assert.Equal("4<color=green> +1</color>", SpellsTest.Stat("DefenseContainer"));
-            Assert.Equal("14-22<color=green> +5</color>", SpellsTest.Stat("DamageContainer"));
+            Assert.Equal("4<color=green> +1</color>", TestGame.Stat("DefenseContainer"));
+            Assert.Equal("14-22<color=green> +5</color>", TestGame.Stat("DamageContainer"));
         }
 
         [Fact]
@@ -90,11 +89,11 @@ namespace Tests
             // The scroll moved up a slot: the last one is empty now.
             game.Run("click ui ItemHolder4", "click ui ItemHolder2");
             Assert.Equal(new[] { "Large Health Potion", "Emerald Ring", "Scroll of Rage" }, Slots());
-            Assert.Equal("14-22", SpellsTest.Stat("DamageContainer"));
+            Assert.Equal("14-22", TestGame.Stat("DamageContainer"));
 
             game.Run("click ui ItemHolder3");
             Assert.Equal(new[] { "Large Health Potion", "Emerald Ring" }, Slots());
-            Assert.Equal("14-22<color=green> +10</color>", SpellsTest.Stat("DamageContainer"));
+            Assert.Equal("14-22<color=green> +10</color>", TestGame.Stat("DamageContainer"));
             Assert.Equal(200, captain.HitPoints);
         }
     }

@@ -7,8 +7,7 @@ namespace Tests
         [Fact]
         public void SpaceOpensTheLevelScene()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("wait 10");
+            var game = TestGame.Start("LevelOne", "wait 10");
             Assert.Equal("Briefing", game.SceneName);
 
             game.Run("press Space");

@@ -9,8 +9,7 @@ namespace Tests
         [Fact]
         public void ArrowsAndScreenEdgesPanInsideTheMapAndSpaceFollowsUntilAPan()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 1s", "click left 5.5 15.5");
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1s", "click left 5.5 15.5");
             Transform camera = Command.Instance.transform;
 
             // The view is 20 x 11.25 units: on the 40 x 30 map its centre stays within x 10..30.

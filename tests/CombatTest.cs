@@ -13,12 +13,10 @@ namespace Tests
         [Fact]
         public void IdleUnitsFightAnEnemyInReachAndTheDeadLeaveACorpseAndTheirPlayersLists()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 1");
-            Player human = Command.Instance.ActivePlayer;
-            Player chaos = Command.Instance.Players.First(p => p != human);
-            Selectable footman = CommandTest.Spawn("Units/Human/Footman", human, 30, 10);
-            Selectable lancer = CommandTest.Spawn("Units/Chaos/Lancer", chaos, 31, 10);
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            Player chaos = TestGame.Chaos;
+            Selectable footman = TestGame.Spawn<Selectable>("Units/Human/Footman", TestGame.Human, 30, 10);
+            Selectable lancer = TestGame.Spawn<Selectable>("Units/Chaos/Lancer", chaos, 31, 10);
             footman.DamageMin = footman.DamageMax = 20;
             lancer.DamageMin = lancer.DamageMax = 0;
             lancer.Defense = 3;
@@ -29,10 +27,10 @@ namespace Tests
             game.Run("wait 0.2s");
             Assert.IsType<AttackBehavior>(footman.GetActiveBehavior());
 
-            for (int i = 0; i < 100 && lancer.HitPoints == 24; i++) game.RunFrames(1);
+            game.Until(() => lancer.HitPoints != 24, 100);
             // 20 damage, less 10% for each of the 3 defense points.
             Assert.Equal(10, lancer.HitPoints);
-            for (int i = 0; i < 200 && !lancer.IsState(State.Die); i++) game.RunFrames(1);
+            game.Until(() => lancer.IsState(State.Die), 200);
             Assert.Equal("die", lancer.AnimPlayer.activeClip.GetName());
             Assert.Equal(3, chaos.GetUnits().Count);
 

@@ -1,45 +1,32 @@
 using System.Linq;
 using Assets.Scripts;
-using Assets.Scripts.Enums;
 using Assets.Scripts.Map;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
     /// <summary>The player's hand on the LevelOne scene: selection, control groups, cursor, pause.</summary>
     public class CommandTest
     {
-        /// <summary>A unit or building from its prefab, owned by the player, placed on cell x, y.</summary>
-        internal static Selectable Spawn(string prefab, Player owner, int x, int y)
+        static Game Level()
         {
-            var go = Object.Instantiate(Resources.Load<GameObject>("Prefabs/" + prefab));
-            go.GetComponent<Selectable>().SetPlayer(owner);
-            Map.Instance.PlaceObject(go, Map.Instance.GetNode(x, y));
-            return go.GetComponent<Selectable>();
-        }
-
-        static Game Level(out Player human, out Player chaos)
-        {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 3s");
-            human = Command.Instance.ActivePlayer;
-            chaos = Command.Instance.Players.First(p => p != Command.Instance.ActivePlayer);
-            return game;
+            return TestGame.Start("LevelOne", "press Space", "wait 3s");
         }
 
         [Fact]
         public void BoxSelectsUpToTwelveOwnUnitsStrongestFirstElseABuildingAndAClickClears()
         {
-            var game = Level(out Player human, out Player chaos);
-            var rangers = Enumerable.Range(6, 6).Select(x => Spawn("Units/Human/Ranger", human, x, 16)).ToList();
-            var footmen = Enumerable.Range(6, 6).Select(x => Spawn("Units/Human/Footman", human, x, 17)).ToList();
-            Selectable lancer = Spawn("Units/Chaos/Lancer", chaos, 12, 16);
-            Selectable farm = Spawn("Building/Human/Farm", human, 15, 18);
+            var game = Level();
+            var rangers = Enumerable.Range(6, 6).Select(x => Spawn<Selectable>("Units/Human/Ranger", Human, x, 16)).ToList();
+            var footmen = Enumerable.Range(6, 6).Select(x => Spawn<Selectable>("Units/Human/Footman", Human, x, 17)).ToList();
+            Selectable lancer = Spawn<Selectable>("Units/Chaos/Lancer", Chaos, 12, 16);
+            Selectable farm = Spawn<Selectable>("Building/Human/Farm", Human, 15, 18);
             game.Run("wait 2", "drag left 4 14 13 18");
 
-            var selected = human.GetSelected();
+            var selected = Human.GetSelected();
             // The captain and the first 11 own units met, sorted by power: the last footman is left out.
             Assert.Equal(new[] { 10, 2, 2, 2, 2, 2, 1, 1, 1, 1, 1, 1 }, selected.Select(s => s.Power));
             Assert.True(selected.Skip(1).ToHashSet().SetEquals(footmen.Take(5).Concat(rangers)));
@@ -49,17 +36,17 @@ namespace Tests
             Assert.NotNull(GameObject.Find("UnitsListContainer"));
 
             game.Run("drag left 5 15 5.8 15.8");
-            Assert.Equal("captain", human.GetSelected().Single().name);
+            Assert.Equal("captain", Human.GetSelected().Single().name);
             Assert.Null(GameObject.Find("UnitsListContainer"));
             var texts = game.Texts().ToList();
             foreach (string text in new[] { "PortraitText: Captain", "HealthBarText: 380/380", "Text: 14-22", "Text: 4", "Text: 1" })
                 Assert.Contains(text, texts);
 
             game.Run("drag left 14.5 17.5 16 19");
-            Assert.Same(farm, human.GetSelected().Single());
+            Assert.Same(farm, Human.GetSelected().Single());
 
             game.Run("click left 9 20");
-            Assert.Empty(human.GetSelected());
+            Assert.Empty(Human.GetSelected());
             Assert.False(farm.Selector.activeSelf);
             Assert.Null(GameObject.Find("UnitDetailContainer"));
             Assert.Empty(Engine.Errors);
@@ -68,12 +55,12 @@ namespace Tests
         [Fact]
         public void CtrlDigitStoresRecallDropsTheDeadAndTabMovesToTheNextKind()
         {
-            var game = Level(out Player human, out Player chaos);
-            Selectable footman = Spawn("Units/Human/Footman", human, 7, 17);
-            Selectable ranger = Spawn("Units/Human/Ranger", human, 8, 17);
+            var game = Level();
+            Selectable footman = Spawn<Selectable>("Units/Human/Footman", Human, 7, 17);
+            Selectable ranger = Spawn<Selectable>("Units/Human/Ranger", Human, 8, 17);
             game.Run("wait 2", "drag left 4 14 9 18", "key down LeftControl", "press Alpha3", "key up LeftControl");
             game.Run("click left 9 20", "press Alpha3");
-            Assert.Equal(new[] { "captain", footman.name, ranger.name }, human.GetSelected().Select(s => s.name));
+            Assert.Equal(new[] { "captain", footman.name, ranger.name }, Human.GetSelected().Select(s => s.name));
             Assert.Equal("Captain", Command.Instance.GetCurrentlySelectedGroup().selectedUnits.Single().GetType().Name);
 
             game.Run("press Tab");
@@ -85,15 +72,15 @@ namespace Tests
             // A unit that died since the group was stored is not recalled.
             footman.ChangeHp(-1000);
             game.Run("wait 3s", "click left 9 20", "press Alpha3");
-            Assert.Equal(new[] { "captain", ranger.name }, human.GetSelected().Select(s => s.name));
+            Assert.Equal(new[] { "captain", ranger.name }, Human.GetSelected().Select(s => s.name));
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
         public void CursorIsGreenOverOwnUnitsRedOverOthersYellowOverAUsableObject()
         {
-            var game = Level(out Player human, out Player chaos);
-            Spawn("Units/Chaos/Lancer", chaos, 12, 16);
+            var game = Level();
+            Spawn<Selectable>("Units/Chaos/Lancer", Chaos, 12, 16);
             var doors = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Decorations/Doors"));
             Map.Instance.PlaceObject(doors, Map.Instance.GetNode(8, 13));
             game.Run("wait 2");
@@ -111,7 +98,7 @@ namespace Tests
         [Fact]
         public void EscapePausesAndUnpauses()
         {
-            var game = Level(out _, out _);
+            var game = Level();
             Transform hunter = GameObject.Find("hunter-guarding-1").transform;
 
             game.Run("press Escape");

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts;
 using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Units.Human;
 using Host;
@@ -17,14 +16,13 @@ namespace Tests
     {
         static Game StartWithoutEnemies()
         {
-            var game = TestGame.Start("LevelSampleOutside");
-            game.Run("press Space", "wait 1");
+            var game = TestGame.Start("LevelSampleOutside", "press Space", "wait 1");
             UnityEngine.Object.Destroy(GameObject.Find("hunter"));
             UnityEngine.Object.Destroy(GameObject.Find("lancer"));
             return game;
         }
 
-        static int Stat(EResourceType type) { return Command.Instance.ActivePlayer.RpManager.GetResourceStat(type); }
+        static int Stat(EResourceType type) { return TestGame.Human.RpManager.GetResourceStat(type); }
 
         static Peasant[] Peasants(string name)
         {

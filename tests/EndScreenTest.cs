@@ -1,4 +1,3 @@
-using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Units;
 using UnityEngine;
@@ -11,8 +10,7 @@ namespace Tests
         [Fact]
         public void WinningOrLosingShowsTheEndScreenWhereSpaceRestartsAndQQuits()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 1");
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
             Object.Destroy(GameObject.Find("hunter-guarding-1"));
             Object.Destroy(GameObject.Find("hunter-guarding-2"));
             game.Run("wait 5.5s");
@@ -24,7 +22,7 @@ namespace Tests
             Assert.DoesNotContain("StateText: VICTORY!", game.Texts());
             Assert.NotNull(GameObject.Find("hunter-guarding-1"));
 
-            foreach (Unit unit in Command.Instance.ActivePlayer.GetUnits().ToArray()) Object.Destroy(unit.gameObject);
+            foreach (Unit unit in TestGame.Human.GetUnits().ToArray()) Object.Destroy(unit.gameObject);
             game.Run("wait 5.5s");
             Assert.Contains("StateText: DEFEAT!", game.Texts());
             Assert.Equal("defeat", Command.Instance.GetComponent<AudioSource>().clip.name);

@@ -18,8 +18,7 @@ namespace Tests
         [Fact]
         public void GuardsPatrolCaptainRetreatsAndTheMedicHealsTheAmbushWounded()
         {
-            var game = TestGame.Start("LevelDemo");
-            game.Run("press Space", "wait 1");
+            var game = TestGame.Start("LevelDemo", "press Space", "wait 1");
             var routes = new List<(Unit guard, Node start, Node end)>();
             foreach (string route in new[] { "lancer_1", "lancer_2", "lancer_3", "lancer_4", "lancer_5", "hunter_1", "hunter_2", "necromancer_1", "necromancer_2" })
             {
@@ -28,7 +27,7 @@ namespace Tests
                 Assert.IsType<GuardBehavior>(guard.GetActiveBehavior());
                 routes.Add((guard, start, Demo.Cell("event_guard_" + route.Replace("_", "_end_"))));
             }
-            Captain captain = Demo.Captain;
+            Captain captain = TestGame.Find<Captain>("Captain");
             Assert.False(captain.CanBeSelected);
 
             // Each guard walks to its end marker and back; meanwhile the Captain retreats.
@@ -46,16 +45,16 @@ namespace Tests
             Assert.Equal(9, back.Count);
             Assert.Same(Demo.Cell("event_captain_end"), captain.GetNode());
             Assert.True(captain.CanBeSelected);
-            Assert.False(Demo.Get<Doors>("wooden_doors_retreat").Opened);
-            Assert.False(Demo.Get<Doors>("wooden_doors_retreat").CanBeOpened);
+            Assert.False(TestGame.Find<Doors>("wooden_doors_retreat").Opened);
+            Assert.False(TestGame.Find<Doors>("wooden_doors_retreat").CanBeOpened);
 
             // The ambush: the Captain, carrying the medic potion, walks onto its marker.
             captain.Backpack.AddItem(new GameObject("MedicPotionItem").AddComponent<MedicPotionItem>());
             game.Run("click left 7.5 15.5");
             game.RightClick(GameObject.Find("event_ambush_1").transform.position, "12s");
-            Assert.Equal(1 + 3 + 2 + 3, Command.Instance.ActivePlayer.GetUnits().Distinct().Count());
+            Assert.Equal(1 + 3 + 2 + 3, TestGame.Human.GetUnits().Distinct().Count());
             Assert.Equal(9 + 4 + 5, Command.Instance.Players[0].GetUnits().Distinct().Count());
-            var wounded = Command.Instance.ActivePlayer.GetUnits().Where(u => !u.CanBeSelected).ToList();
+            var wounded = TestGame.Human.GetUnits().Where(u => !u.CanBeSelected).ToList();
             Assert.Equal(3, wounded.Count);
             // Each with a bleeding mark above it.
             Assert.All(wounded, u => Assert.NotNull(u.GetComponentInChildren<WoundedBuff>().GetComponent<SpriteRenderer>().sprite));

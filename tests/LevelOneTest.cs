@@ -13,25 +13,23 @@ namespace Tests
         [Fact]
         public void StartsWithThePlayersCaptainAndTwoGuardingHunters()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 2s");
+            TestGame.Start("LevelOne", "press Space", "wait 2s");
 
-            Unit captain = GameObject.Find("captain").GetComponent<Unit>();
-            Assert.Same(Command.Instance.ActivePlayer, captain.GetPlayer());
+            Unit captain = TestGame.Find<Unit>("captain");
+            Assert.Same(TestGame.Human, captain.GetPlayer());
             Assert.Equal(2, captain.Backpack.Items.Count);
             // The camera is on him, as near as the map's edge allows.
             Assert.Equal(10, Command.Instance.transform.position.x, 0.1);
             Assert.Equal(15.5, Command.Instance.transform.position.y, 0.1);
-            Assert.IsType<GuardBehavior>(GameObject.Find("hunter-guarding-1").GetComponent<Unit>().GetActiveBehavior());
-            Assert.IsType<GuardBehavior>(GameObject.Find("hunter-guarding-2").GetComponent<Unit>().GetActiveBehavior());
+            Assert.IsType<GuardBehavior>(TestGame.Find<Unit>("hunter-guarding-1").GetActiveBehavior());
+            Assert.IsType<GuardBehavior>(TestGame.Find<Unit>("hunter-guarding-2").GetActiveBehavior());
         }
 
         [Fact]
         public void CellDoorsSendThePeasantsToTheArmourRackWhereTheyBecomeSoldiers()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 2", "click left 5.5 15.5", "key down DownArrow", "wait 1s", "key up DownArrow");
-            Player human = Command.Instance.ActivePlayer;
+            var game = TestGame.Start("LevelOne", "press Space", "wait 2", "click left 5.5 15.5", "key down DownArrow", "wait 1s", "key up DownArrow");
+            Player human = TestGame.Human;
 
             game.Run("click right 10.5 6.5", "wait 10s");
             Assert.Null(GameObject.Find("peasant-1"));

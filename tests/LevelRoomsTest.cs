@@ -6,19 +6,16 @@ using Assets.Scripts.Objects;
 using Assets.Scripts.Units;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
     public class LevelRoomsTest
     {
-        static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
-
         /// <summary>Runs frames until a player sees that text (at most the given seconds).</summary>
         static bool Shows(Host.Game game, string text, float seconds)
         {
-            for (int i = 0; i < seconds / 0.02f; i++, game.RunFrames(1))
-                if (game.Texts().Any(t => t.Contains(text))) return true;
-            return false;
+            return game.Until(() => game.Texts().Any(t => t.Contains(text)), (int)(seconds / 0.02f));
         }
 
         static void Interact(string name, Unit unit) { Find<Interactive>(name).Interact(unit); }
@@ -39,17 +36,16 @@ namespace Tests
         [Fact]
         public void TheIntroTheBaseTheRoomsTheDoorsTheJailsAndTheGemReturnedWinAtTheEnd()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
-            Command.Instance.Players.First(p => !p.Active).Bot.enabled = false;
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            Chaos.Bot.enabled = false;
             Assert.Null(GameObject.Find("MapContainer"));
             Assert.True(Command.Instance.CameraControl.InputLocked);
 
-            BotTest.Pass(game, 60);
+            game.Pass(60);
             Assert.Null(GameObject.Find("IntroCaptain"));
             Assert.Same(Find<Placeable>("event-circle-of-power").Node, Find<Unit>("Seargant").Node);
             Assert.NotNull(GameObject.Find("MapContainer"));
-            Assert.Contains(Command.Instance.ActivePlayer.GetUnits(), u => u.name.EndsWith("(Clone)"));
+            Assert.Contains(Human.GetUnits(), u => u.name.EndsWith("(Clone)"));
             Assert.IsType<ChopBehavior>(Find<Unit>("Peasant").GetActiveBehavior());
             Assert.IsType<MineBehavior>(Find<Unit>("Peasant-Mine").GetActiveBehavior());
             int left = Find<LevelRooms>("Main Camera").GetRemainingTime();
@@ -57,8 +53,7 @@ namespace Tests
             Assert.Contains(string.Format("UIText(Clone): {0:00}:{1:00}", left / 60, left % 60), game.Texts());
 
             // The trap room arms its spike traps; the Captain needs the Key for its door.
-            Player human = Command.Instance.ActivePlayer;
-            RoomTest.Spawn("Human/Footman", human, 28, 5);
+            Spawn<Unit>("Units/Human/Footman", Human, 28, 5);
             Assert.True(Shows(game, "Traps are now activated.", 12));
             Assert.All(Object.FindObjectsOfType<SpikeTrap>(), t => Assert.True(t.Activated));
             Unit captain = Find<Unit>("Captain");
@@ -74,14 +69,14 @@ namespace Tests
             Interact("jail_doors_3", captain);
             game.Run("wait 5s");
             Assert.Null(GameObject.Find("jail_2_peasant_1"));
-            Assert.Equal(2, Near(human, "Ranger", "jail_rack_armor_4", 2));
+            Assert.Equal(2, Near(Human, "Ranger", "jail_rack_armor_4", 2));
 
             // The side quests: a minimap marker at 240 s, gone when the storage doors open; one at 480 s.
             LevelRooms level = Find<LevelRooms>("Main Camera");
-            BotTest.Pass(game, level.GetRemainingTime() - 475);
+            game.Pass(level.GetRemainingTime() - 475);
             Assert.Single(Object.FindObjectsOfType<Assets.Scripts.UI.MiniMapMarker>());
             Interact("storage_room_doors", captain);
-            BotTest.Pass(game, level.GetRemainingTime() - 235);
+            game.Pass(level.GetRemainingTime() - 235);
             Assert.Single(Object.FindObjectsOfType<Assets.Scripts.UI.MiniMapMarker>());
             Interact("jail_doors_1", captain);
             game.Run("wait 1");
@@ -89,8 +84,8 @@ namespace Tests
             Assert.All(Enumerable.Range(0, 4), i => Assert.False(Find<Unit>("prisoner-" + i).CanBeSelected));
             Interact("jail_doors_2", captain);
             game.Run("wait 8s");
-            Assert.Equal(2, Near(human, "Footman", "jail_rack_armor_2", 2.5f));
-            Assert.Equal(2, Near(human, "Ranger", "jail_rack_armor_2", 2.5f));
+            Assert.Equal(2, Near(Human, "Footman", "jail_rack_armor_2", 2.5f));
+            Assert.Equal(2, Near(Human, "Ranger", "jail_rack_armor_2", 2.5f));
 
             // The Gem, brought to the circle of power, wins when the time runs out.
             Find<Pickable>("Gem").Pick(captain);
@@ -98,55 +93,51 @@ namespace Tests
             game.Run("wait 2s");
             Walk(captain, Find<Placeable>("event-circle-of-power").Node);
             Assert.True(Shows(game, "The Eye of Order is secured!", 30));
-            BotTest.Pass(game, level.GetRemainingTime() + 1);
+            game.Pass(level.GetRemainingTime() + 1);
             Assert.Contains("StateText: VICTORY!", game.Texts());
         }
 
         [Fact]
         public void LosingTheSecondLastRoomWarnsAndLosingEveryRoomLoses()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
-            Player human = Command.Instance.ActivePlayer, chaos = Command.Instance.Players.First(p => !p.Active);
-            chaos.Bot.enabled = false;
-            Unit footman = RoomTest.Spawn("Human/Footman", human, 13, 19);
-            BotTest.Pass(game, 60);
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            Chaos.Bot.enabled = false;
+            Unit footman = Spawn<Unit>("Units/Human/Footman", Human, 13, 19);
+            game.Pass(60);
 
             Object.Destroy(footman.gameObject);
-            RoomTest.Spawn("Chaos/Lancer", chaos, 13, 19);
+            Spawn<Unit>("Units/Chaos/Lancer", Chaos, 13, 19);
             Assert.True(Shows(game, "We have lost the armory!", 15));
             Assert.True(Shows(game, "We must defend the castle exit", 4));
 
             // No one is left to hold the castle entrance.
             Find<Assets.Scripts.Buildings.Building>("Barrack").enabled = false;
-            foreach (Unit unit in human.GetUnits().Where(u => u.name == "Seargant" || u.name.EndsWith("(Clone)")))
+            foreach (Unit unit in Human.GetUnits().Where(u => u.name == "Seargant" || u.name.EndsWith("(Clone)")))
                 Object.Destroy(unit.gameObject);
-            RoomTest.Spawn("Chaos/Lancer", chaos, 16, 12);
+            Spawn<Unit>("Units/Chaos/Lancer", Chaos, 16, 12);
             game.Run("wait 10s");
             Assert.DoesNotContain("StateText: DEFEAT!", game.Texts());
             game.Run("wait 1.5s");
             Assert.Contains("StateText: DEFEAT!", game.Texts());
-            Assert.Null(RoomTest.Room("EntranceRoom").GetOwner());
+            Assert.Null(Find<Assets.Scripts.Environment.Room>("EntranceRoom").GetOwner());
         }
 
         [Fact]
         public void LosingTheCaptainOrTheTimeWithoutTheGemLoses()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
-            BotTest.Pass(game, 60);
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            game.Pass(60);
             Assert.DoesNotContain("StateText: DEFEAT!", game.Texts());
             Find<Unit>("Captain").Die();
             game.Run("wait 3s");
             Assert.Contains("StateText: DEFEAT!", game.Texts());
 
-            game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
-            Command.Instance.Players.First(p => !p.Active).Bot.enabled = false;
-            BotTest.Pass(game, 60);
-            BotTest.Pass(game, Find<LevelRooms>("Main Camera").GetRemainingTime() - 2);
+            game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            Chaos.Bot.enabled = false;
+            game.Pass(60);
+            game.Pass(Find<LevelRooms>("Main Camera").GetRemainingTime() - 2);
             Assert.DoesNotContain("StateText: DEFEAT!", game.Texts());
-            BotTest.Pass(game, 3);
+            game.Pass(3);
             Assert.Contains("StateText: DEFEAT!", game.Texts());
         }
     }

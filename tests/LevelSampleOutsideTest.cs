@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts;
 using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Buildings.Human;
 using Assets.Scripts.Level;
@@ -14,8 +13,7 @@ namespace Tests
         [Fact]
         public void CameraGlidesPeasantsChopAndMineAndTheEnemiesAttackMoveToTheTownHall()
         {
-            var game = TestGame.Start("LevelSampleOutside");
-            game.Run("press Space", "wait 5");
+            var game = TestGame.Start("LevelSampleOutside", "press Space", "wait 5");
             var level = Camera.main.GetComponent<LevelSampleOutside>();
             Unit[] units = Object.FindObjectsOfType<Unit>();
             Assert.True(Vector3.Distance(level.CameraStart, Camera.main.transform.position) < 0.5f);
@@ -28,9 +26,7 @@ namespace Tests
             // On the way they fight the peasants they meet, so they arrive within a minute or so.
             Vector3 townHall = Object.FindObjectOfType<TownHall>().transform.position;
             Unit[] enemies = units.Where(u => !u.GetPlayer().Active).ToArray();
-            for (int frame = 0; frame < 3000 && !enemies.All(u => Vector3.Distance(townHall, u.transform.position) < 4); frame++)
-                game.RunFrames(1);
-            Assert.All(enemies, u => Assert.True(Vector3.Distance(townHall, u.transform.position) < 4));
+            Assert.True(game.Until(() => enemies.All(u => Vector3.Distance(townHall, u.transform.position) < 4), 3000));
         }
     }
 }

@@ -12,8 +12,7 @@ namespace Tests
         [Fact]
         public void BuildMapThenPlaceAndEraseAUnit()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 1");
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
             Engine.Errors.Clear();
             Map map = Map.Instance;
             var grass = new GameObject("grass");
@@ -31,7 +30,7 @@ namespace Tests
             Assert.Null(map.GetNode(40, 0));
 
             var footman = new GameObject("footman").AddComponent<Footman>();
-            Player human = Command.Instance.ActivePlayer;
+            Player human = TestGame.Human;
             Node node = map.GetNode(2, 3);
             map.PlaceEditorGameObject(new Vector3(2.3f, 3.7f), footman.gameObject, human);
             game.Run("wait 2");

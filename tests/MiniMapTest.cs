@@ -12,9 +12,8 @@ namespace Tests
         [Fact]
         public void ShowsTheExploredCellsAndAClickCentresTheCameraThere()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 1.2s");
-            Texture2D texture = GameObject.Find("MiniMap").GetComponent<Image>().sprite.texture;
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1.2s");
+            Texture2D texture = TestGame.Find<Image>("MiniMap").sprite.texture;
             // 40 x 30 cells on 256 x 256 pixels: 6 pixels a cell, 8 from the left, 38 from the bottom.
             Color Cell(int x, int y) => texture.GetPixel(x * 6 + 8 + 3, y * 6 + 38 + 3);
 

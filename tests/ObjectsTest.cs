@@ -7,6 +7,7 @@ using Assets.Scripts.Units.Human;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
@@ -15,14 +16,8 @@ namespace Tests
     {
         public static Game Start()
         {
-            var game = TestGame.Start("LevelDemo");
-            game.Run("press Space", "wait 11s", "click left 7.5 15.5");
-            return game;
+            return TestGame.Start("LevelDemo", "press Space", "wait 11s", "click left 7.5 15.5");
         }
-
-        public static Captain Captain { get { return GameObject.Find("Captain").GetComponent<Captain>(); } }
-
-        public static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
         public static Node Cell(string name) { return Map.Instance.GetNodeFromVector(GameObject.Find(name).transform.position); }
 
@@ -42,7 +37,7 @@ namespace Tests
         public void DoorOpensForAUnitUnlessLockedAndBlocksAgainOnceClosed()
         {
             var game = Demo.Start();
-            var retreat = Demo.Get<Doors>("wooden_doors_retreat");
+            var retreat = Find<Doors>("wooden_doors_retreat");
             Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/tilesets/dungeon/wooden_door");
             // Closed and locked by LevelDemo once the Captain had walked through it.
             Assert.False(retreat.Opened);
@@ -54,7 +49,7 @@ namespace Tests
             Assert.False(Demo.Cell("wooden_doors_retreat").IsWalkable());
 
             game.Use("alchemist_doors", "4s");
-            var doors = Demo.Get<Doors>("alchemist_doors");
+            var doors = Find<Doors>("alchemist_doors");
             Assert.True(doors.Opened);
             Assert.Same(sprites[1], doors.GetComponent<SpriteRenderer>().sprite);
             Assert.Same(Resources.Load<AudioClip>("Sound/environment/wooden-door-open"), doors.GetComponent<AudioSource>().clip);
@@ -66,15 +61,15 @@ namespace Tests
         public void LeverSlidesHiddenDoorsAndMagicDoorsLetInOnlyTheRatsKey()
         {
             var game = Demo.Start();
-            var hidden = Demo.Get<HiddenDoors>("hidden_doors_1");
+            var hidden = Find<HiddenDoors>("hidden_doors_1");
             Node from = hidden.Node;
             game.Use("lever_hidden_doors_1", "6s");
             Assert.Equal(new Vector3(11.5f, 18.5f), hidden.transform.position);
-            Assert.Equal(new Vector3(11.5f, 19.5f), Demo.Get<HiddenDoors>("hidden_doors_2").transform.position);
+            Assert.Equal(new Vector3(11.5f, 19.5f), Find<HiddenDoors>("hidden_doors_2").transform.position);
             Assert.Same(hidden.gameObject, Map.Instance.GetNode(11, 18).GameEntity);
             Assert.True(from.IsWalkable());
 
-            Captain captain = Demo.Captain;
+            Captain captain = Find<Captain>("Captain");
             game.Use("magic_doors_trap", "5s");
             Assert.Equal(captain.GetMaxHitpoints() - 15, captain.HitPoints);
             Assert.False(Demo.Cell("magic_doors_trap").IsWalkable());
@@ -115,7 +110,7 @@ namespace Tests
         public void TrapTorchTogglesAndItsFakeTrapsMarksFollowIt()
         {
             var game = Demo.Start();
-            var torch = Demo.Get<Torch>("trap_torch_3");
+            var torch = Find<Torch>("trap_torch_3");
             game.Use("trap_torch_3", "9s");
             Assert.True(torch.Burning);
             Assert.Equal(3f, GameObject.Find("spike_trap_fake_14").GetComponentInChildren<Light>().intensity);
@@ -131,12 +126,12 @@ namespace Tests
         public void SpikeAreaSealsAndDarkensOnEntryAndOnlyItsArmedTrapHurts()
         {
             var game = Demo.Start();
-            var door = Demo.Get<HiddenDoors>("hidden_doors_3");
+            var door = Find<HiddenDoors>("hidden_doors_3");
             Light light = Command.Instance.CameraControl.Light;
             game.Use("lever_hidden_doors_2", "6s");
             Assert.Equal(new Vector3(12.5f, 16.5f), door.transform.position);
 
-            Captain captain = Demo.Captain;
+            Captain captain = Find<Captain>("Captain");
             game.RightClick(new Vector3(16.5f, 15.5f), "6s");
             Assert.Equal(new Vector3(13.5f, 15.5f), door.transform.position);
             Assert.True(light.intensity <= 0);

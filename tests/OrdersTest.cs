@@ -10,33 +10,21 @@ using Assets.Scripts.Units.Human;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
     /// <summary>The orders of the action bar, building and training (issue 5), in LevelOne.</summary>
     public class OrdersTest
     {
-        static Player Human { get { return Command.Instance.ActivePlayer; } }
-        static Player Chaos { get { return Command.Instance.Players.First(p => !p.Active); } }
-        static Unit Captain { get { return GameObject.Find("captain").GetComponent<Unit>(); } }
+        static Unit Captain { get { return Find<Unit>("captain"); } }
 
         static int Gold { get { return Human.RpManager.GetResourceStat(EResourceType.GOLD); } }
         static int Wood { get { return Human.RpManager.GetResourceStat(EResourceType.WOOD); } }
 
         static Game Level()
         {
-            Game game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 2");
-            return game;
-        }
-
-        /// <summary>A copy of the prefab on cell (x, y), owned by the player, as a level script places one.</summary>
-        static T Spawn<T>(string prefab, Player player, int x, int y) where T : Selectable
-        {
-            GameObject go = Object.Instantiate(Resources.Load<GameObject>("Prefabs/" + prefab));
-            go.GetComponent<Selectable>().SetPlayer(player);
-            Map.Instance.PlaceObject(go, Map.Instance.GetNode(x, y));
-            return go.GetComponent<T>();
+            return TestGame.Start("LevelOne", "press Space", "wait 2");
         }
 
         /// <summary>Centres the camera, so that clicks near the point miss the screen edges and the HUD.</summary>

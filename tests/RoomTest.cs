@@ -8,6 +8,7 @@ using Assets.Scripts.UI;
 using Assets.Scripts.Units;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 using BannerState = Assets.Scripts.Objects.State;
 using Goal = Assets.Scripts.Level.Objectives.State;
 
@@ -16,56 +17,43 @@ namespace Tests
     /// <summary>Rooms, the objective screen and the messages, in the LevelRooms scene.</summary>
     public class RoomTest
     {
-        /// <summary>A unit placed on the cell as SpawnNode places one; it starts next frame.</summary>
-        public static Unit Spawn(string prefab, Player player, int x, int y)
-        {
-            GameObject unit = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Units/" + prefab));
-            unit.GetComponent<Unit>().SetPlayer(player);
-            Assets.Scripts.Map.Map.Instance.PlaceObject(unit, Assets.Scripts.Map.Map.Instance.GetNode(x, y));
-            return unit.GetComponent<Unit>();
-        }
-
-        public static Room Room(string name) { return GameObject.Find(name).GetComponent<Room>(); }
-
         static string[] Markers(Placeable placeable)
         {
             return placeable.transform.Cast<Transform>().Where(t => t.GetComponent<Exclamation>() != null).Select(t => t.name).ToArray();
         }
 
-        static BannerState Banner(string name) { return GameObject.Find(name).GetComponent<Banner>().State; }
+        static BannerState Banner(string name) { return Find<Banner>(name).State; }
 
         [Fact]
         public void OneAloneCapturesOthersDrainThenCaptureAndTheArmoryBuffsEveryUnitOfItsOwner()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
-            Player human = Command.Instance.ActivePlayer, chaos = Command.Instance.Players.First(p => p != human);
-            Unit seargant = GameObject.Find("Seargant").GetComponent<Unit>();
-            Room armory = Room("ArmoryRoom");
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            Unit seargant = Find<Unit>("Seargant");
+            Room armory = Find<Room>("ArmoryRoom");
 
-            Unit footman = Spawn("Human/Footman", human, 13, 19);
+            Unit footman = Spawn<Unit>("Units/Human/Footman", Human, 13, 19);
             game.Run("wait 5s");
-            Assert.InRange(armory.GetCaptureProgress(human), 40, 50);
+            Assert.InRange(armory.GetCaptureProgress(Human), 40, 50);
             Assert.Null(armory.GetOwner());
             game.Run("wait 6.5s");
-            Assert.Same(human, armory.GetOwner());
+            Assert.Same(Human, armory.GetOwner());
             Assert.Equal(BannerState.Friendly, Banner("banner-armory"));
             Assert.EndsWith("room-ally-capture", armory.GetComponent<AudioSource>().clip.name);
             Assert.Equal(2, seargant.GetDefenseChange());
-            Unit ranger = Spawn("Human/Ranger", human, 10, 10);
+            Unit ranger = Spawn<Unit>("Units/Human/Ranger", Human, 10, 10);
             game.Run("wait 1");
             Assert.Equal(2, ranger.GetDefenseChange());
 
             // Alone in the player's room, a Chaos unit drains it to neutral first, then takes it.
             Object.Destroy(footman.gameObject);
-            Spawn("Chaos/Lancer", chaos, 13, 19);
+            Spawn<Unit>("Units/Chaos/Lancer", Chaos, 13, 19);
             game.Run("wait 11.5s");
             Assert.Null(armory.GetOwner());
             Assert.Equal(BannerState.Neutral, Banner("banner-armory"));
             Assert.Equal(0, seargant.GetDefenseChange());
             Assert.Equal(0, ranger.GetDefenseChange());
             game.Run("wait 11.5s");
-            Assert.Same(chaos, armory.GetOwner());
+            Assert.Same(Chaos, armory.GetOwner());
             Assert.Equal(BannerState.Enemy, Banner("banner-armory"));
             Assert.EndsWith("room-enemy-capture", armory.GetComponent<AudioSource>().clip.name);
         }
@@ -73,13 +61,11 @@ namespace Tests
         [Fact]
         public void TheStorageRoomPaysItsOwnerAndTheAlchemyPotionsBuffTheOwnersUnitsInIt()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
-            Player human = Command.Instance.ActivePlayer;
-            Spawn("Human/Footman", human, 28, 11);
-            Unit footman = Spawn("Human/Footman", human, 5, 19);
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            Spawn<Unit>("Units/Human/Footman", Human, 28, 11);
+            Unit footman = Spawn<Unit>("Units/Human/Footman", Human, 5, 19);
             game.Run("wait 11.5s");
-            int gold = human.RpManager.GetResourceStat(Assets.Scripts.Supplies.EResourceType.GOLD);
+            int gold = Human.RpManager.GetResourceStat(Assets.Scripts.Supplies.EResourceType.GOLD);
 
             // The first capture of the alchemy wing brews both potions at once; a click on a button uses it.
             footman.HitPoints = 100;
@@ -90,32 +76,30 @@ namespace Tests
             Assert.False(GameObject.Find("rage-potion").GetComponentInChildren<PotionButton>().IsReady);
 
             game.Run("wait 20s");
-            Assert.True(human.RpManager.GetResourceStat(Assets.Scripts.Supplies.EResourceType.GOLD) > gold + 4);
+            Assert.True(Human.RpManager.GetResourceStat(Assets.Scripts.Supplies.EResourceType.GOLD) > gold + 4);
         }
 
         [Fact]
         public void WithThreePlayersInARoomNoneCapturesIt()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space");
+            var game = TestGame.Start("LevelRooms", "press Space");
             // A third player, there before the rooms start.
             var third = new GameObject("Third").AddComponent<Player>();
             third.Active = true;
             Command.Instance.Players.Add(third);
             game.Run("wait 1");
-            Spawn("Human/Footman", Command.Instance.ActivePlayer, 20, 19);
-            Spawn("Chaos/Lancer", Command.Instance.Players[1], 21, 19);
-            Spawn("Chaos/Lancer", third, 22, 19);
+            Spawn<Unit>("Units/Human/Footman", Human, 20, 19);
+            Spawn<Unit>("Units/Chaos/Lancer", Command.Instance.Players[1], 21, 19);
+            Spawn<Unit>("Units/Chaos/Lancer", third, 22, 19);
             game.Run("wait 1s");
-            Assert.Null(Room("WeaponryRoom").GetCapturingPlayer());
-            Assert.Equal(0, Room("WeaponryRoom").GetCaptureProgress(third));
+            Assert.Null(Find<Room>("WeaponryRoom").GetCapturingPlayer());
+            Assert.Equal(0, Find<Room>("WeaponryRoom").GetCaptureProgress(third));
         }
 
         [Fact]
         public void ObjectivesShowAsRowsAndDecideTheGameState()
         {
-            var game = TestGame.Start("LevelRooms");
-            game.Run("press Space", "wait 1");
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
             var screen = new GameObject("Objectives").AddComponent<ObjectiveScreen>();
             screen.transform.SetParent(GameObject.Find("UICanvas").transform, false);
             screen.AddObjective("gem", "Return the Gem", Goal.Started, Importance.Mandatory);
@@ -123,7 +107,7 @@ namespace Tests
             Assert.Contains("gem: Return the Gem", game.Texts());
             Assert.Equal(GameState.Playing, screen.GetGameState());
 
-            GameObject.Find("gem").GetComponent<Objective>().SetState(Goal.Done);
+            Find<Objective>("gem").SetState(Goal.Done);
             Assert.Equal(GameState.Victory, screen.GetGameState());
             screen.AddObjective("captain", "Keep the Captain alive", Goal.Failed, Importance.Mandatory);
             Assert.Equal(GameState.Defeat, screen.GetGameState());
@@ -142,7 +126,7 @@ namespace Tests
             Assert.Contains("Author: Captain", game.Texts());
             Assert.DoesNotContain("Text: Your orders, sir?", game.Texts());
 
-            Placeable captain = GameObject.Find("Captain").GetComponent<Placeable>();
+            Placeable captain = Find<Placeable>("Captain");
             ExclamationManager.Instance.Add(captain, ExclamationType.Mark);
             ExclamationManager.Instance.Add(captain, ExclamationType.Quest);
             game.Run("wait 1");

@@ -1,7 +1,5 @@
-using System;
 using System.Globalization;
 using System.Linq;
-using Assets.Scripts;
 using Assets.Scripts.Actions;
 using Assets.Scripts.Actions.Cast;
 using Assets.Scripts.Enums;
@@ -11,36 +9,18 @@ using Assets.Scripts.Units;
 using Assets.Scripts.Units.Missile;
 using Host;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Map = Assets.Scripts.Map.Map;
+using static Tests.TestGame;
 
 namespace Tests
 {
     public class SpellsTest
     {
-        static Unit Find(string name) { return GameObject.Find(name).GetComponent<Unit>(); }
-
-        static void Until(Game game, Func<bool> done)
-        {
-            for (int i = 0; i < 1500 && !done(); i++) game.RunFrames(1);
-        }
-
-        /// <summary>The value text of a detail panel attribute (its second child, after the label).</summary>
-        internal static string Stat(string container)
-        {
-            return GameObject.Find(container).transform.GetChild(1).GetComponent<Text>().text;
-        }
-
         /// <summary>LevelOne with the Captain selected and a Chaos unit placed on a cell in view.</summary>
         static Unit StartWithEnemy(out Game game, string prefab, int x, int y)
         {
-            game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 10", "click left 5.5 15.5");
-            GameObject enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Units/Chaos/" + prefab));
-            enemy.GetComponent<Unit>().SetPlayer(Command.Instance.Players.First(p => !p.Active));
-            Map.Instance.PlaceObject(enemy, Map.Instance.GetNode(x, y));
-            return enemy.GetComponent<Unit>();
+            game = TestGame.Start("LevelOne", "press Space", "wait 10", "click left 5.5 15.5");
+            return Spawn<Unit>("Units/Chaos/" + prefab, Chaos, x, y);
         }
 
         static void Order(Game game, string key, Unit target)
@@ -64,7 +44,7 @@ namespace Tests
             Unit hunter = StartWithEnemy(out Game game, "Hunter", 12, 16);
             Order(game, "T", hunter);
 
-            Until(game, () => hunter.HitPoints < 110);
+            game.Until(() => hunter.HitPoints < 110);
             Assert.Equal(60, hunter.HitPoints);
             Vector3 stunnedAt = hunter.transform.position;
             game.Run("wait 2.9s");
@@ -74,7 +54,7 @@ namespace Tests
             Assert.False(hunter.IsState(State.Stunned));
 
             // The icon counts the cooldown down; meanwhile T gives no throw (which would start it again).
-            var throwSword = Find("captain").GetComponent<ThrowSwordAction>();
+            var throwSword = Find<Unit>("captain").GetComponent<ThrowSwordAction>();
             Assert.Contains(game.Texts(), t => t.StartsWith("Cooldown: 9"));
             Order(game, "T", hunter);
             game.Run("wait 1s");
@@ -87,9 +67,9 @@ namespace Tests
         {
             Unit hunter = StartWithEnemy(out Game game, "Hunter", 12, 16);
             Order(game, "R", hunter);
-            Unit captain = Find("captain");
+            Unit captain = Find<Unit>("captain");
 
-            Until(game, () => hunter.GetDefense() == 0);
+            game.Until(() => hunter.GetDefense() == 0);
             Assert.Equal(0, hunter.GetDefense());
             // Full damage: with its 2 points of defense no blow of 14-22 did more than 18.
             Assert.True(Enumerable.Range(0, 50).Max(i => captain.CalculateDamage(hunter)) > 18);
@@ -100,36 +80,34 @@ namespace Tests
         public void AFightingNecromancerRainsFireDropsThatHurtTheUnitsTheyHit()
         {
             StartWithEnemy(out Game game, "Necromancer", 8, 15);
-            Unit captain = Find("captain");
+            Unit captain = Find<Unit>("captain");
 
-            Until(game, () => captain.IsState(State.Attack));
+            game.Until(() => captain.IsState(State.Attack));
             // The drops beside him land on event markers, which are no units.
             for (int x = -1; x <= 1; x++)
                 for (int y = -1; y <= 1; y++)
                     if (x != 0 || y != 0)
                         UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Decorations/Event"), captain.transform.position + new Vector3(x, y), Quaternion.identity);
-            Until(game, () => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length > 0);
+            game.Until(() => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length > 0);
             float hitPoints = captain.HitPoints;
-            Until(game, () => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length == 0);
+            game.Until(() => UnityEngine.Object.FindObjectsOfType<FireDrop>().Length == 0);
             // Each drop that lands on him takes 1 hit point; the rest fall beside him.
             Assert.InRange(hitPoints - captain.HitPoints, 1, 3);
             Assert.Empty(Engine.Errors);
         }
 
-        static T Add<T>(Unit unit) where T : Buff
+        static void Add<T>(Unit unit) where T : Buff
         {
             T buff = new GameObject().AddComponent<T>();
             buff.Init(unit.gameObject);
             unit.AddBuff(buff);
-            return buff;
         }
 
         [Fact]
         public void EachBuffChangesTheUnitWhileItIsOn_AndStopsWhenRemoved()
         {
-            var game = TestGame.Start("LevelOne");
-            game.Run("press Space", "wait 10", "click left 5.5 15.5");
-            Unit captain = Find("captain");
+            var game = TestGame.Start("LevelOne", "press Space", "wait 10", "click left 5.5 15.5");
+            Unit captain = Find<Unit>("captain");
 
             Add<RageBuff>(captain);
             Add<RoomDamageBuff>(captain);
