@@ -23,20 +23,17 @@ namespace Assets.Scripts.Configuration
         protected abstract string Sheets { get; }
 
         /// <summary>
-        /// The first frame of each direction on the move sheet, four frames per direction.
+        /// The first frame of each direction on the move sheet, four frames per direction; the
+        /// left facings (after Down, clockwise) take the right ones' sprites.
         /// </summary>
         public override Dictionary<Directions, Sprite> GetAllDirections()
         {
             var sprites = Resources.LoadAll<Sprite>(Sheets + "-move");
             var dictionary = new Dictionary<Directions, Sprite>();
-            dictionary.Add(Directions.Up, sprites[0]);
-            dictionary.Add(Directions.UpRight, sprites[4]);
-            dictionary.Add(Directions.Right, sprites[8]);
-            dictionary.Add(Directions.DownRight, sprites[12]);
-            dictionary.Add(Directions.Down, sprites[16]);
-            dictionary.Add(Directions.DownLeft, sprites[12]);
-            dictionary.Add(Directions.Left, sprites[8]);
-            dictionary.Add(Directions.UpLeft, sprites[4]);
+            for (int facing = 0; facing < 8; facing++)
+            {
+                dictionary.Add((Directions)facing, sprites[4 * (facing <= 4 ? facing : 8 - facing)]);
+            }
 
             return dictionary;
         }
