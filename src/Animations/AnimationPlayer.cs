@@ -71,10 +71,8 @@ namespace Assets.Scripts.Animations
 
         /// <summary>
         /// Plays the active clip through once; on the frame it ends, activeClip is null, and the next
-        /// Play() starts it again. So a clip played only with Play() repeats (Sewers, Pickable, the
-        /// selection ring), while its callers still see each pass end (Marker destroys itself then,
-        /// Hand stops unless something still stands on it). A clip that remains on its finishing
-        /// sprite (Chest) is not started again.
+        /// Play() starts it again unless it remains on its finishing sprite. So a clip played only
+        /// with Play() repeats, while its callers still see each pass end (Marker, Hand).
         /// </summary>
         public void Play()
         {
