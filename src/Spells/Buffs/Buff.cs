@@ -1,3 +1,4 @@
+using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Spells.Buffs
@@ -45,6 +46,18 @@ namespace Assets.Scripts.Spells.Buffs
             }
 
             return _target;
+        }
+
+        /// <summary>
+        /// Shows the sprite on the buff's SpriteRenderer, which a level script may put on it.
+        /// </summary>
+        protected void ShowIcon(string sprite)
+        {
+            SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
+            if (spriteRenderer != null)
+            {
+                spriteRenderer.sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, sprite);
+            }
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Spells.Buffs
@@ -16,12 +15,8 @@ namespace Assets.Scripts.Spells.Buffs
 
         public void Start()
         {
-            // LevelDemo gives the buff a SpriteRenderer above the unit; it shows a potion.
-            SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-            if (spriteRenderer != null)
-            {
-                spriteRenderer.sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "item_health_small_icon");
-            }
+            // LevelDemo shows a potion above the unit.
+            ShowIcon("item_health_small_icon");
         }
 
         public override string GetName()

@@ -1,6 +1,3 @@
-using Assets.Scripts.Utils;
-using UnityEngine;
-
 namespace Assets.Scripts.Spells.Buffs
 {
     /// <summary>
@@ -11,11 +8,7 @@ namespace Assets.Scripts.Spells.Buffs
     {
         public void Start()
         {
-            SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-            if (spriteRenderer != null)
-            {
-                spriteRenderer.sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "bleed_icon");
-            }
+            ShowIcon("bleed_icon");
         }
 
         public override string GetName()
