@@ -4,17 +4,17 @@ namespace UnityEngine
 {
     public class AudioClip : Object { }
 
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Linear }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
+        public float volume { get; set; }
+        public float pitch { get; set; }
         public float spatialBlend { get; set; }
         public float spread { get; set; }
-        public float maxDistance { get; set; } = 500;
-        public float dopplerLevel { get; set; } = 1;
+        public float maxDistance { get; set; }
+        public float dopplerLevel { get; set; }
         public AudioRolloffMode rolloffMode { get; set; }
 
         public void Play() { }

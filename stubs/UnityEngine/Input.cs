@@ -7,7 +7,7 @@ namespace UnityEngine
     // Unity's key codes for the keys the game reads (plus the arrow keys behind the axes).
     public enum KeyCode
     {
-        None = 0, Tab = 9, Escape = 27, Space = 32,
+        Tab = 9, Escape = 27, Space = 32,
         Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, G = 103, H, L = 108, M, Q = 113, R, S, T, W = 119,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftControl = 306

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     /// <summary>Base of every engine object. A destroyed object compares equal to null.</summary>
     public class Object
@@ -35,9 +35,7 @@ namespace UnityEngine
         public override int GetHashCode() { return _id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, position); }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
@@ -55,7 +53,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.SceneObjects)
             {
                 if (!go.inScene || !go.activeInHierarchy) continue;
-                if (go is T g) found.Add(g);
                 foreach (Component c in go.components)
                     if (c is T t && (!(c is Behaviour b) || b.enabled)) found.Add(t);
             }

@@ -70,13 +70,13 @@ namespace UnityEngine
         }
     }
 
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
-    public enum SpriteTileMode { Continuous, Adaptive }
+    public enum SpriteDrawMode { Simple }
+    public enum SpriteTileMode { Continuous }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; }
         public bool flipX { get; set; }
         public SpriteDrawMode drawMode { get; set; }
         public SpriteTileMode tileMode { get; set; }
@@ -85,8 +85,8 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum TextAlignment { Left, Center, Right }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAlignment { Center }
+    public enum TextAnchor { MiddleLeft, MiddleCenter, LowerLeft, LowerCenter }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
@@ -95,21 +95,21 @@ namespace UnityEngine
         public TextAlignment alignment { get; set; }
         public TextAnchor anchor { get; set; }
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1;
-        public Color color { get; set; } = Color.white;
+        public float characterSize { get; set; }
+        public Color color { get; set; }
     }
 
-    public enum LightType { Spot, Directional, Point }
-    public enum LightRenderMode { Auto, ForcePixel, ForceVertex }
+    public enum LightType { Spot, Point }
+    public enum LightRenderMode { ForcePixel, ForceVertex }
 
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
+        public LightType type { get; set; }
         public LightRenderMode renderMode { get; set; }
         public float intensity { get; set; } = 1;
-        public float range { get; set; } = 10;
+        public float range { get; set; }
         public float spotAngle { get; set; } = 30;
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; }
     }
 
     public class Animator : Behaviour { }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: no rendering, no sound output, input from the host.
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool allowSceneActivation { get; set; } = true;
         internal bool isDone;
@@ -11,7 +11,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

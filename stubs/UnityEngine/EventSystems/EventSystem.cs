@@ -33,7 +33,7 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
-        /// <summary>The UI objects under the pointer, topmost first: every active, enabled raycast-target graphic of an active canvas.</summary>
+        /// <summary>The UI objects under the pointer, topmost first: every active, enabled graphic of an active canvas.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();

@@ -5,8 +5,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : MonoBehaviour
     {
-        public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
+        public Color color { get; set; }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
     public class GraphicRaycaster : MonoBehaviour
     {
         /// <summary>
-        /// Adds every active, enabled raycast-target graphic of this canvas under the pointer. Depth is the draw
+        /// Adds every active, enabled graphic of this canvas under the pointer. Depth is the draw
         /// order (parents before children, siblings in order), so a higher depth is on top.
         /// </summary>
         internal void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
@@ -25,7 +25,7 @@ namespace UnityEngine.UI
             {
                 if (!g.enabled) continue;
                 depth++;
-                if (g.raycastTarget && g.rectTransform.ContainsWorldPoint(position))
+                if (g.rectTransform.ContainsWorldPoint(position))
                     results.Add(new RaycastResult { gameObject = g.gameObject, depth = depth });
             }
             for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), position, ref depth, results);

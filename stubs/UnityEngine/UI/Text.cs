@@ -7,7 +7,7 @@ namespace UnityEngine.UI
         string _text = "";
 
         public string text { get { return _text; } set { _text = value ?? ""; } }
-        public int fontSize { get; set; } = 14;
+        public int fontSize { get; set; }
         public TextAnchor alignment { get; set; }
         public bool resizeTextForBestFit { get; set; }
     }
