@@ -15,7 +15,6 @@ namespace UnityEngine.EventSystems
 
         class ButtonState
         {
-            public PointerEventData data;
             public GameObject press;
             public GameObject drag;
             public bool eligibleForClick;
@@ -23,10 +22,10 @@ namespace UnityEngine.EventSystems
             public Vector2 pressPosition;
         }
 
-        ButtonState[] _buttons;
+        readonly ButtonState[] _buttons = { new ButtonState(), new ButtonState(), new ButtonState() };
+        readonly PointerEventData _data = new PointerEventData(null);
+        readonly List<GameObject> _hovered = new List<GameObject>();
         GameObject _pointerEnter;
-        List<GameObject> _hovered;
-        Vector2 _lastPosition;
 
         void Awake()
         {
@@ -57,27 +56,18 @@ namespace UnityEngine.EventSystems
         /// </summary>
         void Update()
         {
-            if (current != this) return;
-            if (_buttons == null)
-            {
-                _buttons = new ButtonState[3];
-                for (int i = 0; i < 3; i++)
-                    _buttons[i] = new ButtonState { data = new PointerEventData(this) { button = (PointerEventData.InputButton)i } };
-                _hovered = new List<GameObject>();
-            }
             Vector2 position = Input.mousePosition;
-            bool moved = position != _lastPosition;
-            _lastPosition = position;
-            foreach (ButtonState b in _buttons) b.data.position = position;
+            bool moved = position != _data.position;
+            _data.position = position;
 
             var results = new List<RaycastResult>();
-            RaycastAll(_buttons[0].data, results);
+            RaycastAll(_data, results);
             GameObject over = results.Count > 0 ? results[0].gameObject : null;
 
             for (int i = 0; i < 3; i++)
             {
                 ProcessPress(i, over);
-                if (i == 0) EnterAndExit(_buttons[0].data, over);
+                if (i == 0) EnterAndExit(over);
                 ProcessDrag(_buttons[i], moved);
             }
         }
@@ -89,14 +79,14 @@ namespace UnityEngine.EventSystems
             {
                 b.eligibleForClick = true;
                 b.dragging = false;
-                b.pressPosition = b.data.position;
+                b.pressPosition = _data.position;
                 b.press = Handler<IPointerClickHandler>(over);
                 b.drag = Handler<IDragHandler>(over);
             }
             if (Input.GetMouseButtonUp(button))
             {
                 if (b.eligibleForClick && b.press != null && b.press == Handler<IPointerClickHandler>(over))
-                    Execute<IPointerClickHandler>(b.press, "OnPointerClick", h => h.OnPointerClick(b.data));
+                    Execute<IPointerClickHandler>(b.press, "OnPointerClick", h => h.OnPointerClick(_data));
                 b.eligibleForClick = false;
                 b.dragging = false;
                 b.press = null;
@@ -107,7 +97,7 @@ namespace UnityEngine.EventSystems
         void ProcessDrag(ButtonState b, bool moved)
         {
             if (!moved || b.drag == null) return;
-            if (!b.dragging && (b.pressPosition - b.data.position).sqrMagnitude >= DragThreshold * DragThreshold) b.dragging = true;
+            if (!b.dragging && (b.pressPosition - _data.position).sqrMagnitude >= DragThreshold * DragThreshold) b.dragging = true;
             if (!b.dragging) return;
             // A drag cancels the click unless the same object handles both.
             if (b.press != b.drag)
@@ -115,15 +105,15 @@ namespace UnityEngine.EventSystems
                 b.eligibleForClick = false;
                 b.press = null;
             }
-            Execute<IDragHandler>(b.drag, "OnDrag", h => h.OnDrag(b.data));
+            Execute<IDragHandler>(b.drag, "OnDrag", h => h.OnDrag(_data));
         }
 
         /// <summary>Exit up the old target's chain and enter up the new one's, both stopping at the common ancestor.</summary>
-        void EnterAndExit(PointerEventData data, GameObject target)
+        void EnterAndExit(GameObject target)
         {
             if (target == null || _pointerEnter == null)
             {
-                foreach (GameObject go in _hovered.ToArray()) Execute<IPointerExitHandler>(go, "OnPointerExit", h => h.OnPointerExit(data));
+                foreach (GameObject go in _hovered.ToArray()) Execute<IPointerExitHandler>(go, "OnPointerExit", h => h.OnPointerExit(_data));
                 _hovered.Clear();
                 if (target == null)
                 {
@@ -138,14 +128,14 @@ namespace UnityEngine.EventSystems
                 for (Transform t = _pointerEnter.transform; t != null; t = t.parent)
                 {
                     if (commonRoot != null && commonRoot.transform == t) break;
-                    Execute<IPointerExitHandler>(t.gameObject, "OnPointerExit", h => h.OnPointerExit(data));
+                    Execute<IPointerExitHandler>(t.gameObject, "OnPointerExit", h => h.OnPointerExit(_data));
                     _hovered.Remove(t.gameObject);
                 }
             }
             _pointerEnter = target;
             for (Transform t = target.transform; t != null && t.gameObject != commonRoot; t = t.parent)
             {
-                Execute<IPointerEnterHandler>(t.gameObject, "OnPointerEnter", h => h.OnPointerEnter(data));
+                Execute<IPointerEnterHandler>(t.gameObject, "OnPointerEnter", h => h.OnPointerEnter(_data));
                 _hovered.Add(t.gameObject);
             }
         }
