@@ -44,7 +44,7 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal System.Func<bool> waitFor;
         internal bool done;

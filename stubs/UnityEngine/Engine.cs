@@ -48,7 +48,9 @@ namespace UnityEngine
             Time.frameCount = 0;
             Time.time = 0;
             Random.rng = new System.Random(1);
-            ClearInput();
+            Input.held.Clear();
+            Array.Clear(Input.mouseHeld, 0, 3);
+            ClearPresses();
             Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
             SceneLoads = 0;
             LoadScene(0);
@@ -56,7 +58,7 @@ namespace UnityEngine
 
         internal static string SceneName(int index)
         {
-            return index >= 0 && index < _scenes.Count ? System.IO.Path.GetFileNameWithoutExtension(_scenes[index]) : "";
+            return System.IO.Path.GetFileNameWithoutExtension(_scenes[index]);
         }
 
         public static void KeyDown(KeyCode key) { Input.held.Add(key); Input.down.Add(key); }
@@ -65,12 +67,11 @@ namespace UnityEngine
         public static void MouseUp(int button) { Input.mouseHeld[button] = false; Input.mouseUp[button] = true; }
         public static void MouseMove(Vector3 screenPoint) { Input.mousePosition = screenPoint; }
 
-        static void ClearInput()
+        static void ClearPresses()
         {
-            Input.held.Clear();
             Input.down.Clear();
             Input.up.Clear();
-            for (int i = 0; i < 3; i++) Input.mouseHeld[i] = Input.mouseDown[i] = Input.mouseUp[i] = false;
+            for (int i = 0; i < 3; i++) Input.mouseDown[i] = Input.mouseUp[i] = false;
         }
 
         /// <summary>One frame: triggers, Start, Update, coroutines, LateUpdate, then Destroy and scene loads.</summary>
@@ -84,16 +85,13 @@ namespace UnityEngine
                 if (b.started && Runnable(b)) Call(b, "Update");
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.done) continue;
-                if (!Alive(co.owner) || !co.owner.gameObject.activeInHierarchy) co.done = true;
+                if (!Object.Alive(co.owner) || !co.owner.gameObject.activeInHierarchy) co.done = true;
                 else if (co.waitFor()) Step(co);
             }
             coroutines.RemoveAll(co => co.done);
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (b.started && Runnable(b)) Call(b, "LateUpdate");
-            Input.down.Clear();
-            Input.up.Clear();
-            for (int i = 0; i < 3; i++) Input.mouseDown[i] = Input.mouseUp[i] = false;
+            ClearPresses();
             for (int i = 0; i < pendingDestroy.Count; i++) DestroyNow(pendingDestroy[i], true);
             pendingDestroy.Clear();
             SceneObjects.RemoveAll(go => go.destroyed);
@@ -127,8 +125,6 @@ namespace UnityEngine
         {
             return !b.destroyed && b.enabled && b.gameObject.inScene && b.gameObject.activeInHierarchy;
         }
-
-        static bool Alive(Object o) { return Object.Alive(o); }
 
         // ---- scenes ----
 
@@ -225,7 +221,7 @@ namespace UnityEngine
 
         internal static void Destroy(Object obj, bool immediate)
         {
-            if (!Alive(obj)) return;
+            if (!Object.Alive(obj)) return;
             if (immediate) DestroyNow(obj, false);
             else if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
         }
@@ -233,7 +229,7 @@ namespace UnityEngine
         /// <summary>In a batch the caller removes the destroyed objects from the lists afterwards.</summary>
         static void DestroyNow(Object obj, bool batch)
         {
-            if (!Alive(obj)) return;
+            if (!Object.Alive(obj)) return;
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform) DestroyNow(child.gameObject, batch);
@@ -261,8 +257,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             Step(co);
             if (!co.done) coroutines.Add(co);
             return co;
@@ -271,26 +266,13 @@ namespace UnityEngine
         /// <summary>Runs the coroutine to its next yield and decides when it goes on.</summary>
         static void Step(Coroutine co)
         {
-            while (true)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { LogException(e, co.owner.GetType().Name + " coroutine"); co.done = true; return; }
-                if (!more)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0) { co.done = true; return; }
-                    continue;
-                }
-                object y = top.Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                if (y is Coroutine other) co.waitFor = () => other.done;
-                else if (y is AsyncOperation op) co.waitFor = () => op.isDone;
-                else if (y is WaitForSeconds w) { float until = Time.time + w.seconds; co.waitFor = () => Time.time >= until; }
-                else { int frame = Time.frameCount; co.waitFor = () => Time.frameCount > frame; }
-                return;
-            }
+            try { co.done = !co.routine.MoveNext(); }
+            catch (Exception e) { LogException(e, co.owner.GetType().Name + " coroutine"); co.done = true; }
+            if (co.done) return;
+            object y = co.routine.Current;
+            if (y is AsyncOperation op) co.waitFor = () => op.isDone;
+            else if (y is WaitForSeconds w) { float until = Time.time + w.seconds; co.waitFor = () => Time.time >= until; }
+            else { int frame = Time.frameCount; co.waitFor = () => Time.frameCount > frame; }
         }
 
         // ---- instantiate ----
@@ -408,7 +390,7 @@ namespace UnityEngine
             if (c.GetType().Assembly == engineAssembly) return;
             foreach (FieldInfo f in CopiedFields(c.GetType()))
             {
-                if (f.DeclaringType.Assembly == engineAssembly || f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null) continue;
                 if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                 else if (f.FieldType.IsGenericType) f.SetValue(c, Activator.CreateInstance(f.FieldType));
             }
