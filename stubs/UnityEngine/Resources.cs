@@ -127,8 +127,7 @@ namespace UnityEngine
                 {
                     int at = text.IndexOf(" @", StringComparison.Ordinal);
                     var item = new Item { indent = indent, line = n + 1 };
-                    if (text.StartsWith("@")) { item.prefab = text.Substring(1); }
-                    else if (at >= 0) { item.name = text.Substring(0, at).Trim(); item.prefab = text.Substring(at + 2).Trim(); }
+                    if (at >= 0) { item.name = text.Substring(0, at).Trim(); item.prefab = text.Substring(at + 2).Trim(); }
                     else item.name = text;
                     while (open.Count > 0 && open.Last().indent >= indent) open.RemoveAt(open.Count - 1);
                     if (open.Count > 0) open.Last().children.Add(item);
@@ -173,7 +172,6 @@ namespace UnityEngine
                 {
                     case "tag": go.tag = value; break;
                     case "layer": go.layer = int.Parse(value, CultureInfo.InvariantCulture); break;
-                    case "active": go.SetActive(bool.Parse(value)); break;
                     case "position": go.transform.localPosition = (Vector3)Convert(typeof(Vector3), value, null, null); break;
                     case "repeat": repeats.Add((go, value)); break;
                     default: Note(file + ":" + line + ": unknown setting " + key); break;
@@ -248,34 +246,25 @@ namespace UnityEngine
 
         static object Convert(Type type, string value, List<GameObject> roots, string where)
         {
-            if (value == "null") return null;
             if (type == typeof(string)) return value.Length > 1 && value.StartsWith("\"") && value.EndsWith("\"") ? value.Substring(1, value.Length - 2) : value;
             if (type.IsEnum) return Enum.Parse(type, value, true);
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+            if (type.IsGenericType)
             {
-                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = value.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0).Select(s => Convert(element, s, roots, where)).ToList();
-                if (type.IsArray)
-                {
-                    Array a = Array.CreateInstance(element, items.Count);
-                    for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
-                    return a;
-                }
                 var list = (IList)Activator.CreateInstance(type);
-                foreach (object o in items) list.Add(o);
+                foreach (string item in value.Split(';')) list.Add(Convert(type.GetGenericArguments()[0], item.Trim(), roots, where));
                 return list;
             }
             float[] v = null;
             if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
-                v = value.Split(',').Select(s => float.Parse(s.Trim(), CultureInfo.InvariantCulture)).Concat(new float[] { 0, 0, 1 }).ToArray();
+                v = value.Split(',').Select(s => float.Parse(s.Trim(), CultureInfo.InvariantCulture)).Concat(new float[] { 0 }).ToArray();
             if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
             if (type == typeof(Vector3)) return new Vector3(v[0], v[1], v[2]);
-            if (type == typeof(Color)) return new Color(v[0], v[1], v[2], value.Count(ch => ch == ',') >= 3 ? v[3] : 1);
+            if (type == typeof(Color)) return new Color(v[0], v[1], v[2], 1);
             if (typeof(Object).IsAssignableFrom(type)) return Reference(type, value, roots, where);
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>"@Path/in/Resources", "@Sheet[3]" (a sprite of a sheet) or "/Top/Child" (an object of the same file).</summary>
+        /// <summary>"@Path/in/Resources" (a prefab), "@Sheet[3]" (a sprite of a sheet) or "/Top" (an object of the same file).</summary>
         static object Reference(Type type, string value, List<GameObject> roots, string where)
         {
             GameObject go = null;
@@ -284,18 +273,9 @@ namespace UnityEngine
                 string path = value.Substring(1);
                 int bracket = path.IndexOf('[');
                 if (bracket > 0) return LoadAll<Sprite>(path.Substring(0, bracket))[int.Parse(path.Substring(bracket + 1).TrimEnd(']'))];
-                if (type == typeof(Sprite)) return Load<Sprite>(path);
-                if (type == typeof(AudioClip)) return Load<AudioClip>(path);
-                if (type == typeof(Texture2D)) return Load<Texture2D>(path);
                 go = LoadPrefab(path);
             }
-            else if (value.StartsWith("/"))
-            {
-                string[] names = value.Substring(1).Split('/');
-                go = roots.FirstOrDefault(r => r.name == names[0]);
-                for (int i = 1; i < names.Length && go != null; i++)
-                    go = go.transform.children.Select(t => t.gameObject).FirstOrDefault(g => g.name == names[i]);
-            }
+            else if (value.StartsWith("/")) go = roots.FirstOrDefault(r => r.name == value.Substring(1));
             if (go == null) { Note(where + ": nothing found for " + value); return null; }
             if (type.IsAssignableFrom(typeof(GameObject))) return go;
             return go.components.FirstOrDefault(c => type.IsInstanceOfType(c));
