@@ -71,9 +71,8 @@ namespace UnityEngine
             if (_files == null)
             {
                 _files = new Dictionary<string, string>();
-                if (Directory.Exists(Folder))
-                    foreach (string f in Directory.GetFiles(Folder, "*.txt", SearchOption.AllDirectories))
-                        _files[Path.ChangeExtension(Path.GetRelativePath(Folder, f), null).Replace('\\', '/').ToLowerInvariant()] = f;
+                foreach (string f in Directory.GetFiles(Folder, "*.txt", SearchOption.AllDirectories))
+                    _files[Path.ChangeExtension(Path.GetRelativePath(Folder, f), null).Replace('\\', '/').ToLowerInvariant()] = f;
             }
             GameObject prefab = null;
             if (_files.TryGetValue(path.ToLowerInvariant(), out string file)) prefab = Read(file).FirstOrDefault();
@@ -94,7 +93,7 @@ namespace UnityEngine
 
         class Item
         {
-            public int indent, line;
+            public int indent;
             public string name, prefab;
             public readonly List<(string key, string value, int line)> settings = new List<(string, string, int)>();
             public readonly List<(string type, List<(string key, string value, int line)> fields)> components = new List<(string, List<(string, string, int)>)>();
@@ -109,7 +108,7 @@ namespace UnityEngine
             string[] lines = File.ReadAllLines(file);
             for (int n = 0; n < lines.Length; n++)
             {
-                string raw = lines[n].Replace("\t", "    ");
+                string raw = lines[n];
                 string text = raw.Trim();
                 if (text.Length == 0 || text.StartsWith("#")) continue;
                 int indent = raw.Length - raw.TrimStart().Length;
@@ -126,7 +125,7 @@ namespace UnityEngine
                 else
                 {
                     int at = text.IndexOf(" @", StringComparison.Ordinal);
-                    var item = new Item { indent = indent, line = n + 1 };
+                    var item = new Item { indent = indent };
                     if (at >= 0) { item.name = text.Substring(0, at).Trim(); item.prefab = text.Substring(at + 2).Trim(); }
                     else item.name = text;
                     while (open.Count > 0 && open.Last().indent >= indent) open.RemoveAt(open.Count - 1);
@@ -144,11 +143,7 @@ namespace UnityEngine
             try
             {
                 foreach (Item item in top) roots.Add(Build(item, null, file, fields, repeats));
-                foreach (var f in fields)
-                {
-                    try { Set(f.c, f.key, f.value, f.where, roots); }
-                    catch (Exception e) { Note(f.where + ": " + f.key + " = " + f.value + ": " + e.Message); }
-                }
+                foreach (var f in fields) Set(f.c, f.key, f.value, f.where, roots);
                 foreach (var r in repeats) Repeat(r.go, r.value);
             }
             finally { Engine.Building = building; }
@@ -157,14 +152,9 @@ namespace UnityEngine
 
         static GameObject Build(Item item, Transform parent, string file, List<(Component, string, string, string)> fields, List<(GameObject, string)> repeats)
         {
-            GameObject go;
-            if (item.prefab != null)
-            {
-                GameObject template = LoadPrefab(item.prefab);
-                go = template != null ? Engine.Clone(template, new Dictionary<Object, Object>()) : new GameObject(item.prefab);
-                if (item.name != null) go.name = item.name;
-            }
-            else go = new GameObject(item.name);
+            GameObject template = item.prefab == null ? null : LoadPrefab(item.prefab);
+            GameObject go = template == null ? new GameObject(item.name) : Engine.Clone(template, new Dictionary<Object, Object>());
+            go.name = item.name;
             if (parent != null) go.transform.SetParent(parent, false);
             foreach (var (key, value, line) in item.settings)
             {
@@ -185,9 +175,7 @@ namespace UnityEngine
                     Note("skipped component " + typeName + " (not in the build)");
                     continue;
                 }
-                Component c = go.components.FirstOrDefault(x => x.GetType() == type);
-                try { c = c ?? go.AddComponent(type); }
-                catch (Exception e) { Note(file + ":" + item.line + ": cannot add " + typeName + ": " + e.Message); continue; }
+                Component c = go.components.FirstOrDefault(x => x.GetType() == type) ?? go.AddComponent(type);
                 foreach (var (key, value, line) in values) fields.Add((c, key, value, file + ":" + line));
             }
             foreach (Item child in item.children) Build(child, go.transform, file, fields, repeats);
@@ -215,7 +203,7 @@ namespace UnityEngine
         static Type FindType(string name)
         {
             if (types.TryGetValue(name, out Type found)) return found;
-            try { Assembly.Load("Assembly-CSharp"); } catch (Exception) { }
+            Assembly.Load("Assembly-CSharp");
             var matches = new List<Type>();
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
