@@ -17,7 +17,7 @@ namespace Host
     /// </summary>
     public class Game
     {
-        public readonly TextWriter Out;
+        readonly TextWriter Out;
         public bool Quit { get; private set; }
         int _sceneLoads;
 
@@ -42,7 +42,6 @@ namespace Host
             string scenes = Path.Combine(Root, "host", "Scenes");
             string file = Path.Combine(scenes, level + ".txt");
             if (!File.Exists(file)) throw new FileNotFoundException("no scene " + file);
-            _sceneLoads = 0;
             Engine.Output = Out;
             Application.dataPath = Root;
             Engine.Start(new[] { Path.Combine(scenes, "Briefing.txt"), file }, Path.Combine(Root, "Resources"));
@@ -100,7 +99,7 @@ namespace Host
                     else Click(w[1] == "right" ? 1 : 0, ToScreen(World(w[2], w[3])));
                     break;
                 case "drag":
-                    Drag(w[1] == "right" ? 1 : 0, World(w[2], w[3]), World(w[4], w[5]));
+                    Drag(World(w[2], w[3]), World(w[4], w[5]));
                     break;
                 case "wait":
                     RunFrames(w[1].EndsWith("s")
@@ -145,17 +144,17 @@ namespace Host
             RunFrames(1);
         }
 
-        void Drag(int button, Vector3 from, Vector3 to)
+        void Drag(Vector3 from, Vector3 to)
         {
             MoveTo(from);
-            Engine.MouseDown(button);
+            Engine.MouseDown(0);
             RunFrames(1);
             for (int i = 1; i <= 5; i++)
             {
                 MoveTo(from + (to - from) * (i / 5f));
                 RunFrames(1);
             }
-            Engine.MouseUp(button);
+            Engine.MouseUp(0);
             RunFrames(1);
         }
 
