@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: no rendering, no sound output, input from the host.
 // Renderers, sprites, textures, lights and cameras keep the values the game sets; nothing is drawn.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Texture2D : Object
@@ -52,22 +50,11 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        static readonly List<string> sortingLayers = new List<string> { "Default" };
-
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-
-        public int sortingLayerID
-        {
-            get
-            {
-                if (!sortingLayers.Contains(sortingLayerName)) sortingLayers.Add(sortingLayerName);
-                return sortingLayers.IndexOf(sortingLayerName);
-            }
-            set { sortingLayerName = sortingLayers[value]; }
-        }
+        public string sortingLayerName { get; set; }
+        public int sortingLayerID { get; set; }
     }
 
     public enum SpriteDrawMode { Simple }

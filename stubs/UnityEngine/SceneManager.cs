@@ -24,7 +24,7 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.ActiveScene, name = Engine.SceneName(Engine.ActiveScene) }; }
 
-        public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(new AsyncOperation { sceneIndex = sceneBuildIndex }); }
+        public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
         {
@@ -37,6 +37,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Events
 {
-    // The game imports this namespace; the UI stand-in's Button uses the delegate.
+    // The game imports this namespace and uses nothing in it.
     public delegate void UnityAction();
 }
