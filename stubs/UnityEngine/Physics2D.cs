@@ -45,16 +45,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        internal static List<Collider2D> Colliders()
-        {
-            var list = new List<Collider2D>();
-            foreach (GameObject go in Engine.SceneObjects)
-                if (go.inScene && go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Collider2D col && col.enabled && !col.destroyed) list.Add(col);
-            return list;
-        }
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = -1)
         {
             RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
@@ -66,7 +56,7 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit2D>();
             Vector2 d = direction.normalized;
-            foreach (Collider2D c in Colliders())
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t = Enter(c.bounds, origin, d);
@@ -97,7 +87,7 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
             var found = new List<Collider2D>();
-            foreach (Collider2D c in Colliders())
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
             {
                 Bounds b = c.bounds;
                 float dx = Math.Max(b.min.x - point.x, Math.Max(0, point.x - b.max.x));
@@ -112,7 +102,7 @@ namespace UnityEngine
         /// <summary>Raises OnTriggerEnter2D when a collider with a Rigidbody2D starts to overlap a trigger.</summary>
         internal static void Step()
         {
-            List<Collider2D> all = Colliders();
+            Collider2D[] all = Object.FindObjectsOfType<Collider2D>();
             var now = new HashSet<(Collider2D, Collider2D)>();
             foreach (Collider2D trigger in all)
             {

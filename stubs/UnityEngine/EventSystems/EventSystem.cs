@@ -36,12 +36,9 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            var raycasters = new List<GraphicRaycaster>();
-            foreach (GameObject go in Engine.SceneObjects)
-                foreach (Component c in go.components)
-                    if (c is GraphicRaycaster r && !r.destroyed && go.inScene && r.isActiveAndEnabled) raycasters.Add(r);
+            GraphicRaycaster[] raycasters = FindObjectsOfType<GraphicRaycaster>();
             // A canvas later in the scene is drawn over the earlier ones.
-            for (int i = raycasters.Count - 1; i >= 0; i--)
+            for (int i = raycasters.Length - 1; i >= 0; i--)
             {
                 var hits = new List<RaycastResult>();
                 raycasters[i].Raycast(eventData, hits);
