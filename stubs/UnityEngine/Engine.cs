@@ -249,7 +249,6 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
-            else obj.destroyed = true;
             if (!batch) behaviours.RemoveAll(b => b.destroyed);
         }
 
@@ -309,7 +308,7 @@ namespace UnityEngine
             map[source] = copy;
             foreach (Component c in source.components)
             {
-                if (c is Transform && c.GetType() == typeof(Transform)) { map[c] = copy.transform; continue; }
+                if (c.GetType() == typeof(Transform)) { map[c] = copy.transform; continue; }
                 var n = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.Attach(n);
                 if (n is Transform t) copy.ReplaceTransform(t);
@@ -375,7 +374,7 @@ namespace UnityEngine
                 for (int i = 0; i < a.Length; i++) n.SetValue(CopyValue(a.GetValue(i), map), i);
                 return n;
             }
-            if (value is IList l && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            if (value is IList l)
             {
                 var n = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in l) n.Add(CopyValue(item, map));

@@ -65,7 +65,7 @@ namespace UnityEngine
             return local.x >= r.x && local.x < r.x + r.width && local.y >= r.y && local.y < r.y + r.height;
         }
 
-        bool IsScreen { get { return parent == null && gameObject != null && gameObject.GetComponent<Canvas>() != null; } }
+        bool IsScreen { get { return parent == null && gameObject.GetComponent<Canvas>() != null; } }
 
         Vector2 Size()
         {
