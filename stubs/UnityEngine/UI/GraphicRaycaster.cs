@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : MonoBehaviour
     {
         /// <summary>
