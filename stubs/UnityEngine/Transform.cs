@@ -56,14 +56,8 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            Vector3 pos = Vector3.zero, scale = Vector3.zero;
-            Quaternion rot = Quaternion.identity;
-            if (worldPositionStays)
-            {
-                pos = position;
-                rot = rotation;
-                scale = lossyScale;
-            }
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
             if (_parent != null) _parent.children.Remove(this);
             _parent = newParent;
             if (newParent != null) newParent.children.Add(this);
