@@ -324,8 +324,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The fields a copy takes over: on the engine's own components all their state but the
-        /// bookkeeping; on the game's components what Unity serializes (public or [SerializeField]
-        /// fields of plain values, engine structs, engine objects, and lists or arrays of these).
+        /// bookkeeping; on the game's components what Unity serializes (public fields of plain
+        /// values, engine structs, engine objects, and lists or arrays of these).
         /// </summary>
         static List<FieldInfo> CopiedFields(Type type)
         {
@@ -350,8 +350,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsInitOnly) return false;
-            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
+            if (f.IsInitOnly || !f.IsPublic) return false;
             Type t = f.FieldType;
             if (t.IsArray) t = t.GetElementType();
             else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];
@@ -395,7 +394,4 @@ namespace UnityEngine
             }
         }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

@@ -111,7 +111,7 @@ namespace UnityEngine
     {
         public Vector3 origin { get; }
         public Vector3 direction { get; }
-        internal Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        internal Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
     }
 
     public struct Rect
