@@ -89,7 +89,7 @@ namespace Tests
         public void UsedStorablesPlaceTheirObjectsOnFreeCellsAroundThem()
         {
             var game = Demo.Start();
-            foreach (var (name, count) in new[] { ("chest", 2), ("shelf", 1), ("bookshelf", 1), ("trapdoors", 1) })
+            foreach (var (name, count) in new[] { ("chest", 2), ("shelf", 3), ("bookshelf", 3), ("trapdoors", 1) })
             {
                 var before = Object.FindObjectsOfType<Pickable>();
                 game.Use(name, "5s");
@@ -102,7 +102,7 @@ namespace Tests
                     Assert.InRange(Vector3.Distance(at, item.transform.position), 0.9f, 3 * 1.5f);
                 }
             }
-            Assert.Equal(5, Object.FindObjectsOfType<Pickable>().Select(item => item.Node).Distinct().Count());
+            Assert.Equal(9, Object.FindObjectsOfType<Pickable>().Select(item => item.Node).Distinct().Count());
             Assert.Empty(Engine.Errors);
         }
 
