@@ -89,12 +89,12 @@ namespace Tests
             var game = StartWithoutEnemies();
             game.Run("wait 2");
             Func<string> hud = () => string.Join(" ", GameObject.Find("ResourceContainer").transform.Cast<Transform>().Select(slot => slot.GetComponentInChildren<UnityEngine.UI.Text>().text));
-            Assert.Equal("0 0 4/10", hud());
+            Assert.Equal("0 0 5/10", hud());
 
             RunUntilDelivered(game, EResourceType.GOLD, "Peasant-Mine");
             UnityEngine.Object.Destroy(Peasants("Peasant")[0].gameObject);
             game.Run("wait 2");
-            Assert.Equal(Stat(EResourceType.GOLD) + " 0 3/10", hud());
+            Assert.Equal(Stat(EResourceType.GOLD) + " 0 4/10", hud());
         }
 
         [Fact]
