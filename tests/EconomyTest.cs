@@ -84,6 +84,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMinerOfTheRoomsLevelBringsGoldTripAfterTripToItsFourByFourTownHall()
+        {
+            var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            // The barrack would pay for its training from the same gold.
+            TestGame.Find<Assets.Scripts.Buildings.Building>("Barrack").enabled = false;
+
+            for (int trip = 0; trip < 3; trip++)
+            {
+                RunUntilDelivered(game, EResourceType.GOLD, "Peasant-Mine");
+            }
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void HudShowsTheActivePlayersGoldWoodAndPopulation()
         {
             var game = StartWithoutEnemies();
