@@ -172,6 +172,12 @@ namespace Tests
             Sprite[] sheet = Resources.LoadAll<Sprite>("Sprites/buildings/human/lumbermill");
             Look(game, 22, 12);
 
+            // A site on another building's cells is refused, and nothing is paid.
+            Spawn<Farm>("Building/Human/Farm", Human, 25, 14);
+            game.Run("click left 20.5 10.5", "press L", "click right 25.5 14.5", "wait 4s");
+            Assert.Equal(700, Gold);
+            Assert.Null(builder.GetActiveBehavior());
+
             game.Run("click left 20.5 10.5", "press L", "click right 25.5 10.5", "wait 10s");
             LumberMill mill = Object.FindObjectOfType<LumberMill>();
             Assert.Equal(100, Gold);

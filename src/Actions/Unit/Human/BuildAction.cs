@@ -28,6 +28,12 @@ namespace Assets.Scripts.Actions.Unit.Human
 
         public override void Action(Map.Node destinationNode, RaycastHit2D[] hits)
         {
+            // A site whose cells are taken is refused, before anything is paid.
+            if (!Map.Map.Instance.IsObjectPlaceable(Resources.Load<GameObject>("Prefabs/Building/Human/" + Building), destinationNode))
+            {
+                return;
+            }
+
             var unitComponent = GetParentGameObject().GetComponent<Units.Unit>();
 
             unitComponent.DeactivateActiveBehavior();
