@@ -210,6 +210,7 @@ namespace Tests
             Assert.Equal(50, Wood);
             Assert.True(poor.IsInteractive());
             Assert.Null(poor.GetActiveBehavior());
+            Assert.DoesNotContain(Human.GetBuildings(), b => b is Barrack);
             Assert.Empty(Engine.Errors);
         }
 

@@ -38,6 +38,24 @@ namespace Assets.Scripts.Buildings
             this.DefineBehaviors();
         }
 
+        /// <summary>
+        /// A building at 0 HP leaves the map at once: destroyed, its cells are free.
+        /// </summary>
+        public override void Die()
+        {
+            base.Die();
+            Destroy(gameObject);
+        }
+
+        /// <summary>
+        /// Removes the building from Command and its player, matching the AddBuilding call in Start.
+        /// </summary>
+        public void OnDestroy()
+        {
+            base.OnDestroy();
+            Command.Instance.RemoveBuilding(this);
+        }
+
         protected void AddSprite(Sprite sprite, int spriteOrder)
         {
             // List.Insert throws if spriteOrder is greater than the current count, so stages must
