@@ -5,6 +5,7 @@ using Assets.Scripts.Enums;
 using Assets.Scripts.Units.Human;
 using UnityEngine;
 using Xunit;
+using Map = Assets.Scripts.Map.Map;
 
 namespace Tests
 {
@@ -39,6 +40,31 @@ namespace Tests
             Assert.Equal(2, chaos.GetUnits().Count);
             Assert.Equal(7, Command.Instance.GetUnits().Count);
             Assert.Equal(new Vector3(31.5f, 10.5f), Object.FindObjectsOfType<Corpse>().Single().transform.position);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AFootmanNextToAnySideOfABuildingHitsItAndAtZeroHpItLeavesTheMapAndItsPlayer()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            // Cells 26-29 x 8-11: the footman stands next to the east side, two cells from the anchor (28, 10).
+            Selectable hall = TestGame.Spawn<Selectable>("Building/Human/TownHall", TestGame.Chaos, 28, 10);
+            Selectable footman = TestGame.Spawn<Selectable>("Units/Human/Footman", TestGame.Human, 30, 10);
+            hall.HitPoints = 10;
+            Command.Instance.CameraControl.SetOnPosition(new Vector2(28, 10));
+            game.Run("wait 1s");
+            Assert.Equal(10, TestGame.Chaos.RpManager.GetPopulationLimit());
+
+            game.Run("click left 30.5 10.5", "press A", "click right 28 10");
+            Assert.True(game.Until(() => hall == null, 300), "the town hall left the map");
+            Assert.Equal(new Vector3(30.5f, 10.5f), footman.transform.position);
+            Assert.True(Map.Instance.GetNode(29, 10).IsWalkable());
+            Assert.Empty(TestGame.Chaos.GetBuildings());
+            Assert.Empty(Command.Instance.GetBuildings());
+            Assert.Equal(0, TestGame.Chaos.RpManager.GetPopulationLimit());
+            game.Run("wait 1.5s");
+            Assert.True(footman.IsState(State.Idle));
+            Assert.Null(footman.GetActiveBehavior());
             Assert.Empty(Engine.Errors);
         }
     }

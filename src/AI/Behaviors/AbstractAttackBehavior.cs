@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.Scripts.AI.Commands;
 using Assets.Scripts.AI.Resolver;
 using Assets.Scripts.Map;
@@ -74,7 +75,7 @@ namespace Assets.Scripts.AI.Behaviors
                 return false;
             }
             // Out of range
-            if (Vector3.Distance(Target.GetNode().Position, Owner.GetNode().Position) >= Owner.GetRange())
+            if (DistanceToTarget(Target.GetNode().Position, Owner.GetNode().Position) >= Owner.GetRange())
             {
                 if (!Manual)
                 {
@@ -97,7 +98,7 @@ namespace Assets.Scripts.AI.Behaviors
                 return false;
             }
             // Enough to attack
-            if (Vector3.Distance(Target.GetNode().Position, Owner.GetNode().Position) < Owner.GetRange())
+            if (DistanceToTarget(Target.GetNode().Position, Owner.GetNode().Position) < Owner.GetRange())
             {
                 if (HasCommand())
                 {
@@ -145,12 +146,22 @@ namespace Assets.Scripts.AI.Behaviors
                 return false;
             }
             // Enough to attack it
-            if (Vector3.Distance(Target.transform.position, Owner.transform.position) < Owner.GetRange())
+            if (DistanceToTarget(Target.transform.position, Owner.transform.position) < Owner.GetRange())
             {
                 SetCommand(new AttackCommand(Owner.gameObject, this, Target.gameObject));
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// The distance from a point to the target: to the target's given position for a one-cell
+        /// target (a unit), to the nearest cell of its footprint for a larger one (a building).
+        /// </summary>
+        private float DistanceToTarget(Vector3 targetPosition, Vector3 from)
+        {
+            var cells = Map.Map.Instance.GetObjectNodes(Target.gameObject, Target.GetNode());
+            return cells.Count == 1 ? Vector3.Distance(targetPosition, from) : cells.Min(node => Vector3.Distance(node.Position, from));
         }
     }
 }
