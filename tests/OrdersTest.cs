@@ -85,6 +85,19 @@ namespace Tests
         }
 
         [Fact]
+        public void RightClickOnAnEnemyAttacksItAsTheAttackOrderDoes()
+        {
+            Game game = Level();
+            Unit enemy = Spawn<Unit>("Units/Chaos/Lancer", Chaos, 12, 15);
+            Look(game, 10, 13);
+
+            game.Run("click left 5.5 15.5", "click right 12.5 15.5");
+            Assert.NotNull(enemy.GetComponentInChildren<Mark>());
+            Assert.IsType<Assets.Scripts.AI.Behaviors.AttackBehavior>(Captain.GetActiveBehavior());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void RangedUnitsHitWithOneMissileEachShot()
         {
             Game game = Level();

@@ -7,9 +7,10 @@ using UnityEngine;
 namespace Assets.Scripts.Actions.Unit
 {
     /// <summary>
-    /// Walks to the clicked node. On a usable Interactive the unit walks to it and uses it; on a
-    /// Pickable a unit that can pick (the Captain) picks it up. ActionContainer gives this order
-    /// to a right-click when no action is picked.
+    /// Walks to the clicked node. An enemy is attacked as AttackAction attacks it; on a usable
+    /// Interactive the unit walks to it and uses it; on a Pickable a unit that can pick (the
+    /// Captain) picks it up. ActionContainer gives this order to a right-click when no action is
+    /// picked.
     /// </summary>
     public class MoveAction : UiAction
     {
@@ -45,7 +46,7 @@ namespace Assets.Scripts.Actions.Unit
             Interactive interactive = null;
             Pickable pickable = null;
 
-            // The first usable Interactive or Pickable hit is used, as for the yellow cursor.
+            // The first enemy, usable Interactive or Pickable hit is used, as for the cursor.
             for (int i = 0; i < hits.Length; ++i)
             {
                 var hit = hits[i];
@@ -53,6 +54,13 @@ namespace Assets.Scripts.Actions.Unit
                 if (hit.collider == null)
                 {
                     continue;
+                }
+
+                Selectable selectable = hit.collider.gameObject.GetComponent<Selectable>();
+                if (selectable != null && selectable.GetPlayer() != Command.Instance.ActivePlayer)
+                {
+                    GetComponent<AttackAction>().Action(destinationNode, new[] { hit });
+                    return;
                 }
 
                 interactive = hit.collider.gameObject.GetComponent<Interactive>();
