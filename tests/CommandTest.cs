@@ -93,6 +93,14 @@ namespace Tests
             Assert.Equal(CursorState.Yellow, Command.Instance.CursorState);
             game.Run("mouse 9 19");
             Assert.Equal(CursorState.Default, Command.Instance.CursorState);
+
+            // The picked Attack action shows the sword, over anything, until its click or a cancel.
+            game.Run("click left 5.5 15.5", "press A");
+            Assert.Equal(CursorState.Red, Command.Instance.CursorState);
+            game.Run("click right 9 19");
+            Assert.Equal(CursorState.Default, Command.Instance.CursorState);
+            game.Run("press A", "click ui CancelAction", "mouse 9 19");
+            Assert.Equal(CursorState.Default, Command.Instance.CursorState);
         }
 
         [Fact]

@@ -130,11 +130,12 @@ namespace Assets.Scripts.UI
 
         /// <summary>
         /// Marks the picked group's slot and, while a group is picked, shows the CancelAction icon
-        /// in the slot of its Position.
+        /// in the slot of its Position; while the Attack group is picked, Command shows the sword.
         /// </summary>
         private void _setSelectedActionGroup(ActionGroup actionGroup)
         {
             _selectedActionGroup = actionGroup;
+            Command.Instance.AttackAction = actionGroup != null && actionGroup.GetAction() is AttackAction;
 
             foreach (IconHolder holder in _iconHolders)
             {
