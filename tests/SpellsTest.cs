@@ -66,6 +66,9 @@ namespace Tests
         public void BreakArmorTakesTheEnemysArmorAway_ThenCoolsDownFor20()
         {
             Unit hunter = StartWithEnemy(out Game game, "Hunter", 12, 16);
+            // A Throw Sword cut short by a move is neither thrown nor cooled down by this cast.
+            Order(game, "T", hunter);
+            game.Run("click right 5.5 17.5");
             Order(game, "R", hunter);
             Unit captain = Find<Unit>("captain");
 
@@ -74,6 +77,7 @@ namespace Tests
             // Full damage: with its 2 points of defense no blow of 14-22 did more than 18.
             Assert.True(Enumerable.Range(0, 50).Max(i => captain.CalculateDamage(hunter)) > 18);
             AssertCooldown(game, captain.GetComponent<BreakArmorAction>(), 20);
+            Assert.False(captain.GetComponent<ThrowSwordAction>().IsCoolDownActive());
         }
 
         [Fact]

@@ -92,6 +92,7 @@ namespace Assets.Scripts.Actions.Cast
         public override void OnBehaviorEnd(ABehavior behavior)
         {
             behavior.RemoveBehaviorEndDelegate(OnBehaviorEnd);
+            behavior.RemoveBehaviorFinishDelegate(OnBehaviorFinish);
             InProgress = false;
         }
 
