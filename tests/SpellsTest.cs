@@ -81,6 +81,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ThrowSwordOrderedWhileTheCaptainStepsTowardAnEnemyHeFoundIsThrown()
+        {
+            Unit hunter = StartWithEnemy(out Game game, "Hunter", 9, 16);
+            Unit captain = Find<Unit>("captain");
+            game.Run("press T");
+            // A step toward the hunter has begun, the search's move is done: the cast comes mid-step.
+            Assert.True(game.Until(() => captain.CoroutineRunning && captain.IsState(State.Idle)));
+            game.Run(string.Format(CultureInfo.InvariantCulture, "click right {0} {1}", hunter.transform.position.x, hunter.transform.position.y));
+
+            Assert.True(game.Until(() => hunter.IsState(State.Stunned), 100));
+        }
+
+        [Fact]
         public void AFightingNecromancerRainsFireDropsThatHurtTheUnitsTheyHit()
         {
             StartWithEnemy(out Game game, "Necromancer", 8, 15);

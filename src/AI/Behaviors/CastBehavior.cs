@@ -64,7 +64,7 @@ namespace Assets.Scripts.AI.Behaviors
             if (_attacking.IsState(Enums.State.Move) || _attacking.IsState(Enums.State.Deciding) || _attacking.IsState(Enums.State.Waiting))
             {
                 Vector2 targetDestination = _attacking.GetComponent<MovingObject>().Destination;
-                if (new Vector3(targetDestination.x, targetDestination.y, 0) != _attacking.GetNode().Position && HasCommand())
+                if (new Vector3(targetDestination.x, targetDestination.y, 0) != _attacking.GetNode().Position && GetCommand() is MoveCommand)
                 {
                     GetCommand().Finish();
                 }
@@ -75,7 +75,7 @@ namespace Assets.Scripts.AI.Behaviors
                 //Stop moving when in reach and have commmand
                 if (_spell.GetRange() > Vector3.Distance(_attacked.GetNode().Position, _attacking.GetNode().Position))
                 {
-                    if (HasCommand())
+                    if (GetCommand() is MoveCommand)
                     {
                         GetCommand().Finish();
                     }
