@@ -247,6 +247,7 @@ namespace Assets.Scripts
         {
             // Keeps the current z so the camera stays at its depth.
             this.NewPos = new Vector3(position.x, position.y, this.transform.position.z);
+            this.ResetGameObject();
         }
     }
 }

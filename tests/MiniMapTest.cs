@@ -29,8 +29,9 @@ namespace Tests
             Assert.Equal(Color.black, Cell(26, 22));
             Assert.Contains(Color.red, Pixels(texture));
 
-            // The minimap's centre pixel (100, 95) is the point (92 / 6, 57 / 6) of the map.
-            game.Run("click ui MiniMap", "wait 2s");
+            // The minimap's centre pixel (100, 95) is the point (92 / 6, 57 / 6) of the map; a click there
+            // also ends the follow of the Captain (Space).
+            game.Run("click left 5.5 15.5", "press Space", "wait 1s", "click ui MiniMap", "wait 2s");
             Assert.Equal(15.33, Command.Instance.transform.position.x, 0.1);
             Assert.Equal(9.5, Command.Instance.transform.position.y, 0.1);
         }
