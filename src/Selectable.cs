@@ -62,9 +62,8 @@ namespace Assets.Scripts
         public int Gold;
         public int Wood;
 
-        public bool HasBackpack;
         /// <summary>
-        /// Created in Awake when Init sets HasBackpack; null otherwise.
+        /// Created in Awake: every unit and building carries one, empty until it gets an item.
         /// </summary>
         public Assets.Scripts.Backpack.Backpack Backpack;
 
@@ -124,10 +123,7 @@ namespace Assets.Scripts
                 HitPoints = MaxHitPoints;
             }
 
-            if (HasBackpack)
-            {
-                Backpack = new Assets.Scripts.Backpack.Backpack(this);
-            }
+            Backpack = new Assets.Scripts.Backpack.Backpack(this);
 
             // After Init, which may replace the player (Ballista, Destroyer).
             AnimPlayer.SetGameObject(gameObject);
@@ -528,12 +524,9 @@ namespace Assets.Scripts
         private int FoldChanges(System.Func<BackpackItem, int, int> itemChange, System.Func<Buff, int, int> buffChange)
         {
             int change = 0;
-            if (Backpack != null)
+            foreach (BackpackItem item in Backpack.Items)
             {
-                foreach (BackpackItem item in Backpack.Items)
-                {
-                    change = itemChange(item, change);
-                }
+                change = itemChange(item, change);
             }
 
             // A buff that has destroyed itself no longer counts.

@@ -69,19 +69,21 @@ namespace Tests
             Assert.Same(hidden.gameObject, Map.Instance.GetNode(11, 18).GameEntity);
             Assert.True(from.IsWalkable());
 
-            Captain captain = Find<Captain>("Captain");
+            // A footman, as any unit, carries a backpack for the key.
+            Footman footman = Spawn<Footman>("Units/Human/Footman", Human, 8, 17);
+            game.Run("wait 1", "click left 8.5 17.5");
             game.Use("magic_doors_trap", "5s");
-            Assert.Equal(captain.GetMaxHitpoints() - 15, captain.HitPoints);
+            Assert.Equal(footman.GetMaxHitpoints() - 15, footman.HitPoints);
             Assert.False(Demo.Cell("magic_doors_trap").IsWalkable());
 
             game.Use("fat_rat", "5s");
             Assert.True(GameObject.Find("fat_rat") == null);
-            Assert.True(captain.Backpack.HasItem("WizardKey") > -1);
+            Assert.True(footman.Backpack.HasItem("WizardKey") > -1);
 
             game.Use("magic_doors_trap", "5s");
             Assert.True(Demo.Cell("magic_doors_trap").IsWalkable());
-            Assert.Equal(-1, captain.Backpack.HasItem("WizardKey"));
-            Assert.Equal(captain.GetMaxHitpoints() - 15, captain.HitPoints);
+            Assert.Equal(-1, footman.Backpack.HasItem("WizardKey"));
+            Assert.Equal(footman.GetMaxHitpoints() - 15, footman.HitPoints);
             Assert.Empty(Engine.Errors);
         }
 

@@ -92,7 +92,7 @@ namespace Assets.Scripts.UI
         {
             List<BackpackItem> items = new List<BackpackItem>();
             List<Selectable> selected = UIContainer.Instance.GetSelected();
-            if (selected.Count > 0 && selected[0].Backpack != null)
+            if (selected.Count > 0)
             {
                 items = selected[0].Backpack.Items;
             }
