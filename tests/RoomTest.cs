@@ -77,6 +77,14 @@ namespace Tests
 
             game.Run("wait 20s");
             Assert.True(Human.RpManager.GetResourceStat(Assets.Scripts.Supplies.EResourceType.GOLD) > gold + 4);
+
+            // A potion brewed before the room was lost is used up and does nothing.
+            var alchemy = Find<Assets.Scripts.Environment.Rooms.Alchemy>("AlchemyRoom");
+            alchemy.CreatePotions();
+            alchemy.ResetOwner();
+            game.Run("click left 6.5 20.5");
+            Assert.False(GameObject.Find("healing-potion").GetComponentInChildren<PotionButton>().IsReady);
+            Assert.Empty(Engine.Errors);
         }
 
         [Fact]

@@ -38,10 +38,13 @@ namespace Assets.Scripts.Environment.Rooms {
         }
 
         /// <summary>
-        /// Buffs go to units of _owner that are inside the room. _owner must be set when a potion
-        /// is used.
+        /// Buffs go to units of _owner that are inside the room; with no owner (the room is lost)
+        /// the potion does nothing.
         /// </summary>
         private void _potionUsed(PotionType potionType) {
+            if (_owner == null) {
+                return;
+            }
             switch (potionType) {
                 case PotionType.Rage:
                     List<Selectable> unitsInRage = _owner.GetUnitsInBounds(GetComponent<BoxCollider2D>().bounds);
