@@ -63,6 +63,10 @@ namespace Assets.Scripts
         public int Wood;
 
         /// <summary>
+        /// Set by the Captain's Init; every Selectable has its Backpack all the same.
+        /// </summary>
+        public bool HasBackpack;
+        /// <summary>
         /// Created in Awake: every unit and building carries one, empty until it gets an item.
         /// </summary>
         public Assets.Scripts.Backpack.Backpack Backpack;

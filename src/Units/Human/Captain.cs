@@ -79,6 +79,7 @@ namespace Assets.Scripts.Units.Human
             // HitPoints and MaxHitPoints are both set, so the Captain starts at full health.
             HitPoints = 380f;
             MaxHitPoints = 380f;
+            HasBackpack = true;
             
             Icon.GetComponent<UnityEngine.UI.Image>().sprite = SpriteManager.Instance.GetSprite(Enums.Race.Human, "captain_icon");
         }
