@@ -40,7 +40,7 @@ namespace Tests
             game.Pass(60);
             // The player's rooms: the castle entrance, left to one footman, and the main hall his other footman takes.
             Object.FindObjectOfType<Assets.Scripts.Buildings.Human.Barrack>().enabled = false;
-            foreach (Unit unit in Human.GetUnits().Where(u => u.name == "Seargant" || u.name.EndsWith("(Clone)")))
+            foreach (Unit unit in Human.GetUnits().Where(u => u is Assets.Scripts.Units.Human.Footman || u is Assets.Scripts.Units.Human.Ranger))
                 Object.Destroy(unit.gameObject);
             Spawn<Unit>("Units/Human/Footman", Human, 16, 12);
             Spawn<Unit>("Units/Human/Footman", Human, 29, 19);

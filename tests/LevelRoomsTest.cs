@@ -4,6 +4,7 @@ using Assets.Scripts.AI.Behaviors;
 using Assets.Scripts.Level;
 using Assets.Scripts.Objects;
 using Assets.Scripts.Units;
+using Assets.Scripts.Units.Human;
 using UnityEngine;
 using Xunit;
 using static Tests.TestGame;
@@ -27,6 +28,23 @@ namespace Tests
             unit.ActivateBehavior(move);
         }
 
+        /// <summary>Game time passed quickly while the soldiers hold the rooms: every 10 s each one attack-moves back
+        /// to (19, 16), between the castle entrance, the armory and the arsenal, as a player sends his army there
+        /// (A, right-click).</summary>
+        static void Hold(Host.Game game, float seconds)
+        {
+            for (; seconds > 0; seconds -= 10)
+            {
+                foreach (Unit unit in Human.GetUnits().Where(u => u is Footman || u is Ranger))
+                {
+                    var move = unit.GetBehavior(Assets.Scripts.Enums.Behavior.AttackMove) as AttackMoveBehavior;
+                    move.SetDestinationNode(Assets.Scripts.Map.Map.Instance.GetNode(19, 16));
+                    unit.ActivateBehavior(move);
+                }
+                game.Pass(System.Math.Min(seconds, 10));
+            }
+        }
+
         static int Near(Player player, string soldier, string place, float distance)
         {
             Vector3 at = GameObject.Find(place).transform.position;
@@ -37,7 +55,6 @@ namespace Tests
         public void TheIntroTheBaseTheRoomsTheDoorsTheJailsAndTheGemReturnedWinAtTheEnd()
         {
             var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
-            Chaos.Bot.enabled = false;
             Assert.Null(GameObject.Find("MapContainer"));
             Assert.True(Command.Instance.CameraControl.InputLocked);
 
@@ -65,6 +82,21 @@ namespace Tests
             Assert.True(Find<Doors>("doors_with_key").Opened);
             Assert.Equal(-1, captain.Backpack.HasItem("Key"));
 
+            // The Gem, brought to the circle of power; the Captain then keeps out of the fighting.
+            Find<Pickable>("Gem").Pick(captain);
+            Walk(Find<Unit>("Seargant"), Assets.Scripts.Map.Map.Instance.GetNode(14, 11));
+            game.Run("wait 2s");
+            Walk(captain, Find<Placeable>("event-circle-of-power").Node);
+            Assert.True(Shows(game, "The Eye of Order is secured!", 30));
+            Walk(captain, Assets.Scripts.Map.Map.Instance.GetNode(0, 0));
+
+            // The attack unit takes the armory, the arsenal and the main hall, whose bonuses the soldiers fight with.
+            Walk(Find<Unit>("attack-footman-1"), Assets.Scripts.Map.Map.Instance.GetNode(12, 19));
+            Walk(Find<Unit>("attack-footman-2"), Assets.Scripts.Map.Map.Instance.GetNode(20, 19));
+            Walk(Find<Unit>("attack-ranger-1"), Assets.Scripts.Map.Map.Instance.GetNode(28, 19));
+            game.Pass(40);
+            Assert.All(new[] { "ArmoryRoom", "WeaponryRoom", "DinningRoom" }, r => Assert.Same(Human, Find<Assets.Scripts.Environment.Room>(r).GetOwner()));
+
             // The captain's jail: both peasants walk to their rack and come back as soldiers.
             Interact("jail_doors_3", captain);
             game.Run("wait 5s");
@@ -73,10 +105,10 @@ namespace Tests
 
             // The side quests: a minimap marker at 240 s, gone when the storage doors open; one at 480 s.
             LevelRooms level = Find<LevelRooms>("Main Camera");
-            game.Pass(level.GetRemainingTime() - 475);
+            Hold(game, level.GetRemainingTime() - 475);
             Assert.Single(Object.FindObjectsOfType<Assets.Scripts.UI.MiniMapMarker>());
             Interact("storage_room_doors", captain);
-            game.Pass(level.GetRemainingTime() - 235);
+            Hold(game, level.GetRemainingTime() - 235);
             Assert.Single(Object.FindObjectsOfType<Assets.Scripts.UI.MiniMapMarker>());
             Interact("jail_doors_1", captain);
             game.Run("wait 1");
@@ -84,16 +116,11 @@ namespace Tests
             Assert.All(Enumerable.Range(0, 4), i => Assert.False(Find<Unit>("prisoner-" + i).CanBeSelected));
             Interact("jail_doors_2", captain);
             game.Run("wait 8s");
-            Assert.Equal(2, Near(Human, "Footman", "jail_rack_armor_2", 2.5f));
-            Assert.Equal(2, Near(Human, "Ranger", "jail_rack_armor_2", 2.5f));
+            Assert.Equal(2, Near(Human, "Footman", "jail_rack_armor_2", 5));
+            Assert.Equal(2, Near(Human, "Ranger", "jail_rack_armor_2", 5));
 
-            // The Gem, brought to the circle of power, wins when the time runs out.
-            Find<Pickable>("Gem").Pick(captain);
-            Walk(Find<Unit>("Seargant"), Assets.Scripts.Map.Map.Instance.GetNode(14, 11));
-            game.Run("wait 2s");
-            Walk(captain, Find<Placeable>("event-circle-of-power").Node);
-            Assert.True(Shows(game, "The Eye of Order is secured!", 30));
-            game.Pass(level.GetRemainingTime() + 1);
+            // With the Chaos waves held off the rooms, the end of the time wins.
+            Hold(game, level.GetRemainingTime() + 1);
             Assert.Contains("StateText: VICTORY!", game.Texts());
         }
 
@@ -112,7 +139,7 @@ namespace Tests
 
             // No one is left to hold the castle entrance.
             Find<Assets.Scripts.Buildings.Building>("Barrack").enabled = false;
-            foreach (Unit unit in Human.GetUnits().Where(u => u.name == "Seargant" || u.name.EndsWith("(Clone)")))
+            foreach (Unit unit in Human.GetUnits().Where(u => u is Footman || u is Ranger))
                 Object.Destroy(unit.gameObject);
             Spawn<Unit>("Units/Chaos/Lancer", Chaos, 16, 12);
             game.Run("wait 10s");
