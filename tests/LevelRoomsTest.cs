@@ -97,7 +97,13 @@ namespace Tests
             game.Pass(40);
             Assert.All(new[] { "ArmoryRoom", "WeaponryRoom", "DinningRoom" }, r => Assert.Same(Human, Find<Assets.Scripts.Environment.Room>(r).GetOwner()));
 
-            // The captain's jail: both peasants walk to their rack and come back as soldiers.
+            // The captain's jail: its peasants stay in until jail_doors_3 opens, then walk to their rack and come back
+            // as soldiers.
+            Unit jailed = Find<Unit>("jail_2_peasant_1");
+            Assets.Scripts.Map.Node cell = jailed.Node;
+            Walk(jailed, Assets.Scripts.Map.Map.Instance.GetNode(30, 24));
+            game.Run("wait 2s");
+            Assert.Same(cell, jailed.Node);
             Interact("jail_doors_3", captain);
             game.Run("wait 5s");
             Assert.Null(GameObject.Find("jail_2_peasant_1"));
