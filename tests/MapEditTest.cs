@@ -15,7 +15,7 @@ namespace Tests
             var game = TestGame.Start("LevelOne", "press Space", "wait 1");
             Engine.Errors.Clear();
             Map map = Map.Instance;
-            var grass = new GameObject("grass");
+            var grass = new GameObject("grass") { layer = 8 };
             grass.AddComponent<Tile>().TileType = TT.Grass;
 
             map.BuildMap(40, 30, grass);
@@ -42,6 +42,11 @@ namespace Tests
             map.EraseEditorGameObject(new Vector3(2.3f, 3.7f));
 
             Assert.True(node.IsWalkable());
+
+            // Rebuilt smaller, the map leaves the level's objects beyond its edge where they are.
+            map.BuildMap(10, 10, grass);
+            map.Reconstruct();
+            Assert.Equal(TT.Grass, map.GetNode(9, 9).Tile.TileType);
             Assert.Empty(Engine.Errors);
         }
     }

@@ -69,9 +69,12 @@ namespace Assets.Scripts.Map
             // Place objects to their initial location
             foreach (Transform child in this.transform)
             {
-                // A child outside the grid gives a null node here, and the tile branch would then
-                // fail on node.SetTile.
+                // A child outside the grid has no node; it is left where it is.
                 Node node = this.GetNodeFromVector(child.transform.position);
+                if (node == null)
+                {
+                    continue;
+                }
 
                 // Layer 8 - Tiles
                 // Layer 4 - Water
