@@ -43,6 +43,16 @@ namespace Tests
 
             Assert.True(node.IsWalkable());
 
+            // A tile placed on a cell replaces the old one, GameObject and all.
+            GameObject oldTile = node.Tile.gameObject;
+            var water = new GameObject("water");
+            water.AddComponent<Tile>().TileType = TT.Water;
+            water.AddComponent<Placeable>();
+            map.PlaceTile(water, node);
+            game.Run("wait 1");
+            Assert.True(oldTile == null);
+            Assert.Equal(TT.Water, node.Tile.TileType);
+
             // Rebuilt smaller, the map leaves the level's objects beyond its edge where they are.
             map.BuildMap(10, 10, grass);
             map.Reconstruct();

@@ -208,9 +208,11 @@ namespace Assets.Scripts.Map
         {
             gameObject.GetComponent<Placeable>().Node = node;
             gameObject.transform.position = node.Position;
-            // Only the Tile component is passed here, so the tile's GameObject itself is not
-            // destroyed.
-            Destroy(node.Tile);
+            // The old tile's whole GameObject goes, not just its Tile component.
+            if (node.Tile != null)
+            {
+                Destroy(node.Tile.gameObject);
+            }
             node.SetTile(gameObject);
         }
 
