@@ -190,6 +190,11 @@ namespace Tests
             game.Run("click left 20.5 10.5", "press L", "click right 25.5 14.5", "wait 4s");
             Assert.Equal(700, Gold);
             Assert.Null(builder.GetActiveBehavior());
+            // So is a site that runs off the map: the mill's cells 38-40 x 9-11 at its right edge.
+            Look(game, 26, 12);
+            game.Run("click left 20.5 10.5", "press L", "click right 39.5 10.5", "wait 1");
+            Assert.Null(builder.GetActiveBehavior());
+            Look(game, 22, 12);
 
             game.Run("click left 20.5 10.5", "press L", "click right 25.5 10.5", "wait 10s");
             LumberMill mill = Object.FindObjectOfType<LumberMill>();

@@ -232,7 +232,10 @@ namespace Assets.Scripts.Map
         public bool IsObjectPlaceable(GameObject placeableObject, Node node)
         {
             var nodes = Instance.GetObjectNodes(placeableObject, node);
-            return Instance.CheckNodesAvailability(nodes);
+            var placeable = placeableObject.GetComponent<Placeable>();
+            // Cells off the grid are left out of nodes, so a shorter list means the object hangs
+            // off the map.
+            return nodes.Count >= placeable.Width * placeable.Height && Instance.CheckNodesAvailability(nodes);
         }
 
         /// <summary>
