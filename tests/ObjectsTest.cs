@@ -105,6 +105,18 @@ namespace Tests
                 }
             }
             Assert.Equal(9, Object.FindObjectsOfType<Pickable>().Select(item => item.Node).Distinct().Count());
+
+            // A chest on the map's left edge, holding one potion six times: each copy on a cell of its own,
+            // though the edge leaves four free cells beside it and the Captain.
+            var edge = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Decorations/Chest"));
+            edge.GetComponent<Chest>().gameObjects = Enumerable.Repeat(Resources.Load<GameObject>("Prefabs/Decorations/Items/HealthPotion"), 6).ToList();
+            Map.Instance.PlaceObject(edge, Map.Instance.GetNode(0, 12));
+            var old = Object.FindObjectsOfType<Pickable>();
+            game.RightClick(edge.transform.position, "8s");
+            var copies = Object.FindObjectsOfType<Pickable>().Except(old).ToList();
+            Assert.Equal(6, copies.Count);
+            Assert.Equal(6, copies.Select(item => item.Node).Distinct().Count());
+            Assert.All(copies, item => Assert.Same(item.gameObject, item.Node.GameEntity));
             Assert.Empty(Engine.Errors);
         }
 

@@ -514,7 +514,7 @@ namespace Assets.Scripts.Map
 
         /// <summary>
         /// The start node is not returned early, even if it is walkable. Inner rings are scanned
-        /// again inside outer ones, so the same node can be added more than once.
+        /// again inside outer ones; a node already taken is not added again.
         /// </summary>
         public List<Node> FindClosestFreeNodes(Node node, int maxRange, int count)
         {
@@ -525,7 +525,7 @@ namespace Assets.Scripts.Map
                 var nodes = ObjectBoundNodes(node, i);
                 foreach (var anotherNode in nodes)
                 {
-                    if (anotherNode.IsWalkable() && anotherNode.Position != node.Position)
+                    if (anotherNode.IsWalkable() && anotherNode.Position != node.Position && !outputNodes.Contains(anotherNode))
                     {
                         outputNodes.Add(anotherNode);
                         if (outputNodes.Count == count)

@@ -14,20 +14,20 @@ namespace Assets.Scripts.Objects
         public List<GameObject> gameObjects;
         protected void placeObjects()
         {
-           // Asks for one free node within distance 3 per stored object; a null entry means no
-           // room.
+           // Asks for one free node within distance 3 per stored object; fewer nodes come back
+           // when there is less room, and the objects past them are not placed.
            var nodes = Map.Map.Instance.FindClosestFreeNodes(GetNode(), 3, gameObjects.Count);
+           var index = 0;
 
             foreach (var gameObject in gameObjects)
             {
-                // IndexOf returns the first match, so the same prefab listed twice reuses one node
-                // and spawns there twice.
-                var index = gameObjects.IndexOf(gameObject);
-                if (nodes[index] != null)
+                // Each stored object takes the next node, so a prefab listed twice spawns on two.
+                if (index < nodes.Count)
                 {
                     var newObj = UnityEngine.Object.Instantiate(gameObject);
                     Map.Map.Instance.PlaceObject(newObj, nodes[index]);
                 }
+                index++;
             }
         }
     }
