@@ -133,6 +133,17 @@ namespace Tests
             game.Use("trap_torch_3", "2s");
             Assert.False(torch.Burning);
             Assert.True(GameObject.Find("spike_trap_fake_14").GetComponentInChildren<Light>().intensity <= 0);
+
+            // A torch on a stand sounds as it is lit and quenched.
+            var stand = new GameObject("stand_torch");
+            stand.AddComponent<SpriteRenderer>();
+            stand.AddComponent<StandTorch>();
+            Map.Instance.PlaceObject(stand, Map.Instance.GetNode(21, 18));
+            game.Run("wait 1");
+            Assert.Same(Resources.Load<AudioClip>("Sound/environment/torch-on"), stand.GetComponent<AudioSource>().clip);
+            game.Use("stand_torch", "3s");
+            Assert.False(stand.GetComponent<StandTorch>().Burning);
+            Assert.Same(Resources.Load<AudioClip>("Sound/environment/torch-off"), stand.GetComponent<AudioSource>().clip);
             Assert.Empty(Engine.Errors);
         }
 

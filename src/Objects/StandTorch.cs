@@ -12,6 +12,8 @@ namespace Assets.Scripts.Objects
     {
         public override void Init()
         {
+            _offClip = Resources.Load<AudioClip>("Sound/environment/torch-off");
+            _onClip = Resources.Load<AudioClip>("Sound/environment/torch-on");
             _unlitSprite = Resources.Load<Sprite>("Sprites/tilesets/dungeon/torch-on-stand-unlit");
             // Each frame lasts 0.06 s, a 0.42 s cycle.
             var frames = Resources.LoadAll<Sprite>("Sprites/tilesets/dungeon/torch-on-stand");

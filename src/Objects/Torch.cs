@@ -20,8 +20,8 @@ namespace Assets.Scripts.Objects
         /// </summary>
         protected Sprite _unlitSprite;
 
-        private AudioClip _offClip;
-        private AudioClip _onClip;
+        protected AudioClip _offClip;
+        protected AudioClip _onClip;
 
         /// <summary>
         /// Maximum luminosity of the lightsource
