@@ -61,12 +61,11 @@ namespace Assets.Scripts.Environment {
             _initCaptureProgress();
             _initRoomProgress();
             _initBanners();
-            // A preassigned owner skips SetOwner, so no capture sound plays and no "enemy" banner
-            // is shown.
+            // A preassigned owner skips SetOwner, so no capture sound plays.
             if (_owner != null) {
                 _captureProgress[_owner] = 100;
                 RoomCaptured();
-                _setBannerStatus(State.Friendly);
+                _setBannerStatus(_owner == _command.ActivePlayer ? State.Friendly : State.Enemy);
             }
         }
 
