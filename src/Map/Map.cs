@@ -119,8 +119,18 @@ namespace Assets.Scripts.Map
         {
             this.Columns = newColumns;
             this.Rows = newRows;
-            // The nodes are replaced without destroying the old tile objects, so any children
-            // created by an earlier build stay under this transform.
+            // The old tile objects go with the nodes they belong to, so no earlier build's tiles
+            // stay under this transform.
+            if (this.nodes != null)
+            {
+                foreach (Node oldNode in this.nodes)
+                {
+                    if (oldNode.Tile != null)
+                    {
+                        DestroyImmediate(oldNode.Tile.gameObject);
+                    }
+                }
+            }
             this.nodes = new Node[Columns, Rows];
 
             for (int x = 0; x < Columns; x++)
@@ -445,8 +455,7 @@ namespace Assets.Scripts.Map
         /// <param name="maxRange">Maximum range.</param>
         public Node FindClosestFreeNodeFrom(Node node, int maxRange, Node from)
         {
-            // minDistance 0 means "unset", so a candidate at exactly zero distance from `from`
-            // would be replaced by the next one.
+            // Until minNode is set, minDistance holds no distance yet.
             float minDistance = 0;
             Node minNode = null;
 
@@ -466,7 +475,7 @@ namespace Assets.Scripts.Map
                     {
                         float calculatedDistance = Vector3.Distance(anotherNode.Position, from.Position);
 
-                        if (minDistance == 0)
+                        if (minNode == null)
                         {
                             minDistance = calculatedDistance;
                             minNode = anotherNode;
@@ -635,7 +644,7 @@ namespace Assets.Scripts.Map
                 calculatedDistance = Vector3.Distance(from, building.transform.position);
                 // The first match initialises minDistance. Ties use <=, so a later building at
                 // equal distance replaces the earlier one.
-                if (minDistance == 0)
+                if (minBuilding == null)
                 {
                     minDistance = calculatedDistance;
                 }
