@@ -159,7 +159,13 @@ namespace Tests
         public void LosingTheCaptainOrTheTimeWithoutTheGemLoses()
         {
             var game = TestGame.Start("LevelRooms", "press Space", "wait 1");
+            // A unit selected while the intro hides the UI gets its detail bar only once the intro ends.
+            game.Run("wait 1s", "click left 12.5 5.5", "wait 1");
+            Assert.Equal("garrison-footman-1", Human.GetSelected().Single().name);
+            Assert.Null(GameObject.Find("UnitDetailContainer"));
             game.Pass(60);
+            Assert.NotNull(GameObject.Find("UnitDetailContainer"));
+            Assert.Empty(Engine.Errors);
             Assert.DoesNotContain("StateText: DEFEAT!", game.Texts());
             Find<Unit>("Captain").Die();
             game.Run("wait 3s");

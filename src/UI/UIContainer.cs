@@ -92,10 +92,12 @@ namespace Assets.Scripts.UI
 
 
         /// <summary>
-        /// The message bar is not touched here, so messages stay visible.
+        /// The message bar is not touched here, so messages stay visible. Update stops until
+        /// EnableAll, so a selection does not bring a unit bar back.
         /// </summary>
         public void HideAll()
         {
+            enabled = false;
             miniMap.SetActive(false);
             backpack.SetActive(false);
             actionBar.SetActive(false);
@@ -110,6 +112,7 @@ namespace Assets.Scripts.UI
         /// </summary>
         public void EnableAll()
         {
+            enabled = true;
             unitBackground.SetActive(true);
             miniMap.SetActive(true);
             backpack.SetActive(true);
