@@ -85,11 +85,11 @@ namespace Assets.Scripts.UI
 
         public void UnsetGameObject()
         {
-            // Only hides the held object; the reference stays, so GetGameObject still returns it
-            // and clicks still reach it.
+            // Hides the held object and lets it go, so an emptied slot passes no clicks on.
             if (_holdingGameObject != null)
             {
                 _holdingGameObject.SetActive(false);
+                _holdingGameObject = null;
             }
         }
 
