@@ -556,16 +556,16 @@ namespace Assets.Scripts.Level
         }
 
         /// <summary>
-        /// Opening the storage doors before the 240-second announcement leaves the marker null and
-        /// the flag true. In that case the announcement still plays later.
+        /// Opening the storage doors before the 240-second announcement clears the flag, so the
+        /// announcement and its marker never come.
         /// </summary>
         private void _storageDoorsOpened(Interactive interactive, Unit unit)
         {
             if (_storageMarker != null)
             {
                 _storageMarker.Dismiss();
-                _showStorageRoom = false;
             }
+            _showStorageRoom = false;
         }
 
         private void _showStorage()
@@ -612,8 +612,8 @@ namespace Assets.Scripts.Level
             if (_prisonMarker != null)
             {
                 _prisonMarker.Dismiss();
-                _showPrisonRoom = false;
             }
+            _showPrisonRoom = false;
 
             GameObject unitPrefab = Resources.Load<GameObject>("Prefabs/Units/Human/Peasant");
 
