@@ -34,6 +34,8 @@ namespace Assets.Scripts.Level
 		private Interactive _medic;
 
 		private bool _spikeTrapAreaEntered;
+		// Counts the light fades started; a fade stops once a later one has started.
+		private int _lightFade;
 
 		/// <summary>
 		/// Moves only forward: None to Started by talking to the medic, Started to PotionRetrieved
@@ -310,7 +312,8 @@ namespace Assets.Scripts.Level
 		{
 			if (collider.gameObject.GetComponent<Unit>() != null)
 			{
-				// Every unit entering an end marker starts another fade-in; they run side by side.
+				// Every unit entering an end marker starts another fade-in, which takes over from
+				// the fade running before it.
 				StartCoroutine(_lightOn());
 			}
 		}
@@ -320,7 +323,8 @@ namespace Assets.Scripts.Level
 		/// </summary>
 		private IEnumerator _lightOn()
 		{
-			while (_cameraControl.Light.intensity < 0.5f)
+			int fade = ++_lightFade;
+			while (_cameraControl.Light.intensity < 0.5f && fade == _lightFade)
 			{
 				_cameraControl.Light.intensity += 0.01f;
 				yield return null;
@@ -331,7 +335,8 @@ namespace Assets.Scripts.Level
 		{
 			// The last step can leave the intensity slightly below zero, as 0.01 is not exact in
 			// float.
-			while (_cameraControl.Light.intensity > 0.0f)
+			int fade = ++_lightFade;
+			while (_cameraControl.Light.intensity > 0.0f && fade == _lightFade)
 			{
 				_cameraControl.Light.intensity -= 0.01f;
 				yield return null;
