@@ -67,5 +67,20 @@ namespace Tests
             Assert.Null(footman.GetActiveBehavior());
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void AnIdleFootmanAttacksTheEnemyBuildingItsTargetSearchFinds()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            // No enemy unit within the search's 6 cells: the hall is the only target it finds.
+            Selectable hall = TestGame.Spawn<Selectable>("Building/Human/TownHall", TestGame.Chaos, 28, 10);
+            Selectable footman = TestGame.Spawn<Selectable>("Units/Human/Footman", TestGame.Human, 30, 10);
+            float hitPoints = hall.HitPoints;
+
+            game.Run("wait 3s");
+            Assert.IsType<AttackBehavior>(footman.GetActiveBehavior());
+            Assert.True(hall.HitPoints < hitPoints, "the hall was hit");
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

@@ -292,6 +292,7 @@ namespace Assets.Scripts.Units {
 
 					if (target != null) {
 						var attackBehavior = GetBehavior(Enums.Behavior.Attack) as AttackBehavior;
+						attackBehavior.setTarget(target.gameObject);
 						ActivateBehavior(attackBehavior);
 					} else {
 						//Rotate randomly
