@@ -82,5 +82,25 @@ namespace Tests
             Assert.True(hall.HitPoints < hitPoints, "the hall was hit");
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void ARangerWhoseTargetIsDestroyedBeforeTheShotFiresNoMissile()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            Selectable ranger = TestGame.Spawn<Selectable>("Units/Human/Ranger", TestGame.Human, 30, 10);
+            Selectable lancer = TestGame.Spawn<Selectable>("Units/Chaos/Lancer", TestGame.Chaos, 33, 10);
+            var attack = (AttackBehavior)ranger.GetBehavior(Behavior.Attack);
+            attack.setTarget(lancer.gameObject);
+            ranger.ActivateBehavior(attack);
+
+            Assert.True(game.Until(() => ranger.IsState(State.Attack), 100), "the ranger attacks");
+            Assert.True(ranger.AnimPlayer.index < 4);
+            // Killed by another unit: its die clip ends and it leaves the map before the arrow flies.
+            Object.Destroy(lancer.gameObject);
+            game.Run("wait 2s");
+            Assert.Empty(Object.FindObjectsOfType<Assets.Scripts.Units.Missile.Missile>());
+            Assert.True(ranger.IsState(State.Idle));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

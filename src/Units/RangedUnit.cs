@@ -51,8 +51,8 @@ namespace Assets.Scripts.Units
         {
             base.Update();
 			// The fired flag limits each attack to one missile, even if frame 4 stays active for
-			// several updates.
-			if (IsState (Enums.State.Attack) && AnimPlayer.index == fireOnIndex && !fired) {
+			// several updates; a target destroyed before that frame gets none.
+			if (IsState (Enums.State.Attack) && AnimPlayer.index == fireOnIndex && !fired && AttackTarget != null) {
 				if (AttackClip != null) {
 					AudioSource.clip = AttackClip;
 					AudioSource.pitch = AttackClipPitch;
