@@ -50,8 +50,9 @@ namespace Assets.Scripts
         // Use this for initialization
         public void Start()
         {
-            // A player not controlled by a person gets a Bot component.
-            if (!Active)
+            // A player not controlled by a person gets a Bot component, in play mode only: Start
+            // also runs in the editor, where a Bot added is saved with the scene and doubled on play.
+            if (!Active && Application.isPlaying)
             {
                 Bot = gameObject.AddComponent<Bot>();
             }

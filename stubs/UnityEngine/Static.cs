@@ -44,6 +44,7 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
         /// <summary>Unity's Assets folder; the host sets it to the checkout, which holds Resources as Assets does.</summary>
         public static string dataPath { get; set; }
         public static void Quit() { Engine.QuitRequested = true; }
