@@ -282,14 +282,15 @@ namespace Assets.Scripts.Units
 
             List<Vector3> directions = new List<Vector3>();
             // Candidates are tried in order. The list mixes the push direction with its clockwise
-            // perpendicular, and each candidate is rounded to a one-tile offset.
+            // and its counter-clockwise perpendicular, and each candidate is rounded to a one-tile
+            // offset.
             directions.Add(direction + new Vector3(direction.y, -direction.x, 0f));
-            directions.Add(direction + new Vector3(direction.y, -direction.x, 0f));
+            directions.Add(direction + new Vector3(-direction.y, direction.x, 0f));
             directions.Add(new Vector3(direction.y, -direction.x, 0f));
-            directions.Add(new Vector3(direction.y, -direction.x, 0f));
+            directions.Add(new Vector3(-direction.y, direction.x, 0f));
             directions.Add(direction);
             directions.Add(-direction + new Vector3(direction.y, -direction.x, 0f));
-            directions.Add(-direction + new Vector3(direction.y, -direction.x, 0f));
+            directions.Add(-direction + new Vector3(-direction.y, direction.x, 0f));
 
             MovingObject blockingObject = null;
 
