@@ -274,9 +274,9 @@ namespace Assets.Scripts.Units
         private void _recalculatePositiveChange()
         {
             _resetNegativeChange();
-            foreground.transform.localScale = new Vector3(hp + hitpointUnitChange / 32f, 1, 0);
+            foreground.transform.localScale = new Vector3(hp + hitpointUnitChange * hitpointUnit, 1, 0);
             rightBorder.transform.localPosition = new Vector3(hpUnits / 32f + hitpointUnitChange / 32f - 13f / 32, 0, 0);
-            positiveHPChange.transform.localScale = new Vector3(Mathf.Abs(hitpointUnitChange / 32f), 1, 0);
+            positiveHPChange.transform.localScale = new Vector3(Mathf.Abs(hitpointUnitChange * hitpointUnit), 1, 0);
             positiveHPChange.transform.localPosition = new Vector3(hpUnits / 32f + hitpointUnitChange / 32f - 13f / 32, 0, 0);
         }
         
