@@ -323,7 +323,9 @@ namespace Assets.Scripts.Units.Human
             SetState(Enums.State.Idle);
 
             _choppingInProgress = false;
-            _choppingCompleted = true;
+            // A lost tree has already been reported by startChopping's null check; a flag left set
+            // for it would end the chop of the next tree at once.
+            _choppingCompleted = tree != null;
         }
     }
 }
