@@ -22,6 +22,7 @@ namespace Assets.Scripts.Units.Human
     {
         private bool _choppingInProgress;
         private bool _choppingCompleted;
+        private bool _chopSoundPlayed;
 
         public AudioClip ChopClip;
         protected float ChopClipPitch = 1;
@@ -243,13 +244,15 @@ namespace Assets.Scripts.Units.Human
         {
             base.Update();
 
-            // Chop sound is tied to animation frame 4, so it plays in time with the axe swing.
-            if (State == Enums.State.Chopping && ChopClip != null && AnimPlayer.index == 4)
+            // Chop sound is tied to animation frame 4, so it plays in time with the axe swing, once
+            // each time the swing reaches that frame.
+            if (State == Enums.State.Chopping && ChopClip != null && AnimPlayer.index == 4 && !_chopSoundPlayed)
             {
                 ImpactAudioSource.clip = ChopClip;
                 ImpactAudioSource.pitch = ChopClipPitch;
                 ImpactAudioSource.Play();
             }
+            _chopSoundPlayed = AnimPlayer.index == 4;
         }
 
         /// <summary>
