@@ -292,7 +292,7 @@ namespace Assets.Scripts.Units {
 
 					if (target != null) {
 						var attackBehavior = GetBehavior(Enums.Behavior.Attack) as AttackBehavior;
-						attackBehavior.setTarget(target.gameObject);
+						attackBehavior.setTarget(target.gameObject, false);
 						ActivateBehavior(attackBehavior);
 					} else {
 						//Rotate randomly

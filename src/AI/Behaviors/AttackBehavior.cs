@@ -18,12 +18,13 @@ namespace Assets.Scripts.AI.Behaviors
         }
 
         /// <summary>
-        /// Marks the target as manual so it is never replaced by the resolver; the behaviour ends
-        /// when it dies instead.
+        /// Marks the target as manual, unless told otherwise, so it is never replaced by the
+        /// resolver; the behaviour ends when it dies instead. An automatic target (the idle
+        /// search's find) is the resolver's to replace.
         /// </summary>
-        public void setTarget(GameObject target)
+        public void setTarget(GameObject target, bool manual = true)
         {
-            Manual = true;
+            Manual = manual;
             Target = target.GetComponent<Selectable>();
         }
 
