@@ -67,5 +67,40 @@ namespace Tests
             Assert.Null(footman.GetActiveBehavior());
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void AnIdleFootmanAttacksTheEnemyBuildingItsTargetSearchFinds()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            // No enemy unit within the search's 6 cells: the hall is the only target it finds.
+            Selectable hall = TestGame.Spawn<Selectable>("Building/Human/TownHall", TestGame.Chaos, 28, 10);
+            Selectable footman = TestGame.Spawn<Selectable>("Units/Human/Footman", TestGame.Human, 30, 10);
+            float hitPoints = hall.HitPoints;
+
+            game.Run("wait 3s");
+            Assert.IsType<AttackBehavior>(footman.GetActiveBehavior());
+            Assert.True(hall.HitPoints < hitPoints, "the hall was hit");
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ARangerWhoseTargetIsDestroyedBeforeTheShotFiresNoMissile()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            Selectable ranger = TestGame.Spawn<Selectable>("Units/Human/Ranger", TestGame.Human, 30, 10);
+            Selectable lancer = TestGame.Spawn<Selectable>("Units/Chaos/Lancer", TestGame.Chaos, 33, 10);
+            var attack = (AttackBehavior)ranger.GetBehavior(Behavior.Attack);
+            attack.setTarget(lancer.gameObject);
+            ranger.ActivateBehavior(attack);
+
+            Assert.True(game.Until(() => ranger.IsState(State.Attack), 100), "the ranger attacks");
+            Assert.True(ranger.AnimPlayer.index < 4);
+            // Killed by another unit: its die clip ends and it leaves the map before the arrow flies.
+            Object.Destroy(lancer.gameObject);
+            game.Run("wait 2s");
+            Assert.Empty(Object.FindObjectsOfType<Assets.Scripts.Units.Missile.Missile>());
+            Assert.True(ranger.IsState(State.Idle));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
