@@ -84,6 +84,33 @@ namespace Tests
         }
 
         [Fact]
+        public void PeasantsOfTheOtherPlayerBringTheirLoadsToTheirOwnPlayer_AFullOneFirstDeliversThenChops()
+        {
+            var game = StartWithoutEnemies();
+            foreach (Peasant peasant in Peasants("Peasant").Concat(Peasants("Peasant-Mine")))
+                UnityEngine.Object.Destroy(peasant.gameObject);
+            Peasant chopper = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Chaos, 15, 11);
+            Peasant miner = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Chaos, 10, 15);
+            // A tree by the cell the chopper leaves the town hall on.
+            Assets.Scripts.Map.Map.Instance.PlaceObject(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Supplies/Tree")), Assets.Scripts.Map.Map.Instance.GetNode(5, 6));
+            game.Run("wait 1");
+            // A full chopper with no tree chosen goes to the town hall first.
+            chopper.AddResourceCarrying(EResourceType.WOOD, 10);
+            chopper.ActivateBehavior(chopper.GetBehavior(Assets.Scripts.Enums.Behavior.Chop));
+            var mining = (MineBehavior)miner.GetBehavior(Assets.Scripts.Enums.Behavior.Mine);
+            mining.SetMine(UnityEngine.Object.FindObjectOfType<Mine>());
+            miner.ActivateBehavior(mining);
+
+            Func<EResourceType, int> chaos = type => TestGame.Chaos.RpManager.GetResourceStat(type);
+            Assert.True(game.Until(() => chaos(EResourceType.WOOD) == 10 && chaos(EResourceType.GOLD) == 10, 3000));
+            Assert.Equal(0, Stat(EResourceType.WOOD));
+            Assert.Equal(0, Stat(EResourceType.GOLD));
+            game.Run("wait 8s");
+            Assert.True(chopper.GetResourceCarrying(EResourceType.WOOD) > 0, "back to chopping");
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void TheMinerOfTheRoomsLevelBringsGoldTripAfterTripToItsFourByFourTownHall()
         {
             var game = TestGame.Start("LevelRooms", "press Space", "wait 1");

@@ -228,8 +228,8 @@ namespace Assets.Scripts.AI.Behaviors
                     // Wood is credited and the peasant's load cleared as soon as it reaches the
                     // building, before the enter command runs.
                     SetCommand(new EnterBuildingCommand(ParentGameObject, this, _townHall.gameObject));
-                    // Credits the active player regardless of which player owns the peasant.
-                    Command.Instance.ActivePlayer.RpManager.AddResource(GetResourceForBehavior(),
+                    // Credits the player who owns the peasant.
+                    SelectableGameObject.GetPlayer().RpManager.AddResource(GetResourceForBehavior(),
                                                                         ParentGameObject.GetComponent<Peasant>().
                                                                             GetResourceCarrying(GetResourceForBehavior()));
                     
@@ -244,7 +244,7 @@ namespace Assets.Scripts.AI.Behaviors
                 // After leaving the building, a felled tree is cleared so Idle searches again near
                 // the last target.
                 case ChopState.Reset:
-                    if (_currentTarget.GameEntity == null)
+                    if (_currentTarget != null && _currentTarget.GameEntity == null)
                     {
                         _currentTarget = null;
                     }

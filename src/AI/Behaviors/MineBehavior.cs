@@ -164,10 +164,10 @@ namespace Assets.Scripts.AI.Behaviors {
 					if (_townHall.gameObject != null) {
 						if (Vector3.Distance(ParentGameObject.transform.position, _townHall.gameObject.transform.position) < 3) {
 							SetCommand(new EnterBuildingCommand(ParentGameObject, this, _townHall.gameObject));
-							// Gold goes to the active player when the peasant arrives, before the
+							// Gold goes to the peasant's player when it arrives, before the
 							// enter command completes. The carried amount is then reset so the
 							// same load cannot be counted twice.
-							Command.Instance.ActivePlayer.RpManager.AddResource(GetResourceForBehavior(), ParentGameObject.GetComponent<Peasant>().GetResourceCarrying(GetResourceForBehavior()));
+							SelectableGameObject.GetPlayer().RpManager.AddResource(GetResourceForBehavior(), ParentGameObject.GetComponent<Peasant>().GetResourceCarrying(GetResourceForBehavior()));
 							ParentGameObject.GetComponent<Peasant>().ResetResourceCarrying(GetResourceForBehavior());
 							
 							_setState(MineState.StoringResources);
