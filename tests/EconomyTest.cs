@@ -111,6 +111,29 @@ namespace Tests
         }
 
         [Fact]
+        public void PeasantsWalkingBackToATownHallThatIsDestroyedTakeTheirLoadsToAnother()
+        {
+            var game = StartWithoutEnemies();
+            foreach (Peasant peasant in Peasants("Peasant").Concat(Peasants("Peasant-Mine")))
+                UnityEngine.Object.Destroy(peasant.gameObject);
+            Peasant chopper = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Human, 16, 11);
+            Peasant miner = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Human, 10, 16);
+            TestGame.Spawn<Assets.Scripts.Buildings.Building>("Building/Human/TownHall", TestGame.Human, 4, 4);
+            game.Run("wait 1");
+            chopper.AddResourceCarrying(EResourceType.WOOD, 10);
+            chopper.ActivateBehavior(chopper.GetBehavior(Assets.Scripts.Enums.Behavior.Chop));
+            miner.AddResourceCarrying(EResourceType.GOLD, 10);
+            var mining = (MineBehavior)miner.GetBehavior(Assets.Scripts.Enums.Behavior.Mine);
+            mining.SetMine(UnityEngine.Object.FindObjectOfType<Mine>());
+            miner.ActivateBehavior(mining);
+
+            game.Run("wait 2");
+            UnityEngine.Object.Destroy(GameObject.Find("TownHall"));
+            Assert.True(game.Until(() => Stat(EResourceType.WOOD) == 10 && Stat(EResourceType.GOLD) == 10, 3000));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void TheMinerOfTheRoomsLevelBringsGoldTripAfterTripToItsFourByFourTownHall()
         {
             var game = TestGame.Start("LevelRooms", "press Space", "wait 1");

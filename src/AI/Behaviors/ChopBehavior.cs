@@ -224,6 +224,13 @@ namespace Assets.Scripts.AI.Behaviors
 
                     break;
                 case ChopState.ReturningResources:
+                    // The building is gone: Idle takes the load to the nearest town hall left, or
+                    // ends the behaviour.
+                    if (_townHall == null)
+                    {
+                        _setState(ChopState.Idle);
+                        break;
+                    }
 
                     // Wood is credited and the peasant's load cleared as soon as it reaches the
                     // building, before the enter command runs.

@@ -161,7 +161,7 @@ namespace Assets.Scripts.AI.Behaviors {
 					break;
 				
 				case MineState.ReturningResources:
-					if (_townHall.gameObject != null) {
+					if (_townHall != null) {
 						if (Vector3.Distance(ParentGameObject.transform.position, _townHall.gameObject.transform.position) < 3) {
 							SetCommand(new EnterBuildingCommand(ParentGameObject, this, _townHall.gameObject));
 							// Gold goes to the peasant's player when it arrives, before the
@@ -184,6 +184,9 @@ namespace Assets.Scripts.AI.Behaviors {
 					
 							SetCommand(new MoveCommand(ParentGameObject, this, Map.Map.Instance.FindClosestFreeNodeFrom(_townHall.GetNode(), 3, Map.Map.Instance.GetNodeFromVector(ParentGameObject.transform.position))));
 						}
+					} else {
+						// The hall is gone: Idle takes the load to the nearest hall left, or ends the trips.
+						_setState(MineState.Idle);
 					}
 					
 					break;
