@@ -58,6 +58,20 @@ namespace Tests
             }
             Near(new Vector3(11.5f, 15.5f), Captain.transform.position);
             Assert.Equal(2, detour, 2);
+
+            // On guard down to (11, 9), a barrack (cells 10-12 x 11-13) is put down across his way once he has set
+            // off: he walks round it to the end of his round, without first turning back at it.
+            Look(game, 11, 10);
+            game.Run("press G", "click right 11.5 9.5", "wait 0.2s");
+            Spawn<Building>("Building/Human/Barrack", Human, 11, 12);
+            float start = Captain.transform.position.y, top = start;
+            for (int frame = 0; frame < 300 && Captain.transform.position.y > 9.5f; frame++)
+            {
+                game.RunFrames(1);
+                top = Mathf.Max(top, Captain.transform.position.y);
+            }
+            Assert.Equal(9.5, Captain.transform.position.y, 2);
+            Assert.Equal(start, top);
             Assert.Empty(Engine.Errors);
         }
 

@@ -307,18 +307,17 @@ namespace Assets.Scripts.AI.Commands
 
             int remainingPath = _path.vectorPath.Count - _currentWaypoint;
 
-            // This reads the waypoint after the next one. If the new path starts with that same
-            // point, the route is unchanged and the unit only waits.
-            if (_path.vectorPath[_currentWaypoint + 1] == _alternativePath.vectorPath[1])
+            // The new path starts on the unit's node, so its second point is the next step. If
+            // that is the same blocked waypoint, the route is unchanged and the unit only waits.
+            if (_path.vectorPath[_currentWaypoint] == _alternativePath.vectorPath[1])
             {
                 _movingObject.Wait();
                 return;
             }
             else
             {
-                Finish();
-                _movingObject.ReasonToStop = "A not found";
-                _movingObject.SetState(Enums.State.Idle);
+                // The unit goes on along the new route.
+                _initPath(_alternativePath);
             }
         }
 
