@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.AI.Behaviors;
+using Assets.Scripts.AI.Resolver;
 using Assets.Scripts.Enums;
 using Assets.Scripts.Units.Human;
 using UnityEngine;
@@ -41,6 +42,21 @@ namespace Tests
             Assert.Equal(7, Command.Instance.GetUnits().Count);
             Assert.Equal(new Vector3(31.5f, 10.5f), Object.FindObjectsOfType<Corpse>().Single().transform.position);
             Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AnIdleUnitPicksItsTargetAtRandomAmongTheEnemiesAroundMostOftenTheNearest()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 1");
+            Selectable footman = TestGame.Spawn<Selectable>("Units/Human/Footman", TestGame.Human, 30, 10);
+            Selectable near = TestGame.Spawn<Selectable>("Units/Chaos/Lancer", TestGame.Chaos, 31, 10);
+            Selectable middle = TestGame.Spawn<Selectable>("Units/Chaos/Lancer", TestGame.Chaos, 33, 10);
+            TestGame.Spawn<Selectable>("Units/Chaos/Lancer", TestGame.Chaos, 34, 10);
+            game.Run("wait 1");
+
+            var picks = Enumerable.Range(0, 200).Select(i => footman.GetComponent<AttackResolver>().findBestTarget()).ToList();
+            Assert.Contains(middle, picks);
+            Assert.True(picks.Count(pick => pick == near) > picks.Count / 2);
         }
 
         [Fact]

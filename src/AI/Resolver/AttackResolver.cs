@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets.Scripts.AI.Resolver
@@ -12,8 +13,8 @@ namespace Assets.Scripts.AI.Resolver
 
         /// <summary>
         /// Picks a random enemy within 6 units, leaning toward low threat. A cutoff is drawn
-        /// uniformly between 0 and the highest threat, and the first enemy at or below it is
-        /// returned. Returns null when there are no enemies.
+        /// uniformly between 0 and the highest threat, and walking from the highest threat down,
+        /// the first enemy at or below it is returned. Returns null when there are no enemies.
         /// </summary>
         public Selectable findBestTarget()
         {
@@ -25,7 +26,7 @@ namespace Assets.Scripts.AI.Resolver
                                 
                 float max = UnityEngine.Random.Range(0.0f, enemiesAround[enemiesAround.Count-1].GenerateThreatAgainst(transform.position));
 
-                foreach (Selectable selectable in enemiesAround)
+                foreach (Selectable selectable in Enumerable.Reverse(enemiesAround))
                 {
                     if (selectable.GenerateThreatAgainst(transform.position) <= max)
                     {
