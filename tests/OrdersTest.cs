@@ -89,12 +89,18 @@ namespace Tests
             game.Run("wait 30s");
             Assert.True(enemy == null, "the enemy died");
 
+            // The attack-move tells its listeners when it starts and when it ends.
+            var attackMove = Captain.GetBehavior(Assets.Scripts.Enums.Behavior.AttackMove);
+            var events = new List<string>();
+            attackMove.AddBehaviorStartDelegate(behavior => events.Add("start"));
+            attackMove.AddBehaviorEndDelegate(behavior => events.Add("end"));
             game.Run("press A", "click right 2.5 11.5");
             Assert.NotNull(GameObject.Find("Marker"));
             game.Run("wait 40s");
             Assert.True(intruder == null, "the intruder died");
             Near(new Vector3(2.5f, 11.5f), Captain.transform.position, 1.5f);
             Assert.Null(Captain.GetActiveBehavior());
+            Assert.Equal(new[] { "start", "end" }, events);
             Assert.Empty(Engine.Errors);
         }
 

@@ -129,11 +129,13 @@ namespace Assets.Scripts.AI.Behaviors
 
         protected override void BehaviorStart()
         {
+            base.BehaviorStart();
             _behaviorReset();
         }
 
         protected override void BehaviorEnd()
         {
+            base.BehaviorEnd();
             _behaviorReset();
         }
 
