@@ -94,6 +94,28 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCaptainWalksRoundAWallIntoReachOfHisThrowSwordsTarget()
+        {
+            var game = TestGame.Start("LevelOne", "press Space", "wait 10", "click left 5.5 15.5");
+            // Barracks on cells 7-9 x 11-19 wall the captain (5, 15) off from the enemy barrack on 11-13 x 14-16.
+            foreach (int y in new[] { 12, 15, 18 })
+                Spawn<Assets.Scripts.Buildings.Building>("Building/Human/Barrack", Human, 8, y);
+            var target = Spawn<Assets.Scripts.Buildings.Building>("Building/Human/Barrack", Chaos, 12, 15);
+            game.Run("wait 1", "press T", "click right 12.5 15.5");
+
+            // He walks on without a halt at each step; he stands Idle only when he stops in reach, before the throw.
+            Unit captain = Find<Unit>("captain");
+            int idleFrames = 0;
+            Assert.True(game.Until(() =>
+            {
+                idleFrames += captain.IsState(State.Idle) ? 1 : 0;
+                return target.HitPoints < target.MaxHitPoints;
+            }, 600), "the sword was thrown");
+            Assert.InRange(idleFrames, 1, 3);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void AFightingNecromancerRainsFireDropsThatHurtTheUnitsTheyHit()
         {
             StartWithEnemy(out Game game, "Necromancer", 8, 15);

@@ -54,8 +54,10 @@ namespace Assets.Scripts.AI.Behaviors
             //Move if not close enough to the target.
             if (!HasCommand() && _attacking.IsState(Enums.State.Idle) && _spell.GetRange() <= Vector3.Distance(_attacked.GetNode().Position, _attacking.GetNode().Position))
             {
-                Node node = Map.Map.Instance.FindClosestFreeNodeFrom(_attacking.GetNode(), 3,
-                                                 _attacked.GetNode());
+                Node node = Map.Map.Instance.FindClosestFreeNodeFrom(_attacked.GetNode(), 3,
+                                                 _attacking.GetNode());
+                // The target's node the move heads for.
+                _movingToNode = _attacked.GetNode();
                 SetCommand(new MoveCommand(ParentGameObject, this, node));
                 return;
             }
@@ -63,8 +65,7 @@ namespace Assets.Scripts.AI.Behaviors
             // Calculate a new node as soon as the target's position changes
             if (_attacking.IsState(Enums.State.Move) || _attacking.IsState(Enums.State.Deciding) || _attacking.IsState(Enums.State.Waiting))
             {
-                Vector2 targetDestination = _attacking.GetComponent<MovingObject>().Destination;
-                if (new Vector3(targetDestination.x, targetDestination.y, 0) != _attacking.GetNode().Position && GetCommand() is MoveCommand)
+                if (_movingToNode != _attacked.GetNode() && GetCommand() is MoveCommand)
                 {
                     GetCommand().Finish();
                 }
