@@ -58,6 +58,20 @@ namespace Tests
             }
             Near(new Vector3(11.5f, 15.5f), Captain.transform.position);
             Assert.Equal(2, detour, 2);
+
+            // On guard down to (11, 9), a barrack (cells 10-12 x 11-13) is put down across his way once he has set
+            // off: he walks round it to the end of his round, without first turning back at it.
+            Look(game, 11, 10);
+            game.Run("press G", "click right 11.5 9.5", "wait 0.2s");
+            Spawn<Building>("Building/Human/Barrack", Human, 11, 12);
+            float start = Captain.transform.position.y, top = start;
+            for (int frame = 0; frame < 300 && Captain.transform.position.y > 9.5f; frame++)
+            {
+                game.RunFrames(1);
+                top = Mathf.Max(top, Captain.transform.position.y);
+            }
+            Assert.Equal(9.5, Captain.transform.position.y, 2);
+            Assert.Equal(start, top);
             Assert.Empty(Engine.Errors);
         }
 
@@ -75,12 +89,18 @@ namespace Tests
             game.Run("wait 30s");
             Assert.True(enemy == null, "the enemy died");
 
+            // The attack-move tells its listeners when it starts and when it ends.
+            var attackMove = Captain.GetBehavior(Assets.Scripts.Enums.Behavior.AttackMove);
+            var events = new List<string>();
+            attackMove.AddBehaviorStartDelegate(behavior => events.Add("start"));
+            attackMove.AddBehaviorEndDelegate(behavior => events.Add("end"));
             game.Run("press A", "click right 2.5 11.5");
             Assert.NotNull(GameObject.Find("Marker"));
             game.Run("wait 40s");
             Assert.True(intruder == null, "the intruder died");
             Near(new Vector3(2.5f, 11.5f), Captain.transform.position, 1.5f);
             Assert.Null(Captain.GetActiveBehavior());
+            Assert.Equal(new[] { "start", "end" }, events);
             Assert.Empty(Engine.Errors);
         }
 

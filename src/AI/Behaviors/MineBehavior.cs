@@ -161,13 +161,13 @@ namespace Assets.Scripts.AI.Behaviors {
 					break;
 				
 				case MineState.ReturningResources:
-					if (_townHall.gameObject != null) {
+					if (_townHall != null) {
 						if (Vector3.Distance(ParentGameObject.transform.position, _townHall.gameObject.transform.position) < 3) {
 							SetCommand(new EnterBuildingCommand(ParentGameObject, this, _townHall.gameObject));
-							// Gold goes to the active player when the peasant arrives, before the
+							// Gold goes to the peasant's player when it arrives, before the
 							// enter command completes. The carried amount is then reset so the
 							// same load cannot be counted twice.
-							Command.Instance.ActivePlayer.RpManager.AddResource(GetResourceForBehavior(), ParentGameObject.GetComponent<Peasant>().GetResourceCarrying(GetResourceForBehavior()));
+							SelectableGameObject.GetPlayer().RpManager.AddResource(GetResourceForBehavior(), ParentGameObject.GetComponent<Peasant>().GetResourceCarrying(GetResourceForBehavior()));
 							ParentGameObject.GetComponent<Peasant>().ResetResourceCarrying(GetResourceForBehavior());
 							
 							_setState(MineState.StoringResources);
@@ -184,6 +184,9 @@ namespace Assets.Scripts.AI.Behaviors {
 					
 							SetCommand(new MoveCommand(ParentGameObject, this, Map.Map.Instance.FindClosestFreeNodeFrom(_townHall.GetNode(), 3, Map.Map.Instance.GetNodeFromVector(ParentGameObject.transform.position))));
 						}
+					} else {
+						// The hall is gone: Idle takes the load to the nearest hall left, or ends the trips.
+						_setState(MineState.Idle);
 					}
 					
 					break;
