@@ -289,7 +289,7 @@ namespace Assets.Scripts.Units
             _resetPositiveChange();
             foreground.transform.localScale = new Vector3(hp, 1, 0);
             rightBorder.transform.localPosition = new Vector3(hpUnits / 32f - 13f / 32, 0, 0);
-            negativeHPChange.transform.localScale = new Vector3(hitpointUnitChange / 32f, 1, 0);
+            negativeHPChange.transform.localScale = new Vector3(hitpointUnitChange * hitpointUnit, 1, 0);
             negativeHPChange.transform.localPosition = new Vector3(hpUnits / 32f - 13f / 32, 0, 0);
         }
 
