@@ -118,7 +118,7 @@ namespace Tests
                 UnityEngine.Object.Destroy(peasant.gameObject);
             Peasant chopper = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Human, 16, 11);
             Peasant miner = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Human, 10, 16);
-            TestGame.Spawn<Assets.Scripts.Buildings.Building>("Building/Human/TownHall", TestGame.Human, 4, 4);
+            var spare = TestGame.Spawn<Assets.Scripts.Buildings.Building>("Building/Human/TownHall", TestGame.Human, 4, 4);
             game.Run("wait 1");
             chopper.AddResourceCarrying(EResourceType.WOOD, 10);
             chopper.ActivateBehavior(chopper.GetBehavior(Assets.Scripts.Enums.Behavior.Chop));
@@ -130,6 +130,11 @@ namespace Tests
             game.Run("wait 2");
             UnityEngine.Object.Destroy(GameObject.Find("TownHall"));
             Assert.True(game.Until(() => Stat(EResourceType.WOOD) == 10 && Stat(EResourceType.GOLD) == 10, 3000));
+            // Destroyed with the two inside, the hall lets them out again.
+            Assert.True(game.Until(() => chopper.InBuilding != null && miner.InBuilding != null, 10));
+            UnityEngine.Object.Destroy(spare.gameObject);
+            Func<Peasant, bool> outside = peasant => peasant.InBuilding == null && peasant.GetComponent<SpriteRenderer>().enabled;
+            Assert.True(game.Until(() => outside(chopper) && outside(miner), 100));
             Assert.Empty(Engine.Errors);
         }
 

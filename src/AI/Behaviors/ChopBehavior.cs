@@ -244,6 +244,14 @@ namespace Assets.Scripts.AI.Behaviors
                     _setState(ChopState.StoringResources);
                     break;
                 case ChopState.StoringResources:
+                    // The building is destroyed while the peasant is inside: it steps out where it
+                    // went in, and Idle goes on.
+                    if (_townHall == null)
+                    {
+                        ParentGameObject.GetComponent<Peasant>().LeaveBuilding();
+                        _setState(ChopState.Idle);
+                        break;
+                    }
 
                     SetCommand(new LeaveBuildingCommand(ParentGameObject, this, _townHall.gameObject));
                     _setState(ChopState.Reset);

@@ -192,6 +192,13 @@ namespace Assets.Scripts.AI.Behaviors {
 					break;
 
 				case MineState.StoringResources:
+					// The hall is destroyed while the peasant is inside: it steps out where it went in,
+					// and Idle starts the next trip.
+					if (_townHall == null) {
+						ParentGameObject.GetComponent<Peasant>().LeaveBuilding();
+						_setState(MineState.Idle);
+						break;
+					}
 					SetCommand(new LeaveBuildingCommand(ParentGameObject, this, _townHall.gameObject));
 					
 					// Reset only absorbs the finish of the leave command. The next Update in Idle
