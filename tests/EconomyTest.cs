@@ -29,6 +29,23 @@ namespace Tests
             return UnityEngine.Object.FindObjectsOfType<Peasant>().Where(p => p.name == name).ToArray();
         }
 
+        /// <summary>Takes the scene's peasants off the map, for peasants a case places itself.</summary>
+        static void RemovePeasants()
+        {
+            foreach (Peasant peasant in Peasants("Peasant").Concat(Peasants("Peasant-Mine")))
+                UnityEngine.Object.Destroy(peasant.gameObject);
+        }
+
+        /// <summary>Sends the chopper, carrying a full load, to chop and the miner to the mine.</summary>
+        static void SetToWork(Peasant chopper, Peasant miner)
+        {
+            chopper.AddResourceCarrying(EResourceType.WOOD, 10);
+            chopper.ActivateBehavior(chopper.GetBehavior(Assets.Scripts.Enums.Behavior.Chop));
+            var mining = (MineBehavior)miner.GetBehavior(Assets.Scripts.Enums.Behavior.Mine);
+            mining.SetMine(UnityEngine.Object.FindObjectOfType<Mine>());
+            miner.ActivateBehavior(mining);
+        }
+
         /// <summary>Runs frames until the stat rises, checking the rise is the full loads (10 each) the named peasants put down.</summary>
         static void RunUntilDelivered(Game game, EResourceType type, string name)
         {
@@ -87,19 +104,14 @@ namespace Tests
         public void PeasantsOfTheOtherPlayerBringTheirLoadsToTheirOwnPlayer_AFullOneFirstDeliversThenChops()
         {
             var game = StartWithoutEnemies();
-            foreach (Peasant peasant in Peasants("Peasant").Concat(Peasants("Peasant-Mine")))
-                UnityEngine.Object.Destroy(peasant.gameObject);
+            RemovePeasants();
             Peasant chopper = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Chaos, 15, 11);
             Peasant miner = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Chaos, 10, 15);
             // A tree by the cell the chopper leaves the town hall on.
             Assets.Scripts.Map.Map.Instance.PlaceObject(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Supplies/Tree")), Assets.Scripts.Map.Map.Instance.GetNode(5, 6));
             game.Run("wait 1");
             // A full chopper with no tree chosen goes to the town hall first.
-            chopper.AddResourceCarrying(EResourceType.WOOD, 10);
-            chopper.ActivateBehavior(chopper.GetBehavior(Assets.Scripts.Enums.Behavior.Chop));
-            var mining = (MineBehavior)miner.GetBehavior(Assets.Scripts.Enums.Behavior.Mine);
-            mining.SetMine(UnityEngine.Object.FindObjectOfType<Mine>());
-            miner.ActivateBehavior(mining);
+            SetToWork(chopper, miner);
 
             Func<EResourceType, int> chaos = type => TestGame.Chaos.RpManager.GetResourceStat(type);
             Assert.True(game.Until(() => chaos(EResourceType.WOOD) == 10 && chaos(EResourceType.GOLD) == 10, 3000));
@@ -114,18 +126,13 @@ namespace Tests
         public void PeasantsWalkingBackToATownHallThatIsDestroyedTakeTheirLoadsToAnother()
         {
             var game = StartWithoutEnemies();
-            foreach (Peasant peasant in Peasants("Peasant").Concat(Peasants("Peasant-Mine")))
-                UnityEngine.Object.Destroy(peasant.gameObject);
+            RemovePeasants();
             Peasant chopper = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Human, 16, 11);
             Peasant miner = TestGame.Spawn<Peasant>("Units/Human/Peasant", TestGame.Human, 10, 16);
             var spare = TestGame.Spawn<Assets.Scripts.Buildings.Building>("Building/Human/TownHall", TestGame.Human, 4, 4);
             game.Run("wait 1");
-            chopper.AddResourceCarrying(EResourceType.WOOD, 10);
-            chopper.ActivateBehavior(chopper.GetBehavior(Assets.Scripts.Enums.Behavior.Chop));
             miner.AddResourceCarrying(EResourceType.GOLD, 10);
-            var mining = (MineBehavior)miner.GetBehavior(Assets.Scripts.Enums.Behavior.Mine);
-            mining.SetMine(UnityEngine.Object.FindObjectOfType<Mine>());
-            miner.ActivateBehavior(mining);
+            SetToWork(chopper, miner);
 
             game.Run("wait 2");
             UnityEngine.Object.Destroy(GameObject.Find("TownHall"));
