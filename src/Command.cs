@@ -280,9 +280,9 @@ namespace Assets.Scripts
                 _hoveredButton.EndHover();
             }
 
-            Ray point = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit2D[] ray = Physics2D.RaycastAll(point.origin, point.direction);
-            foreach (RaycastHit2D hit in ray)
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction);
+            foreach (RaycastHit2D hit in hits)
             {
                 if (hit.collider.GetComponent<PotionButton>() != null)
                 {
@@ -335,8 +335,8 @@ namespace Assets.Scripts
         private Pickable _hoveredPickable;
         private void UpdateCursorState()
         {
-            Ray point = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit2D[] ray = Physics2D.RaycastAll(point.origin, point.direction);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction);
 
             // Hovers are cleared each frame and then set again only for the object currently under
             // the cursor.
@@ -358,12 +358,12 @@ namespace Assets.Scripts
                 SetCursorState(CursorState.Red);
                 return;
             }
-            if (ray.Length > 0)
+            if (hits.Length > 0)
             {
                 // Hits are checked in the order RaycastAll returns them; the first Selectable,
                 // usable Interactive or Pickable decides the cursor.
-                for(int i = 0; i < ray.Length; i++) {
-                    RaycastHit2D hit = ray[i];
+                for(int i = 0; i < hits.Length; i++) {
+                    RaycastHit2D hit = hits[i];
                     Selectable selectable = hit.collider.gameObject.GetComponent<Selectable>();
 
                     if(selectable != null) {
@@ -499,8 +499,8 @@ namespace Assets.Scripts
                 return;
             }
             Node targetNode = Assets.Scripts.Map.Map.Instance.GetNodeFromVector(new Vector3(mousePosition.x, mousePosition.y, 0));
-            Ray point = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit2D[] ray = Physics2D.RaycastAll(point.origin, point.direction);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction);
             if (ActivePlayer.GetSelected().Count > 0)
             {
                 var actionGroup = ActionContainer.Instance.GetSelectedActionGroup();
@@ -508,7 +508,7 @@ namespace Assets.Scripts
                 {
                     return;
                 }
-                actionGroup.Action(targetNode, ray);
+                actionGroup.Action(targetNode, hits);
                 // The action group comes from the selection, so a current group exists and the
                 // result of GetFirstSelectedInCurrentGroup is not null here.
                 GetFirstSelectedInCurrentGroup().PlayCommandVoice();
