@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Environment;
-using Assets.Scripts.Environment;
 using Assets.Scripts.Map;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Objects;
 using UnityEngine;
 using Assets.Scripts.AI.Commands;
-using Assets.Scripts.Objects;
 using Assets.Scripts.Supplies;
 using Assets.Scripts.Units;
 
