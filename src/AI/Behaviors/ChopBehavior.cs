@@ -190,14 +190,14 @@ namespace Assets.Scripts.AI.Behaviors
                     if (ParentGameObject.GetComponent<Peasant>().HasReachedCapacity(GetResourceForBehavior()))
                     {
                         _townHall = Map.Map.Instance.FindClosestBuilding(ParentGameObject.transform.position, "townhall");
-                        Building findClosestBuilding = Map.Map.Instance.FindClosestBuilding(ParentGameObject.transform.position, "lumbermill");
+                        Building lumberMill = Map.Map.Instance.FindClosestBuilding(ParentGameObject.transform.position, "lumbermill");
                         // A lumber mill wins only when strictly closer than the town hall or when
                         // no town hall exists.
-                        if (findClosestBuilding != null && (_townHall == null ||
-                            Vector3.Distance(findClosestBuilding.transform.position, SelectableGameObject.transform.position) <
+                        if (lumberMill != null && (_townHall == null ||
+                            Vector3.Distance(lumberMill.transform.position, SelectableGameObject.transform.position) <
                             Vector3.Distance(_townHall.transform.position, SelectableGameObject.transform.position)))
                         {
-                            _townHall = findClosestBuilding;
+                            _townHall = lumberMill;
                         }
 
                         if (_townHall == null)
