@@ -162,8 +162,8 @@ namespace Assets.Scripts.AI.Behaviors
         /// consistently.
         /// </summary>
         public override bool Equals(object obj) {
-            ABehavior tmp = obj as ABehavior;
-            return (tmp != null) && (Uid.Equals(tmp.Uid));
+            ABehavior behavior = obj as ABehavior;
+            return (behavior != null) && (Uid.Equals(behavior.Uid));
         }
 
         public override int GetHashCode() {
