@@ -46,7 +46,6 @@ namespace Assets.Scripts.Utils {
 		/// positions are treated as world coordinates.
 		/// </summary>
 		public static void RenderGreenLine(Transform start, Vector2 end) {
-			var r = new Rect();
 			CreateLineMaterial();
 			lineMaterial.SetPass(0);
 
@@ -63,7 +62,6 @@ namespace Assets.Scripts.Utils {
 		}
 
 		public static void RenderLine(Transform start, Transform end) {
-			var r = new Rect();
 			CreateLineMaterial();
 			lineMaterial.SetPass(0);
 
