@@ -1,4 +1,3 @@
-using System;
 using Assets.Scripts.Supplies;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,8 +18,7 @@ namespace Assets.Scripts.UI
         /// </summary>
         public override void Update()
         {
-            String resourceText = _player.RpManager.GetUsedPopulationLimit() + "/" + _player.RpManager.GetPopulationLimit();
-            _resourceText.GetComponent<Text>().text = resourceText;
+            _resourceText.GetComponent<Text>().text = _player.RpManager.GetUsedPopulationLimit() + "/" + _player.RpManager.GetPopulationLimit();
         }
         
     }
