@@ -36,8 +36,7 @@ namespace Assets.Scripts.Level
             camera.Lock();
             // Lerp clamps t to 0..1, and the timer counts from application start, not level load.
             // At 15 s the camera sits at (30, 25, -10); from 30 s on it stays at CameraEnd.
-            var goal = Vector3.Lerp(CameraStart, CameraEnd, Time.realtimeSinceStartup / 30);
-            camera.transform.position = goal;
+            camera.transform.position = Vector3.Lerp(CameraStart, CameraEnd, Time.realtimeSinceStartup / 30);
         }
 
     
@@ -76,13 +75,13 @@ namespace Assets.Scripts.Level
 
             foreach (var player in _enemyPlayers)
             {
-                var units2 = player.GetUnits();
-                foreach (var unit in units2)
+                var enemyUnits = player.GetUnits();
+                foreach (var unit in enemyUnits)
                 {
-                    var attack2 = unit.GetBehavior(Behavior.AttackMove) as AttackMoveBehavior;
+                    var attackMove = unit.GetBehavior(Behavior.AttackMove) as AttackMoveBehavior;
                     // Every enemy unit targets the same TownHall, whichever one Unity finds first.
-                    attack2.SetDestinationNode(FindObjectOfType<TownHall>().Node);
-                    unit.ActivateBehavior(attack2);
+                    attackMove.SetDestinationNode(FindObjectOfType<TownHall>().Node);
+                    unit.ActivateBehavior(attackMove);
                 }
             }
         }
