@@ -660,22 +660,22 @@ namespace Assets.Scripts.Level
         private void _replacePrisonerWithSoldier(ABehavior behavior)
         {
             MoveBehavior mb = behavior as MoveBehavior;
-            MovingObject rMovingObject = mb.GetMovingObject();
-            GameObject rUnitTemplate = Resources.Load<GameObject>("Prefabs/Units/Human/Ranger");
+            MovingObject prisoner = mb.GetMovingObject();
+            GameObject soldierPrefab = Resources.Load<GameObject>("Prefabs/Units/Human/Ranger");
 
-            if (rMovingObject.name == "prisoner-1" || rMovingObject.name == "prisoner-3")
+            if (prisoner.name == "prisoner-1" || prisoner.name == "prisoner-3")
             {
-                rUnitTemplate = Resources.Load<GameObject>("Prefabs/Units/Human/Footman");
+                soldierPrefab = Resources.Load<GameObject>("Prefabs/Units/Human/Footman");
             }
 
             // The player is set on the prefab asset itself, before it is instantiated, so the copy
             // inherits the owner.
-            rUnitTemplate.GetComponent<Unit>().SetPlayer(Command.Instance.ActivePlayer);
+            soldierPrefab.GetComponent<Unit>().SetPlayer(Command.Instance.ActivePlayer);
             // The node is saved before the prisoner is erased, so the soldier can be placed where
             // he stood.
-            Node rTmpNode = rMovingObject.Node;
-            Map.Map.Instance.EraseEditorGameObject(rMovingObject.transform.position);
-            Map.Map.Instance.PlaceObject(Instantiate(rUnitTemplate), rTmpNode);
+            Node prisonerNode = prisoner.Node;
+            Map.Map.Instance.EraseEditorGameObject(prisoner.transform.position);
+            Map.Map.Instance.PlaceObject(Instantiate(soldierPrefab), prisonerNode);
         }
 
         private List<Unit> _placePrisoners(string[] names, GameObject unitPrefab, Player player)
