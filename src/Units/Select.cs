@@ -56,7 +56,7 @@ namespace Assets.Scripts.Units
                 // One sorting step below the unit so the ring draws beneath it.
                 gameObject.GetComponent<Renderer>().sortingOrder = selectableRenderer.sortingOrder - 1;
                 // Select color
-                gameObject.GetComponent<SpriteRenderer>().color = (Color32)new Color32(0, 255, 0, 255);
+                gameObject.GetComponent<SpriteRenderer>().color = new Color32(0, 255, 0, 255);
             }
         }
     }

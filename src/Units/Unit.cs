@@ -333,7 +333,7 @@ namespace Assets.Scripts.Units {
 
 			//Generate a corpse, be default as after each unit on his last frame of dieing animation
 			if (CorpsePrefab != null) {
-				var corpse = Instantiate(CorpsePrefab) as GameObject;
+				var corpse = Instantiate(CorpsePrefab);
 				this.GetNode().AddDecoration(corpse);
 				// The corpse copies the sprite's flipX so it faces the same way as the dying unit.
 				corpse.GetComponent<Human.Corpse>().SetScaleX(GetComponent<SpriteRenderer>().flipX);
