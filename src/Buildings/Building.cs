@@ -33,8 +33,6 @@ namespace Assets.Scripts.Buildings
             this.Sight = 8;
             Command.Instance.AddBuilding(this);
 
-            var _spriteRenderer = this.GetComponent<SpriteRenderer>();
-
             this.DefineBehaviors();
         }
 
