@@ -259,7 +259,7 @@ namespace Assets.Scripts
 
         private List<Selectable> SelectBuildings(Bounds bounds)
         {
-            List<Selectable> tempList = new List<Selectable>();
+            List<Selectable> selectableBuildings = new List<Selectable>();
             
 
             foreach (Building building in _buildings)
@@ -276,13 +276,13 @@ namespace Assets.Scripts
 
                 if (building.Select())
                 {
-                    tempList.Add(building);
+                    selectableBuildings.Add(building);
                 }
                 // Only the first interactive building in the box is tried. If its Select fails,
                 // the result is empty even when other buildings overlap.
                 break;
             }
-            return tempList;
+            return selectableBuildings;
         }
 
         public void SetAction(Node clickedNode)

@@ -159,7 +159,7 @@ namespace Assets.Scripts.Units
             hp = selectable.HitPoints / selectable.GetMaxHitpoints();
             hpUnits = (int) (hp / hitpointUnit);
             
-            _isVisible();
+            _updateVisibility();
             
             _evaluateHitPointChange();
             _updateHitPointChange();
@@ -171,7 +171,7 @@ namespace Assets.Scripts.Units
         /// Shows the bar only for units that are interactive and selectable. The change overlays
         /// are not toggled here.
         /// </summary>
-        private void _isVisible()
+        private void _updateVisibility()
         {
             if (selectable.IsInteractive() && selectable.CanBeSelected)
             {
