@@ -43,7 +43,7 @@ namespace Assets.Scripts.Units.Human
             AnimPlayer = new AnimationPlayer(gameObject);
             
             var decayClip = new Clip("decay");
-            // Each frame is held for 15 ticks of the player; Sprites needs at least four entries.
+            // Each frame is held for 15 seconds; Sprites needs at least four entries.
             decayClip.CreateFrame(Sprites[0], 15);
             decayClip.CreateFrame(Sprites[1], 15);
             decayClip.CreateFrame(Sprites[2], 15);
