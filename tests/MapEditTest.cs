@@ -16,7 +16,7 @@ namespace Tests
             Engine.Errors.Clear();
             Map map = Map.Instance;
             var grass = new GameObject("grass") { layer = 8 };
-            grass.AddComponent<Tile>().TileType = TT.Grass;
+            grass.AddComponent<Tile>().TileType = TileType.Grass;
 
             map.BuildMap(40, 30, grass);
 
@@ -24,7 +24,7 @@ namespace Tests
                 for (int y = 0; y < 30; y++)
                 {
                     Node cell = map.GetNode(x, y);
-                    Assert.Equal(TT.Grass, cell.Tile.TileType);
+                    Assert.Equal(TileType.Grass, cell.Tile.TileType);
                     Assert.Equal(cell.Position, cell.Tile.transform.position);
                 }
             Assert.Null(map.GetNode(40, 0));
@@ -46,17 +46,17 @@ namespace Tests
             // A tile placed on a cell replaces the old one, GameObject and all.
             GameObject oldTile = node.Tile.gameObject;
             var water = new GameObject("water");
-            water.AddComponent<Tile>().TileType = TT.Water;
+            water.AddComponent<Tile>().TileType = TileType.Water;
             water.AddComponent<Placeable>();
             map.PlaceTile(water, node);
             game.Run("wait 1");
             Assert.True(oldTile == null);
-            Assert.Equal(TT.Water, node.Tile.TileType);
+            Assert.Equal(TileType.Water, node.Tile.TileType);
 
             // Rebuilt smaller, the map leaves the level's objects beyond its edge where they are.
             map.BuildMap(10, 10, grass);
             map.Reconstruct();
-            Assert.Equal(TT.Grass, map.GetNode(9, 9).Tile.TileType);
+            Assert.Equal(TileType.Grass, map.GetNode(9, 9).Tile.TileType);
             Assert.Empty(Engine.Errors);
         }
     }

@@ -6,9 +6,9 @@ namespace Assets.Scripts.Tiles
     /// </summary>
     public class Tile : AContextMutable
     {
-        public TT TileType;
+        public TileType TileType;
 
-        public TT GetTileType()
+        public TileType GetTileType()
         {
             return TileType;
         }

@@ -33,7 +33,7 @@ namespace Assets.Scripts.UI
         /// Only these tile types have colours; projectNode will throw KeyNotFoundException for any
         /// other tile type.
         /// </summary>
-        private Dictionary<TT, Color32> tileColors = new Dictionary<TT, Color32>();
+        private Dictionary<TileType, Color32> tileColors = new Dictionary<TileType, Color32>();
 
         public static MiniMap Instance;
     
@@ -45,15 +45,15 @@ namespace Assets.Scripts.UI
             _texture = GetComponent<Image>().sprite.texture;
             _cameraControl = Command.Instance.Camera.GetComponent<CameraControl>();
 
-            tileColors.Add(TT.Land, new Color32(84, 71, 54, 255));
-            tileColors.Add(TT.Wall, new Color32(38, 30, 20, 255));
-            tileColors.Add(TT.WallFace, new Color32(40, 30, 20, 255));
-            tileColors.Add(TT.Water, new Color32(8, 64, 120, 255));
-            tileColors.Add(TT.Forest, new Color32(16, 52, 11, 255));
-            tileColors.Add(TT.Dirt, new Color32(108, 64, 00, 255));
-            tileColors.Add(TT.Grass, new Color32(00, 80, 00, 255));
-            tileColors.Add(TT.GrassDark, new Color32(00, 60, 00, 255));
-            tileColors.Add(TT.Stones, new Color32(108, 64, 00, 255));
+            tileColors.Add(TileType.Land, new Color32(84, 71, 54, 255));
+            tileColors.Add(TileType.Wall, new Color32(38, 30, 20, 255));
+            tileColors.Add(TileType.WallFace, new Color32(40, 30, 20, 255));
+            tileColors.Add(TileType.Water, new Color32(8, 64, 120, 255));
+            tileColors.Add(TileType.Forest, new Color32(16, 52, 11, 255));
+            tileColors.Add(TileType.Dirt, new Color32(108, 64, 00, 255));
+            tileColors.Add(TileType.Grass, new Color32(00, 80, 00, 255));
+            tileColors.Add(TileType.GrassDark, new Color32(00, 60, 00, 255));
+            tileColors.Add(TileType.Stones, new Color32(108, 64, 00, 255));
 
             // Must come after _map and _texture are set: blackMap clears the texture, and
             // calculateOffset needs the texture size and map dimensions.

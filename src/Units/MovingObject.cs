@@ -31,7 +31,7 @@ namespace Assets.Scripts.Units
 
         public bool CoroutineRunning;
 
-        protected List<TT> WalkableTiles = new List<TT>();
+        protected List<TileType> WalkableTiles = new List<TileType>();
 
         protected List<string> Messages = new List<string>();
 
@@ -67,9 +67,9 @@ namespace Assets.Scripts.Units
 
         protected virtual void AddWalkableTiles()
         {
-            WalkableTiles.Add(TT.Dirt);
-            WalkableTiles.Add(TT.Stones);
-            WalkableTiles.Add(TT.Land);
+            WalkableTiles.Add(TileType.Dirt);
+            WalkableTiles.Add(TileType.Stones);
+            WalkableTiles.Add(TileType.Land);
         }
 
         public void Update()
@@ -159,7 +159,7 @@ namespace Assets.Scripts.Units
             }
         }
 
-        public bool isTileTypeWalkable(TT type)
+        public bool isTileTypeWalkable(TileType type)
         {
            return true;
         }

@@ -24,7 +24,7 @@ namespace Assets.Scripts.Units.Human
         protected override void AddWalkableTiles()
         {
             // Water is the only tile type added here.
-            WalkableTiles.Add(TT.Water);
+            WalkableTiles.Add(TileType.Water);
         }
     }
 }

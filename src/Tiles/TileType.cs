@@ -3,7 +3,7 @@ namespace Assets.Scripts.Tiles
     /// <summary>
     /// Tile type: decides where units may walk and the colour of the cell on the minimap.
     /// </summary>
-    public enum TT
+    public enum TileType
     {
         Land,
         Wall,
