@@ -3,13 +3,13 @@ using UnityEngine;
 namespace Assets.Scripts.Map
 {
     /// <summary>
-    /// The fog over one node: FT.Fog until the cell has been seen, then FT.Clear for good.
+    /// The fog over one node: FogType.Fog until the cell has been seen, then FogType.Clear for good.
     /// </summary>
     public class Fog : MonoBehaviour
     {
-        public FT FogType = FT.Fog;
+        public FogType FogType = FogType.Fog;
 
-        public FT GetFogType()
+        public FogType GetFogType()
         {
             return FogType;
         }

@@ -56,7 +56,7 @@ namespace Assets.Scripts.Map
                     Node cell = Map.Instance.GetNode(x, y);
                     if (cell != null && cell.Fog != null)
                     {
-                        cell.Fog.FogType = FT.Clear;
+                        cell.Fog.FogType = FogType.Clear;
                     }
                 }
             }

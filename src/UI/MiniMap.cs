@@ -160,7 +160,7 @@ namespace Assets.Scripts.UI
                     _node = _map.GetNode(column, row);
                     // Unexplored nodes are skipped, so they stay as blackMap left them. A node
                     // without Fog counts as visible.
-                    if (_node.Fog != null && _node.Fog.GetFogType() == FT.Fog) { continue; }
+                    if (_node.Fog != null && _node.Fog.GetFogType() == FogType.Fog) { continue; }
 
                     projectNode(_node);
                 }
@@ -202,7 +202,7 @@ namespace Assets.Scripts.UI
                 {
                     // Repeats the fog check from redrawMap for callers that reach projectNode
                     // another way.
-                    if (node.Fog != null && node.Fog.GetFogType() == FT.Fog) { continue; }
+                    if (node.Fog != null && node.Fog.GetFogType() == FogType.Fog) { continue; }
                     if (node.GameEntity != null)
                     {
                         // Selectable entities are coloured by owner: green for the active player,

@@ -1,5 +1,5 @@
 namespace Assets.Scripts.Map {
-	public enum FT {
+	public enum FogType {
 		Fog,
 		Hybrid,
 		Clear,
