@@ -140,7 +140,7 @@ namespace Assets.Scripts.Map
                     Node node = new Node(new Vector3(x, y, 0));
                     // Tiles are spawned at Center (the integer corner), and SetTile then moves
                     // them to Position, the cell middle.
-                    GameObject newTile = Instantiate(defaultTile, node.Center, Quaternion.identity) as GameObject;
+                    GameObject newTile = Instantiate(defaultTile, node.Center, Quaternion.identity);
                     node.SetTile(newTile);
                     node.Tile.transform.parent = transform;
                     this.nodes[x, y] = node;
@@ -564,7 +564,7 @@ namespace Assets.Scripts.Map
                     }
 
                     // This reuses the parameter; x and y were read from the original node first.
-                    node = GetNode((int)x + xOffset, (int)y + yOffset);
+                    node = GetNode(x + xOffset, y + yOffset);
                     if (
                         node != null
                         && node.IsWalkable()
