@@ -192,9 +192,9 @@ namespace Assets.Scripts.Map
             // they do not block walking.
             gameObject.GetComponent<Placeable>().Node = node;
             var nodes = GetObjectNodes(gameObject, node);
-            foreach (var node2 in nodes)
+            foreach (var cell in nodes)
             {
-                node2.AddDecoration(gameObject);
+                cell.AddDecoration(gameObject);
             }
         }
 
@@ -206,11 +206,11 @@ namespace Assets.Scripts.Map
             gameObject.GetComponent<Placeable>().RecalculateSortingOrder();
             gameObject.GetComponent<Placeable>().Node = node;
             var nodes = GetObjectNodes(gameObject, node);
-            foreach (Node node2 in nodes)
+            foreach (Node cell in nodes)
             {
                 // Every footprint cell points at the same object, so a multi-cell object blocks
                 // all of them.
-                node2.GameEntity = gameObject;
+                cell.GameEntity = gameObject;
             }
         }
 
@@ -291,12 +291,12 @@ namespace Assets.Scripts.Map
             {
                 for (float j = startY; j < startY + placeableObject.Height; j++)
                 {
-                    var node2 = GetNodeFromVector(new Vector3(i, j, 0));
+                    var cell = GetNodeFromVector(new Vector3(i, j, 0));
                     // Cells that fall off the grid are skipped, so objects at the edge return
                     // fewer nodes than Width*Height.
-                    if (node2 != null)
+                    if (cell != null)
                     {
-                        nodes.Add(node2);
+                        nodes.Add(cell);
                     }
                 }
             }
