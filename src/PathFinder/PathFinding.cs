@@ -90,7 +90,7 @@ namespace Assets.Scripts.PathFinder
                         continue;
                     bool tentative_is_better;
                     var tentativeGScore = node.G + NeighborDistance(node, neighbor);
-                    bool alreadyQueued = false;
+                    bool newlyQueued = false;
 
                     if (!openSet.Contains(neighbor))
                     {
@@ -98,7 +98,7 @@ namespace Assets.Scripts.PathFinder
                         tentative_is_better = true;
                         // The flag is true when the neighbour was just added, which selects Push
                         // below; otherwise it is already queued and Update re-sorts it.
-                        alreadyQueued = true;
+                        newlyQueued = true;
                     }
                     else if (tentativeGScore < neighbor.G) //update
                     {
@@ -119,7 +119,7 @@ namespace Assets.Scripts.PathFinder
                         neighbor.G = tentativeGScore;
                         neighbor.H = Heuristic(neighbor, endNode);
                         neighbor.F = neighbor.G + neighbor.H;
-                        if (alreadyQueued == true)
+                        if (newlyQueued == true)
                         {
                             m_OrderedOpenSet.Push(neighbor);
                         }
@@ -176,10 +176,10 @@ namespace Assets.Scripts.PathFinder
         /// </summary>
         private void ReconstructPathRecursive(Node[,] came_from, Node current_node, LinkedList<Node> result)
         {
-            var came_from2 = came_from[(int)current_node.Position.x, (int)current_node.Position.y];
-            if (came_from2 != null)
+            var parent = came_from[(int)current_node.Position.x, (int)current_node.Position.y];
+            if (parent != null)
             {
-                ReconstructPathRecursive(came_from, came_from2, result);
+                ReconstructPathRecursive(came_from, parent, result);
                 result.AddLast(current_node);
             }
             else
