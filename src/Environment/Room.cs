@@ -93,8 +93,7 @@ namespace Assets.Scripts.Environment {
         }
 
         protected void _initRoomProgress() {
-            var obj = new GameObject();
-            _roomProgress = obj.AddComponent<RoomProgress>();
+            _roomProgress = new GameObject().AddComponent<RoomProgress>();
             _roomProgress.gameObject.AddComponent<SpriteRenderer>();
             _roomProgress.SetRoom(this);
         }
