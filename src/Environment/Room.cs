@@ -256,10 +256,10 @@ namespace Assets.Scripts.Environment {
         /// </summary>
         protected Player _updateCapturingPlayer() {
             _capturingPlayer = null;
-            foreach (KeyValuePair<Player, int> unit in _unitsInRoom) {
-                if (unit.Value > 0 && _capturingPlayer == null) {
-                    _capturingPlayer = unit.Key;
-                } else if(_capturingPlayer != null && unit.Value > 0) {
+            foreach (KeyValuePair<Player, int> entry in _unitsInRoom) {
+                if (entry.Value > 0 && _capturingPlayer == null) {
+                    _capturingPlayer = entry.Key;
+                } else if(_capturingPlayer != null && entry.Value > 0) {
                     _capturingPlayer = null;
                     break;
                 }
