@@ -93,8 +93,7 @@ namespace Assets.Scripts.Environment {
         }
 
         protected void _initRoomProgress() {
-            var obj = new GameObject();
-            _roomProgress = obj.AddComponent<RoomProgress>();
+            _roomProgress = new GameObject().AddComponent<RoomProgress>();
             _roomProgress.gameObject.AddComponent<SpriteRenderer>();
             _roomProgress.SetRoom(this);
         }
@@ -257,10 +256,10 @@ namespace Assets.Scripts.Environment {
         /// </summary>
         protected Player _updateCapturingPlayer() {
             _capturingPlayer = null;
-            foreach (KeyValuePair<Player, int> unit in _unitsInRoom) {
-                if (unit.Value > 0 && _capturingPlayer == null) {
-                    _capturingPlayer = unit.Key;
-                } else if(_capturingPlayer != null && unit.Value > 0) {
+            foreach (KeyValuePair<Player, int> entry in _unitsInRoom) {
+                if (entry.Value > 0 && _capturingPlayer == null) {
+                    _capturingPlayer = entry.Key;
+                } else if(_capturingPlayer != null && entry.Value > 0) {
                     _capturingPlayer = null;
                     break;
                 }
